@@ -8,8 +8,7 @@ using System.Text.RegularExpressions;
 
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
-using CVK.Model;
-using CVK.SharedDic;
+using PRIVOLIA.SharedDic;
 using System.IO;
 
 namespace PRIVOLIA.Kernel
@@ -117,7 +116,7 @@ namespace PRIVOLIA.Kernel
             // Guid.Empty when the attribute is absent.
             _uniqueID = Guid.Empty;
             
-            _pluginManager = new CVKPluginManager(this);
+            _pluginManager = new PRIVOLIAPluginManager(this);
 
             // Fragment manager for context
             _skippedFragments = new SkippedFragments();
@@ -233,6 +232,7 @@ namespace PRIVOLIA.Kernel
                 if (value != null && value.Holder != this)
                     throw new ApplicationException(R.KeyboardErrorUnknown);
                 _currentKeyboard = value;
+                SetDirty();
                 CurrentKeyboardChangedEventArgs e = new CurrentKeyboardChangedEventArgs(oldCurrentKeyboard, value);
                 if (CurrentKeyboardChanged!= null)
                     CurrentKeyboardChanged(this, e);
@@ -294,6 +294,7 @@ namespace PRIVOLIA.Kernel
             // A keyboard held elsewhere is cloned so the other holder keeps its own instance; a
             // free one is taken as is. Either way its name may be changed to stay unique.
             VKeyboard newkb = (kb.Holder == null)? AddAutonomousKeyboard(kb) : AddAutonomousKeyboard(kb.Clone());
+            SetDirty();
             if (KeyboardAdded != null)
                 KeyboardAdded(this, new VKeyboardEventArgs(newkb));
             // The first keyboard added to an empty selection becomes current, so a non-empty
@@ -328,6 +329,7 @@ namespace PRIVOLIA.Kernel
             // The keyboard's SharedDictionary entries go with it, so a later keyboard of the same
             // name starts without stale plugin data.
             kb.RemoveConfig(_pluginManager.ConfigManager.SharedDictionary);
+            SetDirty();
             if (KeyboardRemoved != null) KeyboardRemoved(this, new VKeyboardEventArgs(kb));
         }
 
@@ -344,6 +346,14 @@ namespace PRIVOLIA.Kernel
             }
             // Removing every keyboard always clears the current keyboard through Remove.
             Debug.Assert(_currentKeyboard == null);
+        }
+
+        /// <summary>
+        /// Marks the context as changed, so that ExitApplication saves it.
+        /// </summary>
+        internal void SetDirty()
+        {
+            _pluginManager.ConfigManager.IsContextConfigDirty = true;
         }
 
         internal void OnRunnablePluginsChanged()
@@ -378,6 +388,7 @@ namespace PRIVOLIA.Kernel
             // The caller's name field is updated through the ref parameter, only after the
             // dictionary is rekeyed.
             kbName = newName;
+            SetDirty();
             if (KeyboardRenamed != null)
                 KeyboardRenamed(this, new VKeyboardEventArgs(k));
         }
@@ -478,10 +489,10 @@ namespace PRIVOLIA.Kernel
         }
 
         [Obsolete]
-        public static String OriginContextFileName { get { return Application.StartupPath + Path.DirectorySeparatorChar + DEFAULT_CONTEXT_NAME; } }
+        public static String OriginContextFileName { get { return System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + DEFAULT_CONTEXT_NAME; } }
         public static String DefaultContextFileName { get { return ApplicationDataPath + DEFAULT_CONTEXT_NAME; } }
         [Obsolete]
-        public static String OriginPluginStoragePath { get { return Application.StartupPath + Path.DirectorySeparatorChar + CVKContext.PLUGIN_STORAGE_NAME + Path.DirectorySeparatorChar; } }
+        public static String OriginPluginStoragePath { get { return System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + CVKContext.PLUGIN_STORAGE_NAME + Path.DirectorySeparatorChar; } }
         public static String PluginStoragePath { get { return ApplicationDataPath + CVKContext.PLUGIN_STORAGE_NAME + Path.DirectorySeparatorChar; } }
         public static String MachineConfigFullName { get { return CommonApplicationDataPath + "CiviKey.machine.cvk"; } }
         public static String UserConfigFullName { get 
@@ -500,7 +511,7 @@ namespace PRIVOLIA.Kernel
         public static string CurrentUserName = String.Empty;
         #endregion
 
-        internal CVKPluginManager _pluginManager;
+        internal PRIVOLIAPluginManager _pluginManager;
 
         #region Persistency : Save and load
         /// <summary>
@@ -719,6 +730,8 @@ namespace PRIVOLIA.Kernel
             // Set after all Adds so the saved selection replaces the first keyboard Add picked;
             // null when none was marked.
             CurrentKeyboard = keyboardToSelect;
+            // The context now matches the file just read.
+            _pluginManager.ConfigManager.IsContextConfigDirty = false;
         }
 
         internal SkippedFragments _skippedFragments;

@@ -22,7 +22,7 @@ namespace PRIVOLIA.Kernel
         XmlReader _xr;
         string _curElement;
 
-        private ContextElementReader( PRIVOLIAContext ctx, string xContent )
+        private ContextElementReader( CVKContext ctx, string xContent )
         {
             _dicReader = new C.SharedDictionaryReader( ctx._pluginManager.ConfigManager.SharedDictionary, ctx._skippedFragments, ctx._pluginManager.PluginInfoLayer );
             _sr = new System.IO.StringReader( xContent );
@@ -33,7 +33,7 @@ namespace PRIVOLIA.Kernel
             _xr.ReadStartElement( "PRIVOLIAElements" );
         }
 
-        internal static ContextElementReader Create( PRIVOLIAContext ctx, string xContent )
+        internal static ContextElementReader Create( CVKContext ctx, string xContent )
         {
             return new ContextElementReader( ctx, xContent );
         }
@@ -173,7 +173,7 @@ namespace PRIVOLIA.Kernel
         /// The type passed here is written as the root's "Type" attribute, which is what
         /// GetElementType later reads back.
         /// </summary>
-        private ContextElementWriter( PRIVOLIAContext ctx, string type )
+        private ContextElementWriter( CVKContext ctx, string type )
         {
             _dicWriter = new C.SharedDictionaryWriter( ctx._pluginManager.ConfigManager.SharedDictionary, ctx._skippedFragments );
             _sw = new System.IO.StringWriter();
@@ -186,7 +186,7 @@ namespace PRIVOLIA.Kernel
             _xw.WriteAttributeString( "Type", type );
         }
 
-        internal static ContextElementWriter Create( PRIVOLIAContext ctx, string type )
+        internal static ContextElementWriter Create( CVKContext ctx, string type )
         {
             return new ContextElementWriter( ctx, type );
         }

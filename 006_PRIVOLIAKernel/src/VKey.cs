@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Xml;
 
 using PRIVOLIA.SharedDic;
@@ -175,7 +176,7 @@ namespace PRIVOLIA.Kernel
         /// <summary>
         /// 只是返回一个描述当前虚拟键状态的字符串。Debug用途
         /// </summary>
-        public string DisplayLabel { get { return String.Format( "{0} - {1}", _index, _isDown ? Current.UpLabel : Current.DownLabel ); } }
+        public string DisplayLabel { get { return String.Format( "{0} - {1}", _index, _isDown ? Current.DownLabel : Current.UpLabel ); } }
 
         /// <summary>
         /// 等价于 <c>_zone.CurrentLayout[Index].X;</c>
@@ -494,7 +495,11 @@ namespace PRIVOLIA.Kernel
         /// 获取包含此虚拟键的虚拟键盘上下文。如果<see cref="VKeyboardZone"/>还没有被附加到任何虚拟键盘上，则返回<c>null</c>。
         /// 等价于 <c>VKeyboardZone.PRIVOLIAContext</c> .
         /// </summary>
-        public PRIVOLIAContext PRIVOLIAContext { get { return _zone != null ? _zone.PRIVOLIAContext : null; } }
+        public CVKContext PRIVOLIAContext { get { return _zone != null ? _zone.PRIVOLIAContext : null; } }
+        /// <summary>
+        /// Same as <see cref="PRIVOLIAContext"/>.
+        /// </summary>
+        public CVKContext CVKContext { get { return PRIVOLIAContext; } }
         /// <summary>
         /// 获取<see cref="VKeyboardZone"/> 属性所附加到的虚拟键盘。
         /// 等价于 <c>VKeyboardZone.VKeyboard</c> .
@@ -589,7 +594,7 @@ namespace PRIVOLIA.Kernel
         /// <summary>
         /// 获取包含此虚拟键的虚拟键区域。如果虚拟键还不在任何虚拟键区域内，则返回<c>null</c>。
         /// </summary>
-        [Obsolete( "For naming standardization purpose, please use the property named like the Type you want to access", true )]
+        [Obsolete( "For naming standardization purpose, please use the property named like the Type you want to access", false )]
         public VKeyboardZone Zone { get { return _zone; } }
 
         internal bool Import( XmlReader r, SharedDictionaryReader dicReader, IReadOnlyList<string> modes )
@@ -633,7 +638,7 @@ namespace PRIVOLIA.Kernel
                         if( !r.IsEmptyElement )
                         {
                             r.Read();
-                            while( r.Name != "Actualkey" )
+                            while( r.Name != "ActualKey" )
                                 r.Read();
                             r.Read();
                         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml;
-using CVK.SharedDic;
+using PRIVOLIA.SharedDic;
 
 namespace PRIVOLIA.Kernel
 {
@@ -458,7 +458,7 @@ namespace PRIVOLIA.Kernel
 
 
         #endregion
-        [Obsolete("For naming standardization purpose, please use the property named like the Type you want to access", true)]
+        [Obsolete("For naming standardization purpose, please use the property named like the Type you want to access", false)]
         public VKey Key
         {
             get
@@ -469,7 +469,7 @@ namespace PRIVOLIA.Kernel
             }
         }
 
-        [Obsolete("For naming standardization purpose, please use the property named like the Type you want to access", true)]
+        [Obsolete("For naming standardization purpose, please use the property named like the Type you want to access", false)]
         public VKeyboardLayoutZone LayoutZone
         {
             get

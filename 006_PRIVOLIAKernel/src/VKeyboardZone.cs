@@ -24,7 +24,7 @@ namespace PRIVOLIA.Kernel
     /// of VKey.
     /// </para>
     /// </summary>
-    public class VKeyboardZone : XmlContextSerializable, IEnumerable
+    public class VKeyboardZone : XmlContextSerializable, IEnumerable<VKey>
     {
         public const string DefaultName = "";
 
@@ -85,12 +85,14 @@ namespace PRIVOLIA.Kernel
             // The key is inserted before the old copy is removed. When moving it toward the front,
             // the old copy sits one slot further along, hence oldIndex + 1 below. For example,
             // moving index 3 to 1 in A B C D gives A D B C D, then removing at 4 leaves A D B C.
-            _keys.Insert( i, key );
+            // Toward the back it is inserted after slot i, so that it lands at i once the old
+            // copy is removed: moving 1 to 3 in A B C D gives A B C D B, then A C D B.
+            _keys.Insert( i > oldIndex ? i + 1 : i, key );
             int first, last;
             if( i > oldIndex )
             {
                 first = oldIndex;
-                last = i;
+                last = i + 1;
                 _keys.RemoveAt( oldIndex );
             }
             else
@@ -208,12 +210,17 @@ namespace PRIVOLIA.Kernel
 
         #endregion
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<VKey> GetEnumerator()
         {
             return _keys.GetEnumerator();
         }
 
-        [Obsolete("For naming standardization purpose, please use the property named like the Type you want to access", true)]
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return _keys.GetEnumerator();
+        }
+
+        [Obsolete("For naming standardization purpose, please use the property named like the Type you want to access", false)]
         public VKeyboard Keyboard
         {
             get
@@ -275,7 +282,7 @@ namespace PRIVOLIA.Kernel
 
         #endregion
 
-        public PRIVOLIAContext PRIVOLIAContext
+        public CVKContext PRIVOLIAContext
         {
             get
             {

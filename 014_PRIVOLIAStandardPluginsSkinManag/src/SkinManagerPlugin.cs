@@ -2,12 +2,10 @@ namespace PRIVOLIA.StandardPlugins.SkinManagerPlugin
 {
     using System;
     using PRIVOLIA.Kernel.Plugin;
-    using PRIVOLIA.Model;
-    using PRIVOLIA.Services;
-    using PRIVOLIA.Model.Errors;
+    using CVK.Services;
 
     [PRIVOLIAPluginInfo("{1595E875-9A66-45e9-91FE-41A76EFF2B2B}", PublicName = "Skin Manager", Version = "1.0", Categories = new[] { "Advanced" })]
-    public class SkinManagerPlugin : PRIVOLIAPluginBase, ISkinManagerService
+    public class SkinManagerPlugin : CVKPluginBase, ISkinManagerService
     {
         // Only the FocusedSkin setter raises this; setting LastUsedSkin raises nothing.
         public event SkinInfoEventHandler SkinInfoChanged;

@@ -1,5 +1,4 @@
 using System;
-using CVK.Core;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -20,10 +19,10 @@ namespace PRIVOLIA.Kernel.Plugin
         private string _name;
         private string _desc;
         private string _url;
-        private CVKPluginStatus _defaultStatus;
+        private PRIVOLIAPluginStatus _defaultStatus;
         private Version _version;
         private string[] _categories;
-        private CVKPluginCategories _pluginCategories;
+        private PRIVOLIAPluginCategories _pluginCategories;
         private Icon _icon;
 
         /// <summary>
@@ -40,19 +39,19 @@ namespace PRIVOLIA.Kernel.Plugin
             _desc = string.Empty;
 
             _categories = new string [0];
-            _defaultStatus = CVKPluginStatus.Manual;
-            _pluginCategories = CVKPluginCategories.None;
+            _defaultStatus = PRIVOLIAPluginStatus.Manual;
+            _pluginCategories = PRIVOLIAPluginCategories.None;
 		}
 
         #region ICVKPluginInfo メンバ
 
-        public CVKPluginStatus DefaultPluginStatus { 
+        public PRIVOLIAPluginStatus DefaultPluginStatus { 
             get => _defaultStatus; 
             set
             {
                 // Checked as a flag, so any value with the LoadError bit set, alone or combined
                 // with other flags, is refused and the stored status stays unchanged.
-                if((value & CVKPluginStatus.LoadError) != 0)
+                if((value & PRIVOLIAPluginStatus.LoadError) != 0)
                     throw new ArgumentException("DefaultStatus can not be LoadError.");
                 _defaultStatus = value;
             }

@@ -74,6 +74,11 @@ namespace PRIVOLIA.Kernel.Plugin
         LoadError = 1 << 2,
 
         /// <summary>
+        /// No status is known (never stored: it lies outside <see cref="ConfigurationMask"/>).
+        /// </summary>
+        Undefined = 1 << 3,
+
+        /// <summary>
         /// Gets configuration (enabled or disabled) flags (<see cref="Disabled"/>, <see cref="Manual"/> or <see cref="AutomaticStart"/>) 
         /// without any error (<see cref="LoadError"/>) informations.
         /// </summary>

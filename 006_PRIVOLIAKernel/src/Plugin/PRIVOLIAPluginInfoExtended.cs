@@ -64,7 +64,7 @@ namespace PRIVOLIA.Kernel.Plugin
             RunningRequired = null;
             RunningOptional = null;
             StopRequired = null;
-            ReadResources( t, (PRIVOLIAPluginInfo)Info );
+            ReadResources( t, (CVKPluginInfo)Info );
         }
 
         private ServiceInfo[] ReadServices( System.Type t )
@@ -99,7 +99,7 @@ namespace PRIVOLIA.Kernel.Plugin
             return a.ToArray();
         }
 
-        internal void ReadResources( System.Type t, PRIVOLIAPluginInfo pInfo )
+        internal void ReadResources( System.Type t, CVKPluginInfo pInfo )
         {
             System.Resources.ResourceManager rm = null;
             string RManagerName = string.Empty;

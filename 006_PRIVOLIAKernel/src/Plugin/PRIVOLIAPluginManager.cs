@@ -10,7 +10,7 @@ namespace PRIVOLIA.Kernel.Plugin
         private PluginDiscoveredEventHandler _pluginDiscovered;
         private EventHandler _dependencyPhasesBegin;
         private EventHandler _dependencyPhasesEnded;
-        PRIVOLIA.Kernel.PRIVOLIAContext _ctx;
+        CVKContext _ctx;
         PRIVOLIAPluginInfoLayer _pluginInfoLayer;
         Dictionary<Guid, PRIVOLIAPluginStub> _plugins;
         Dictionary<Guid, PRIVOLIAPluginStub> _runnablePlugins;
@@ -78,7 +78,7 @@ namespace PRIVOLIA.Kernel.Plugin
             }
         }
 
-        internal PRIVOLIAPluginManager( PRIVOLIA.Kernel.PRIVOLIAContext ctx )
+        internal PRIVOLIAPluginManager( CVKContext ctx )
         {
             _ctx = ctx;
             _pluginInfoLayer = new PRIVOLIAPluginInfoLayer( this );
@@ -122,7 +122,7 @@ namespace PRIVOLIA.Kernel.Plugin
             }
         }
 
-        internal PRIVOLIA.Kernel.PRIVOLIAContext PRIVOLIAContext
+        internal CVKContext PRIVOLIAContext
         {
             get { return _ctx; }
         }
@@ -250,9 +250,9 @@ namespace PRIVOLIA.Kernel.Plugin
                     _plugins.Add( i.Info.PluginID, new PRIVOLIAPluginStub( this, i ) );
                 }
             }
-            if( _hasRunOnce && _runnablePlugins.Count > 0 )
+            if( _runnablePlugins.Count > 0 )
             {
-                // One or more Plugins were present before refresh: there was AutoStart.
+                // One or more Plugins were present before refresh (started or not).
                 // We must stop and disconnect the plugins that are no longer runnable.
                 _startStopCall++;
                 // Every plugin that is no longer runnable is stopped first, and only then

@@ -1,4 +1,3 @@
-using PRIVOLIA.Model;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
