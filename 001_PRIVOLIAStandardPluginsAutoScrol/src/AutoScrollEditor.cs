@@ -9,13 +9,16 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
     /// Settings editor for the AutoScroll plugin: builds one panel per edited object kind and
     /// writes each user setting back to the live plugin's user config when its control loses focus.
     /// </summary>
+    [PRIVOLIAPluginEditorInfo("{17F783A1-E383-4D16-8608-2A4CCFCD7FCD}", EditorOf = "{DD7B7833-2A9B-453E-85C0-643593030D95}",
+        PublicName = "AutoScroll Editor", Version = "1.0", Categories = new string[] { "Editor" },
+        AvailableTypes = PRIVOLIATypeDescriptor.VKeyboard | PRIVOLIATypeDescriptor.VKey | PRIVOLIATypeDescriptor.User)]
     public class AutoScrollEditor : CVKPluginEditorBase
     {
         AutoScrollEditorUserControl _userPanel;
 
-        public override System.Windows.Forms.Panel CreatePanel(CVKTypeDescriptor type, object o)
+        public override System.Windows.Forms.Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
         {
-            if (type == CVKTypeDescriptor.Keyboard)
+            if (type == PRIVOLIATypeDescriptor.VKeyboard)
             {
                 Panel p = new Panel();
                 AutoScrollKeyboardUserControl keybuilder = new AutoScrollKeyboardUserControl(this.EditedProxy, o as VKeyboard);
@@ -25,13 +28,13 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 p.ClientSize = keybuilder.Size;
                 return p;
             }
-            else if (type == CVKTypeDescriptor.VKey)
+            else if (type == PRIVOLIATypeDescriptor.VKey)
             {
                 VKey key = o as VKey;
                 return new AutoScrollEditorVKeyPanel(this.EditedProxy, key);
             }
 
-            else if (type == CVKTypeDescriptor.Plugin)
+            else if (type == PRIVOLIATypeDescriptor.User)
             {
                 (this.EditedProxy.Instance as AutoScrollPlugin).IniConfig();
                 // A fresh control is built on every call and _userPanel is replaced, so the focus

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
-using PRIVOLIA.Kernel.Config;
-using PRIVOLIA.Kernel.Context;
-using PRIVOLIA.Kernel.Model;
 using PRIVOLIA.Kernel.Plugin;
 
 namespace PRIVOLIA.StandardPlugins.AutoScroll
@@ -103,12 +100,18 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             {
                 this.ListGroupsName.Items.Add(GroupName);
             }
+            // The plugin scans the groups listed on the keyboard, in this order.
+            List<string> groupsName = _editedProxy.Config[_editedKeyboard]["GroupsName"] as List<string> ?? new List<string>();
+            if (!groupsName.Contains(GroupName)) groupsName.Add(GroupName);
+            _editedProxy.Config[_editedKeyboard]["GroupsName"] = groupsName;
         }
 
         public void DelGroupName(string groupName)
         {
 
             ListGroupsName.Items.Remove(groupName);
+            List<string> groupsName = _editedProxy.Config[_editedKeyboard]["GroupsName"] as List<string>;
+            if (groupsName != null) groupsName.Remove(groupName);
         }
 
         void bCreateGroupName_Click(object sender, EventArgs e)
@@ -198,8 +201,8 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     renderer.MouseOut();
                 }
 
-                //on supprime les groupName du contexte
-                _editedProxy.Config.Context.Remove("GroupsName");
+                //on supprime les groupName du clavier
+                _editedProxy.Config[_editedKeyboard].Remove("GroupsName");
                 this.ListGroupsName.Items.Clear();
                 this.ListKeysByGroupsName.Items.Clear();
             }
@@ -215,7 +218,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             if (selectedGroupName != null)
             {
                 //Effacer les touches du groupe
-                foreach (VKeyboardZone zone in _editedProxy.CVKContext.CurrentKeyboard.Zones)
+                foreach (VKeyboardZone zone in _editedKeyboard.Zones)
                 {
                     foreach (VKey k in zone)
                     {

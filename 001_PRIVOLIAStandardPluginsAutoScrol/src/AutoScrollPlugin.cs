@@ -3,7 +3,7 @@ using System.Timers;
 using System.Collections;
 using System.Collections.Generic;
 
-using PRIVOLIA.Services;
+using CVK.Services;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 
@@ -15,31 +15,33 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 	/// Switch-scanning plugin: a timer highlights groups of keys in turn, then the single keys of
 	/// the chosen group, and a click or the set key acts on the highlight.
 	/// </summary>
-	public class  AutoScrollPlugin : PRIVOLIAPluginBase
+	[PRIVOLIAPluginInfo("{DD7B7833-2A9B-453E-85C0-643593030D95}", PublicName = "AutoScroll",
+		Version = "1.0", Categories = new string[] { "Accessibility" })]
+	public class  AutoScrollPlugin : CVKPluginBase
 	{
         #region Services
-        [ServiceAttribute(Requires = PluginRequirements.Server)]
+        [ServiceAttribute(Requires = PluginRequirements.MustExistAndRun)]
         public IPointerDeviceDriver PointerDeviceDriver
         {
             get { return _PointerDeviceDriver; }
             set { _PointerDeviceDriver = value; }
         }
 
-        [ServiceAttribute(Requires = PluginRequirements.Server)]
+        [ServiceAttribute(Requires = PluginRequirements.MustExistAndRun)]
         public IKeyHighLighterService HighLighter
         {
             get { return _highLighter; }
             set { _highLighter = value; }
         }
 
-        [ServiceAttribute(Requires = PluginRequirements.GuiThread)]
+        [ServiceAttribute(Requires = PluginRequirements.OptionalTryStart)]
         public IKeyboardListenerService KeyboardListener
         {
             get { return _keyboardListener; }
             set { _keyboardListener = value; }
         }
 
-        [ServiceAttribute(Requires = PluginRequirements.GuiThread)]
+        [ServiceAttribute(Requires = PluginRequirements.OptionalTryStart)]
         public ILogService LogService
         {
             get { return _logger; }
@@ -259,11 +261,11 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
                     List<VKey> keysInZone2 = (List<VKey>)_table[_zones[_currentZone]];
 
-                    // This skips listed groups that have no keys, but the post-increment reads the
-                    // same index first before moving on.
+                    // This skips listed groups that have no keys, wrapping from the last group to
+                    // the first.
                     while (keysInZone2 == null)
                     {
-                        keysInZone2 = (List<VKey>)_table[_zones[_currentZone++]];
+                        keysInZone2 = (List<VKey>)_table[_zones[_currentZone = (_currentZone + 1) % _zones.Count]];
                     }
 
                     if (_keyEnumerator == null)
@@ -393,11 +395,10 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
         void _keyboardListener_KeyDown(object sender, KeyHookEventArgs e)
         {
-            // Every key seen by the hook is cancelled, not just KeyContacter.
-            e.Cancel = true;
-
             if (e.KeyCode == KeyContacter)
             {
+                // Only the switch key is kept from the focused window.
+                e.Cancel = true;
                 Work();
             }
         }

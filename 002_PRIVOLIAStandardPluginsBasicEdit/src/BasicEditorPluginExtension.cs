@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using PRIVOLIA.Context;
 
 namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
 {

@@ -159,12 +159,10 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
             this.mainTreeView.HideSelection = false;
             this.mainTreeView.ImageList = this.imageList;
             this.mainTreeView.Name = "mainTreeView";
-            this.mainTreeView.Nodes.AddRange(new System.Windows.Forms.TreeNode[] {
-            ((System.Windows.Forms.TreeNode)(resources.GetObject("mainTreeView.Nodes")))});
             // 
             // imageList
             // 
-            this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+            this.imageList.Images.AddStrip((System.Drawing.Image)(resources.GetObject("imageList.ImageStrip")));
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "application_home.png");
             this.imageList.Images.SetKeyName(1, "keyboard.png");
@@ -656,6 +654,9 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
             this.tableLayoutPanel.Controls.Add(this.menuStrip, 0, 0);
             this.tableLayoutPanel.Font = null;
             this.tableLayoutPanel.Name = "tableLayoutPanel";
+            this.tableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
+            this.tableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.AutoSize));
             // 
             // menuStrip
             // 
@@ -1220,10 +1221,10 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
             string keyboardname = this.CheckDefault(Keyboard.Name);
             // The zone is removed both from the Zones group and from each layout's copy, so the
             // two stay in step.
-            this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Zones].Nodes[KeyboardZone.Name].Remove();
+            this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Zones].Nodes[this.CheckDefault(KeyboardZone.Name)].Remove();
             foreach (TreeNode Node in this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes)
             {
-                Node.Nodes[KeyboardZone.Name].Remove();
+                Node.Nodes[this.CheckDefault(KeyboardZone.Name)].Remove();
             }
         }
 
@@ -1446,7 +1447,7 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
         /// </summary>
         public void RemoveActualKeyLayoutTreeNode(VActualKeyLayout ActualKeyLayout)
         {
-            this.mainTreeView.Nodes[this.CheckDefault(ActualKeyLayout.Holder.LayoutZone.KeyboardLayout.Keyboard.Name)].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes[CheckDefault(ActualKeyLayout.Holder.LayoutZone.KeyboardLayout.Name)].Nodes[CheckDefault(ActualKeyLayout.Holder.LayoutZone.Name)].Nodes[ActualKeyLayout.Holder.Index.ToString()].Nodes[ActualKeyLayout.Mode].Remove();
+            this.mainTreeView.Nodes[this.CheckDefault(ActualKeyLayout.Holder.LayoutZone.KeyboardLayout.Keyboard.Name)].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes[CheckDefault(ActualKeyLayout.Holder.LayoutZone.KeyboardLayout.Name)].Nodes[CheckDefault(ActualKeyLayout.Holder.LayoutZone.Name)].Nodes[ActualKeyLayout.Holder.Index.ToString()].Nodes[CheckDefault(ActualKeyLayout.Mode)].Remove();
         } 
         #endregion
 
@@ -1544,7 +1545,7 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
         public void RemoveKeyboardLayoutTreeNode(VKeyboard Keyboard, VKeyboardLayout KeyboardLayout)
         {
             string keyboardname = this.CheckDefault(Keyboard.Name);
-            this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes[KeyboardLayout.Name].Remove();
+            this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes[this.CheckDefault(KeyboardLayout.Name)].Remove();
         }
 
         public void ChangeCurrentLayoutTreeNode(VKeyboard Keyboard)

@@ -6,8 +6,8 @@ using PRIVOLIA.Kernel.Plugin;
 // make the file a CVK plugin
 namespace PRIVOLIA.StandardPlugins
 {
-	[CVKPluginInfo("{39A9C9E1-82A3-49ab-B59C-B661E2F64810}",
-	   PublicName = "CommandBlackboardPlugin", DefaultPluginStatus = CVKPluginStatus.Autoload,
+	[PRIVOLIAPluginInfo("{39A9C9E1-82A3-49ab-B59C-B661E2F64810}",
+	   PublicName = "CommandBlackboardPlugin", DefaultPluginStatus = PRIVOLIAPluginStatus.AutomaticStart,
 		Version = "1.0", Categories = new string[]{"Advanced"})]
 
     public class CommandBlackboardPlugin : CVKPluginBase, CVK.Services.ICommandBlackboardService

@@ -10,7 +10,7 @@ namespace PRIVOLIA.StandardPlugins.CommonTimerWindow {
     /// Plugin that recolours a window on each shared timer tick, turns it pink when the timer
     /// stops, and shifts it right whenever the key-sending service starts.
     /// </summary>
-    [CVKPluginInfo("{62C9697A-95A1-475e-AFDE-1094B018382A}",
+    [PRIVOLIAPluginInfo("{62C9697A-95A1-475e-AFDE-1094B018382A}",
         Version = "1.0", Categories = new[] { "Advanced" })]
     public class CommonTimerWindow : CVKPluginBase {
 
@@ -19,7 +19,7 @@ namespace PRIVOLIA.StandardPlugins.CommonTimerWindow {
         private Form _form;
         private Random _randomizer = new Random();
 
-        [Service(Requires = PluginRequirements.Start)]
+        [Service(Requires = PluginRequirements.MustExistTryStart)]
         public ICVKCommonTimer Timer
         {
             set
@@ -33,7 +33,7 @@ namespace PRIVOLIA.StandardPlugins.CommonTimerWindow {
             }
         }
 
-        [Service(Requires = PluginRequirements.None)]
+        [Service(Requires = PluginRequirements.Optional)]
         public ISendKeyCommandHandlerService SendKey {
             set {
                 // Unsubscribe only when the service goes away, using the old reference before it

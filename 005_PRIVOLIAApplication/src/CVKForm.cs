@@ -2,10 +2,7 @@ using System;
 using System.IO;
 using System.Media;
 using System.Windows.Forms;
-using CVK.Config;
-using CVK.Context;
 using PRIVOLIA.Kernel;
-using CVK.Model;
 using System.Drawing;
 
 namespace PRIVOLIA.Application
@@ -230,7 +227,7 @@ namespace PRIVOLIA.Application
             {
                 openPluginDlg.Title = Application.CVKResources.selectPlugin;
                 openPluginDlg.Filter = "Dll files|*.dll";
-                string pathfolderPlugins = System.Windows.Forms.Application.StartupPath + "\\Plugins";
+                string pathfolderPlugins = Path.Combine(GetRunningDirectory(), "Plugins");
                 openPluginDlg.InitialDirectory = pathfolderPlugins;
                 if (openPluginDlg.ShowDialog() == DialogResult.OK)
                 {
@@ -263,7 +260,7 @@ namespace PRIVOLIA.Application
         private bool IfExist(string selectedDll)
         {
             bool exist = false;
-            foreach (string f in Directory.GetFiles(System.Windows.Forms.Application.StartupPath + "\\Plugins"))
+            foreach (string f in Directory.GetFiles(Path.Combine(GetRunningDirectory(), "Plugins")))
             {
                 if (selectedDll == Path.GetFileName(f))
                     exist = true;

@@ -133,7 +133,46 @@ namespace PRIVOLIA.Kernel
         /// <summary>
         /// The current layout, same as <see cref="VKeyboardLayoutCollection.CurrentLayout"/>.
         /// </summary>
-        public VKeyboardLayout CurrentLayout { get { return _layouts.CurrentLayout; } }
+        public VKeyboardLayout CurrentLayout
+        {
+            get { return _layouts.CurrentLayout; }
+            set
+            {
+                if( value == _layouts.CurrentLayout ) return;
+                if( value == null || value.VKeyboard != this ) throw new ArgumentException( "The layout must be one of this keyboard's layouts." );
+                // Keys compare their actual layout before and after, and raise a "layout" change
+                // when it differs.
+                foreach( VKeyboardZone z in _zones ) foreach( VKey k in z ) k.Snap( true );
+                _layouts.CurrentLayout = value;
+                if( CurrentLayoutChanged != null ) CurrentLayoutChanged( this, new VKeyboardLayoutEventArgs( this, value ) );
+                foreach( VKeyboardZone z in _zones ) foreach( VKey k in z ) k.Snap( false );
+                SetDirty();
+            }
+        }
+
+        /// <summary>
+        /// Adds a layout, with a layout zone for each zone and a key layout for each key, sized and
+        /// placed as in the current layout. A taken name gets an automatic number.
+        /// </summary>
+        public VKeyboardLayout AddLayout( string name )
+        {
+            List<string> names = new List<string>();
+            foreach( VKeyboardLayout each in _layouts ) names.Add( each.Name );
+            VKeyboardLayout l = new VKeyboardLayout( this, CVKContext.EnsureUnique( name, names ) );
+            VKeyboardLayout from = CurrentLayout;
+            l.Width = from.Width;
+            l.Height = from.Height;
+            foreach( VKeyboardZone z in _zones )
+                for( int i = 0; i < z.Count; ++i )
+                {
+                    VActualKeyLayout a = from.FindZone( z.Name )[i].Default;
+                    l.FindZone( z.Name )[i].Default.SetProperties( a.X, a.Y, a.W, a.H );
+                }
+            _layouts.Add( l );
+            if( LayoutAdded != null ) LayoutAdded( this, new VKeyboardLayoutEventArgs( this, l ) );
+            SetDirty();
+            return l;
+        }
 
         #region Zones
         VKeyboardZone FindZone( string name )

@@ -9,8 +9,8 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 {
 	#region Log Plugin
 
-	[PRIVOLIAPluginInfo("{2CDE15E7-437E-412e-99BF-005AD999119D}", PublicName = "Logger plugin", Version = "1.0", DefaultPluginStatus = PRIVOLIAPluginStatus.Enabled, Categories = new string[] { "Advanced" })]
-	public class LogPlugin : PRIVOLIAPluginBase, PRIVOLIA.Services.ILogService
+	[PRIVOLIAPluginInfo("{2CDE15E7-437E-412e-99BF-005AD999119D}", PublicName = "Logger plugin", Version = "1.0", DefaultPluginStatus = PRIVOLIAPluginStatus.AutomaticStart, Categories = new string[] { "Advanced" })]
+	public class LogPlugin : CVKPluginBase, CVK.Services.ILogService
 	{
 		#region Constante
 
@@ -280,8 +280,8 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 	#region Editor Plugin
 	[PRIVOLIAPluginEditorInfo("{3AA58BB9-25B4-4dfa-9B30-4264B753FE48}", EditorOf = "{2CDE15E7-437E-412e-99BF-005AD999119D}",
 			PublicName = "Log Plugin Editor", Categories = new string[] { "Editor" },
-			Version = "1.0", AvailableTypes = PRIVOLIATypeDescriptor.EditorInstanciation)]
-	public class LogEditorPlugin : PRIVOLIAPluginEditorBase
+			Version = "1.0", AvailableTypes = PRIVOLIATypeDescriptor.User)]
+	public class LogEditorPlugin : CVKPluginEditorBase
 	{
 		LogEditorUC _uc;
 		LogPlugin _instance;

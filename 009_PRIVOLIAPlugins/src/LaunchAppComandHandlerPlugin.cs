@@ -11,7 +11,7 @@ using System.IO;
 
 namespace PRIVOLIA.Plugins
 {
-    [CK_Plugin.CVKPluginInfo(
+    [CK_Plugin.PRIVOLIAPluginInfo(
        "{F50D60FC-F5A1-4bf4-A34F-02423DA5514C}",
        PublicName = "Application Launcher",
        Version = "1.0",
@@ -30,7 +30,7 @@ namespace PRIVOLIA.Plugins
             // Rejecting here, before the command is sent, stops a launchApp without a string
             // argument from reaching OnCommandSent.
             if (parser.IsIdentifier(out identifier) && identifier == LAUNCHCMD
-                && parser.CurrentToken != CM.CommandParser.Token.StringValue)
+                && parser.CurrentToken != CM.CommandParser.Token.String)
             {
                 e.Canceled = true;
                 throw new CVKS.CommandException(Proxy.CVKContext, "launchApp command expects a string.");
@@ -47,7 +47,7 @@ namespace PRIVOLIA.Plugins
                 // A command canceled by any handler is parsed but never launched.
                 if (!e.Canceled)
                 {
-                    if (parser.CurrentToken != CM.CommandParser.Token.StringValue)
+                    if (parser.CurrentToken != CM.CommandParser.Token.String)
                     {
                         throw new CVKS.CommandException(Proxy.CVKContext, "launchApp command expects a string.");
                     }

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using CVK.Context;
 using PRIVOLIA.Kernel.Plugin;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.StandardPlugins.LetterPredictorView.Properties;
 
 namespace PRIVOLIA.StandardPlugins.LetterPredictorView
 {
-    [CVKPluginEditorInfo("{610C24D5-1C76-4496-B9D2-FE9FE4BF1A56}", EditorOf = "{772BA766-E89D-47f8-AC6F-8A2CA15EA54D}", PublicName = "Basic letter predictor editor", AvailableTypes = CVKTypeDescriptor.View, Categories = new string[] { "Editor" })]
+    [PRIVOLIAPluginEditorInfo("{610C24D5-1C76-4496-B9D2-FE9FE4BF1A56}", EditorOf = "{772BA766-E89D-47f8-AC6F-8A2CA15EA54D}", PublicName = "Basic letter predictor editor", AvailableTypes = PRIVOLIATypeDescriptor.VKeyboard, Categories = new string[] { "Editor" })]
     public class LetterPredictorViewEditor : CVKPluginEditorBase
     {
         private VKeyboard _editedKeyboard;
@@ -18,7 +17,7 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
 
         #region Construction and initialisation
         
-        public override Panel CreatePanel(CVKTypeDescriptor type, object o)
+        public override Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
         {
             // This subscription is added on every call and never removed, so each new panel adds
             // one more reload when the current keyboard changes.
@@ -41,11 +40,9 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
             // before the stored values are read back.
             _editedKeyboard = Proxy.CVKContext.CurrentKeyboard;
             initUC();
+            // The handlers stay attached from the first build: reading the values fires them,
+            // which stores back the values read.
             ReadConfigs();
-            // The handlers were already attached on the first build, so each keyboard change
-            // attaches them again and one selection then writes the config once per attachment;
-            // the reads above also fire the handlers already attached.
-            subscribToEvents();
         }
         #region initUC
         private void initUC()
@@ -80,7 +77,7 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
 
             //fill the context key combobox and select the current context key.
             {
-                int indexContextKeyComboBox = 0;
+                int indexContextKeyComboBox = -1;
                 foreach (VKeyboardZone zone in CVKContext.CurrentKeyboard.Zones)
                 {
                     foreach (VKey key in zone)
@@ -90,11 +87,6 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
                             indexContextKeyComboBox = index;
                     }
                 }
-                // The preselection happens before "none" is appended, so with no key flagged the
-                // first key of the first zone is shown as selected rather than "none"; the
-                // handlers are not subscribed yet on first build, so this selection writes no
-                // config then.
-                _uc.ContextKeyComboBox.SelectedIndex = indexContextKeyComboBox;
                 // "none" goes last in the context, shift, caps, alt and ctrl lists, while the zone
                 // list starts with it; any code that maps a choice back by index has to allow for
                 // that order.
@@ -103,6 +95,9 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
                 _uc.CapsComboBox.Items.Add("none");
                 _uc.AltComboBox.Items.Add("none");
                 _uc.CtrlComboBox.Items.Add("none");
+                // With no key flagged "none" is selected; the handlers are not subscribed yet on
+                // first build, so this selection writes no config then.
+                _uc.ContextKeyComboBox.SelectedIndex = indexContextKeyComboBox < 0 ? _uc.ContextKeyComboBox.Items.Count - 1 : indexContextKeyComboBox;
             }
         }
         #endregion
@@ -182,24 +177,27 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
         /// </summary>
         private void LoadDynamicsKeys()
         {
+            List<KeyValuePair<int, ListViewItem>> items = new List<KeyValuePair<int, ListViewItem>>();
             foreach (VKeyboardZone zone in Proxy.CVKContext.CurrentKeyboard.Zones)
             {
                 foreach (VKey key in zone)
                 {
                     if (EditedProxy.Config[key]["DynamicKeysIndex"] != null)
                     {
-                        // The stored index is read but list order comes from zone and key
-                        // enumeration order, not from this value.
+                        // The list is shown in the order of the stored indexes.
                         int index = (int)EditedProxy.Config[key]["DynamicKeysIndex"];
 
                         //create a listeviewitem for a key
                         string textKey = key.Default.UpLabel == string.Empty ? Resources.noKeyLabel : key.Default.UpLabel;
                         ListViewItem li = new ListViewItem(textKey);
                         li.Tag = key;
-                        _uc.DynamicsKeysListView.Items.Add(li);
+                        items.Add(new KeyValuePair<int, ListViewItem>(index, li));
                     }
                 }
             }
+            items.Sort((a, b) => a.Key.CompareTo(b.Key));
+            _uc.DynamicsKeysListView.Items.Clear();
+            foreach (KeyValuePair<int, ListViewItem> item in items) _uc.DynamicsKeysListView.Items.Add(item.Value);
         }
         #region button click events
 

@@ -4,13 +4,12 @@ using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using CVK.Services;
 using System.Drawing;
-using CVKServices.ConfigStorage;
 
 namespace PRIVOLIA.StandardPlugins
 {
-    [CVKPluginInfo(
+    [PRIVOLIAPluginInfo(
             "{0BAF307A-7B50-4b5d-84EC-620876E80C7B}",
-            DefaultPluginStatus = CVKPluginStatus.Active,
+            DefaultPluginStatus = PRIVOLIAPluginStatus.Manual,
             Version = "1.0",
             Categories = new[]
           {
@@ -86,7 +85,7 @@ namespace PRIVOLIA.StandardPlugins
         /// <summary>
         /// Service de Scroller
         /// </summary>
-        [Service(Requires = PluginRequirements.MayExist)]
+        [Service(Requires = PluginRequirements.OptionalTryStart)]
         public IScrollerService Scroller { get; set; }
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using PRIVOLIA.Kernel.Plugin;
-using PRIVOLIA.Services;
+using CVK.Services;
 
 namespace PRIVOLIA.StandardPlugins
 {
@@ -508,12 +508,12 @@ namespace PRIVOLIA.StandardPlugins
             {
                 if (_isDraging)
                 {
-                    _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+                    _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
                     _isDraging = false;
                 }
                 else
                 {
-                    _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+                    _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
                     _isDraging = true;
                 }
             }

@@ -6,9 +6,9 @@ using System.Windows.Forms;
 
 namespace PRIVOLIA.StandardPlugins.RepeaterPlugin
 {
-    [CVKPluginEditorInfo( "{4E6600C4-FFD7-4741-B6AD-8FEF5B44266F}", EditorOf = "{2F01C819-0D9A-438d-AF3B-F115091FAB70}",
+    [PRIVOLIAPluginEditorInfo( "{4E6600C4-FFD7-4741-B6AD-8FEF5B44266F}", EditorOf = "{2F01C819-0D9A-438d-AF3B-F115091FAB70}",
        PublicName = "Command Repeater Editor", Categories = new string[] { "Editor" },
-      Version = "1.0.0", AvailableTypes = ( CVKTypeDescriptor.Keyboard | CVKTypeDescriptor.User ) )]
+      Version = "1.0.0", AvailableTypes = ( PRIVOLIATypeDescriptor.VKeyboard | PRIVOLIATypeDescriptor.User ) )]
 
     public class RepeatEditorPlugin : CVKPluginEditorBase
     {
@@ -20,16 +20,16 @@ namespace PRIVOLIA.StandardPlugins.RepeaterPlugin
         #endregion
 
         public override System.Windows.Forms.Panel CreatePanel( 
-                                                    CVKTypeDescriptor type,
+                                                    PRIVOLIATypeDescriptor type,
                                                     object o )
         {
             ( EditedProxy.Instance as RepeaterPlugin ).LoadDefaultUserConfiguration();
 
             // For any other type _config stays as before, possibly null, and initUserControl would
             // then fail.
-            if( type == CVKTypeDescriptor.Keyboard  )
+            if( type == PRIVOLIATypeDescriptor.VKeyboard  )
                 _config = EditedProxy.Config[ (VKeyboard) o ];
-            else if( type == CVKTypeDescriptor.User )
+            else if( type == PRIVOLIATypeDescriptor.User )
                 _config = EditedProxy.Config.User;
 
 

@@ -7,10 +7,10 @@ using PRIVOLIA.Kernel;
 
 namespace PRIVOLIA.StandardPlugins.RepeaterPlugin
 {
-    [CVKPluginInfo( "{2F01C819-0D9A-438d-AF3B-F115091FAB70}",
+    [PRIVOLIAPluginInfo( "{2F01C819-0D9A-438d-AF3B-F115091FAB70}",
                      Categories = new string[] { "Accessibility" },
                      Version = "1.0",
-                     DefaultPluginStatus = CVKPluginStatus.Active )]
+                     DefaultPluginStatus = PRIVOLIAPluginStatus.AutomaticStart )]
     
     public class RepeaterPlugin : CVKPluginBase
     {
@@ -109,6 +109,7 @@ namespace PRIVOLIA.StandardPlugins.RepeaterPlugin
             // Must run before the timer is disposed so a late key event cannot start a disposed
             // timer.
             UnRegistersFromKeyboard( Proxy.CVKContext.CurrentKeyboard );
+            Proxy.CVKContext.CurrentKeyboardChanged -= new CurrentKeyboardChangedEventHandler( OnCurrentKeyboardChanged );
             _repeatingTimer.Tick -= SendTheCommand;
             _repeatingTimer.Dispose();
         }

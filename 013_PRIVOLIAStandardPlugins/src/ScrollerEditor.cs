@@ -2,15 +2,13 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.CompilerServices;
-using PRIVOLIA.Model;
-using PRIVOLIA.Context;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 
 namespace PRIVOLIA.StandardPlugins
 {
-	[PRIVOLIAPluginEditorInfo("{C3525A43-8002-4c6d-9F75-C3524A64ACBE}", AvailableTypes = PRIVOLIATypeDescriptor.User | PRIVOLIATypeDescriptor.Zone, EditorOf = "{94B4D3F2-EDDB-4a91-9740-D8FA6926643E}", PublicName = "Scroller editor", Categories = new string[] { "Editor" })]
-	public class ScrollerEditor : PRIVOLIAPluginEditorBase
+	[PRIVOLIAPluginEditorInfo("{C3525A43-8002-4c6d-9F75-C3524A64ACBE}", AvailableTypes = PRIVOLIATypeDescriptor.User | PRIVOLIATypeDescriptor.VKeyboardZone, EditorOf = "{94B4D3F2-EDDB-4a91-9740-D8FA6926643E}", PublicName = "Scroller editor", Categories = new string[] { "Editor" })]
+	public class ScrollerEditor : CVKPluginEditorBase
 	{
 		ScrollerPlugin EditedPlugin { get { return this.EditedProxy.Instance as ScrollerPlugin; } }
 
@@ -27,7 +25,7 @@ namespace PRIVOLIA.StandardPlugins
 				p.Size = uc.Size;
 				return p;
 			}
-            if (type == PRIVOLIATypeDescriptor.Zone)
+            if (type == PRIVOLIATypeDescriptor.VKeyboardZone)
             {               
                 ScrollerEditorZoneControl uc = new ScrollerEditorZoneControl(EditedPlugin, (VKeyboardZone)o);
                 p.Controls.Add(uc);

@@ -3,8 +3,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using PRIVOLIA.Model;
-using PRIVOLIA.Context;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 
@@ -26,7 +24,7 @@ namespace PRIVOLIA.StandardPlugins
 		IList<VKey> _keys;
 		IList<VKeyboardZone> _zones;
 		IList<VKey> _result;
-		PRIVOLIAContext _ctx;
+		CVKContext _ctx;
 		object _lock = new object();
 
 		/// <summary>
@@ -57,7 +55,7 @@ namespace PRIVOLIA.StandardPlugins
 		void Reset()
 		{
 			_loops = 0;
-			_index = 0;
+			_index = -1;
 			_keys.Clear();
 			_zones.Clear();
 			_bZone = true;

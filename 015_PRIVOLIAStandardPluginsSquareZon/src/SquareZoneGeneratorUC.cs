@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using PRIVOLIA.Services;
+using CVK.Services;
 using PRIVOLIA.StandardPlugins.SquareZoneGenerator.Properties;
 
 namespace PRIVOLIA.StandardPlugins.SquareZoneGenerator
@@ -34,7 +34,7 @@ namespace PRIVOLIA.StandardPlugins.SquareZoneGenerator
 		/// </summary>
 		private void Synchronize()
 		{
-			this.ZoneComboBox.SelectedText = this._squareBlocksOfKeys.ZoneName;
+			this.ZoneComboBox.Text = this._squareBlocksOfKeys.ZoneName;
 			this.columsNumericUpDown.Value = this._squareBlocksOfKeys.Columns;
 			this.RowsNumericUpDown.Value = this._squareBlocksOfKeys.Rows;
 			this.HeightNumericUpDown.Value = this._squareBlocksOfKeys.keysHeight;

@@ -14,8 +14,8 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
     /// <summary>
     /// This class handles the highlighting keys system
     /// </summary>
-    [CVKPluginInfo("{A84343CD-EC73-4af3-A2D7-A502A4B216AE}", 
-        DefaultPluginStatus=CVKPluginStatus.Disabled, 
+    [PRIVOLIAPluginInfo("{A84343CD-EC73-4af3-A2D7-A502A4B216AE}", 
+        DefaultPluginStatus=PRIVOLIAPluginStatus.Disabled, 
         Version = "0.1", Categories = new string[] { "Accessibility" })]
     public class TurboScrollPlugin : CVKPluginBase
     {
@@ -46,28 +46,28 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
 
         #region Services
 
-        [Service(Requires = PluginRequirements.NewInstance)]
+        [Service(Requires = PluginRequirements.OptionalTryStart)]
         public IPointerDeviceDriver PointerDeviceDriver
         {
             get { return _PointerDeviceDriver; }
             set { _PointerDeviceDriver = value; }
         }
 
-        [Service(Requires = PluginRequirements.NewInstance)]
+        [Service(Requires = PluginRequirements.OptionalTryStart)]
         public IKeyHighLighterService HighLighter
         {
             get { return _highLighter; }
             set { _highLighter = value; }
         }
 
-        [Service(Requires = PluginRequirements.NewInstance)]
+        [Service(Requires = PluginRequirements.OptionalTryStart)]
         public IKeyboardListenerService KeyboardListenerService
         {
             get { return _keyboardListener; }
             set { _keyboardListener = value; }
         }
 
-        [Service(Requires = PluginRequirements.NewInstance)]
+        [Service(Requires = PluginRequirements.OptionalTryStart)]
         public ILogService LogService
         {
             get { return _logger; }

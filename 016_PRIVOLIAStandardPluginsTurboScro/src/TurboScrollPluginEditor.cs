@@ -8,10 +8,10 @@ using PRIVOLIA.StandardPlugins.TurboScrollPlugin.Properties;
 
 namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
 {
-    [CVKPluginEditorInfo("{D6D9C441-4561-43ad-85B2-605D30973252}",
+    [PRIVOLIAPluginEditorInfo("{D6D9C441-4561-43ad-85B2-605D30973252}",
             EditorOf = "{A84343CD-EC73-4af3-A2D7-A502A4B216AE}",
             PublicName = "TurboScrollPluginEditorPanel",
-            AvailableTypes = CVKTypeDescriptor.Application,
+            AvailableTypes = PRIVOLIATypeDescriptor.User,
             Categories = new string[] { "Editor" })]
     public class TurboScrollPluginEditor : CVKPluginEditorBase
     {
@@ -22,20 +22,20 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
         ICommandManagerService _commandManager;
         Timer _timer;
 
-        [Service(Requires = PluginRequirements.Proxy)]
+        [Service(Requires = PluginRequirements.MustExistAndRun)]
         public IKeyHighLighterService HighLighter
         {
             get { return _highLighter; }
             set { _highLighter = value; }
         }
-        [Service(Requires = PluginRequirements.Proxy)]
+        [Service(Requires = PluginRequirements.MustExistAndRun)]
         public ICommandManagerService CommandManager
         {
             get { return _commandManager; }
             set { _commandManager = value; }
         }
 
-        public override Panel CreatePanel(CVKTypeDescriptor type, object o)
+        public override Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
         {
             // CreatePanel makes sure defaults and indices exist before the controls read them,
             // since the casts below would otherwise fail.
@@ -179,19 +179,18 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
         /// <param name="e"></param>
         void SpeedChanged(object sender, EventArgs e)
         {
-            // The value typed in is saved first, and only then checked against TimeLimit. A value
-            // that is too low is corrected on the control, and that corrected value is saved on
-            // its next focus loss.
-            if (sender == _userControl.fastSpeedNumericUpDown)
-                EditedProxy.Config.User["fastSpeed"] = (int)_userControl.fastSpeedNumericUpDown.Value;
-            else
-                EditedProxy.Config.User["lowSpeed"] = (int)_userControl.lowSpeedNumericUpDown.Value;
-
+            // The value typed in is checked against TimeLimit first: a value that is too low is
+            // corrected on the control, and the corrected value is saved.
             if ((sender as NumericUpDown).Value < HighLighter.TimeLimit)
             {
                 MessageBox.Show(Resources.errorSpeedChanged + " " + HighLighter.TimeLimit + " ms.");
                 (sender as NumericUpDown).Value = HighLighter.TimeLimit;
             }
+
+            if (sender == _userControl.fastSpeedNumericUpDown)
+                EditedProxy.Config.User["fastSpeed"] = (int)_userControl.fastSpeedNumericUpDown.Value;
+            else
+                EditedProxy.Config.User["lowSpeed"] = (int)_userControl.lowSpeedNumericUpDown.Value;
         }
 
         /// <summary>

@@ -20,14 +20,14 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 	/// <summary>
     /// Plugin "Visual Editor" de CVK.
     /// </summary>
-    [CVKPluginEditorInfo(
+    [PRIVOLIAPluginEditorInfo(
 		"{91BA5107-1553-1c53-6680-07A20B4228C0}",
 		PublicName = "Visual Editor", //Nom public de l'éditeur.
 		Version = "1.0", //Version de l'éditeur.
-        DefaultPluginStatus = CVKPluginStatus.SuggestedDefault,
+        DefaultPluginStatus = PRIVOLIAPluginStatus.Manual,
 		Categories = new string[] { "Visual" }, //Catégorie dans laquelle cet éditeur doit être classé.
 		EditorOf = "{28DA9022-E77C-41e6-807C-85119B07E70B}", //Editeur d'un plugin en live dont le GUID est le suivant.
-		AvailableTypes = CVKTypeDescriptor.All, //Cet éditeur peut éditer tous les types.
+		AvailableTypes = PRIVOLIATypeDescriptor.all, //Cet éditeur peut éditer tous les types.
 		Description = "Editeur visuel pour éditer et créer des claviers personnalisés" //Description de l'éditeur.
 		)]
 	public class VisualEditor : CVKPluginEditorBase
@@ -172,10 +172,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			EditedProxy.Config.User["VisualEditorRatio"] = (float)_editorWindow.ratioBar.Value / 4;
 
 			Proxy.CVKContext.CurrentKeyboardChanged += new CurrentKeyboardChangedEventHandler(CVKContext_CurrentKeyboardChanged);
+			Proxy.CVKContext.CurrentKeyboardChanged += new CurrentKeyboardChangedEventHandler(OnKeyboardChanged);
 
             
 
-			// These subscriptions are attached only to the keyboard current at start.
+			// OnKeyboardChanged moves these subscriptions to each new current keyboard.
 			_currentKeyboard.ZoneRenamed += new VKeyboardZoneEventHandler(CurrentKeyboard_ZoneChanged);
 			_currentKeyboard.ZoneRemoved += new VKeyboardZoneEventHandler(CurrentKeyboard_ZoneChanged);
 			_currentKeyboard.ZoneAdded += new VKeyboardZoneEventHandler(CurrentKeyboard_ZoneChanged);
@@ -251,6 +252,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 			_editorWindow.KeyDown -= new KeyEventHandler(OnKeyDown);
 			_editorWindow.KeyUp -= new KeyEventHandler(OnKeyUp);
+			Proxy.CVKContext.CurrentKeyboardChanged -= new CurrentKeyboardChangedEventHandler(OnKeyboardChanged);
 
 			// Stopping the editor always saves the context back to its current file before closing
 			// the windows.
@@ -260,7 +262,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		}
 
 		//Méthode pour définir le périphérique de pointage.
-		[Service(Requires = PluginRequirements.Present)]
+		[Service(Requires = PluginRequirements.MustExist)]
 		public IPointerDeviceDriver PointerDeviceDriver
 		{
 			get
@@ -383,7 +385,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			{
 				kr.KeyDownImage = EditedProxy.Config.FindClosestValue("DownImage", kr.KeyLayout) as System.Drawing.Image;
 				kr.KeyUpImage = EditedProxy.Config.FindClosestValue("UpImage", kr.KeyLayout) as System.Drawing.Image;
-				kr.KeyLabelColor = (System.Drawing.Color)EditedProxy.Config.FindClosestValue("FontColor", kr.KeyLayout);
+				kr.KeyLabelColor = EditedProxy.Config.FindClosestValue("FontColor", kr.KeyLayout) as System.Drawing.Color? ?? System.Drawing.Color.Black;
 				kr.KeyLabelFont = EditedProxy.Config.FindClosestValue("Font", kr.KeyLayout) as System.Drawing.Font;
 			}
 			catch { }
@@ -456,7 +458,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 						if (key.Current.CurrentLayout != null)
 						{
 							layout = key.Current.CurrentLayout;
-							keyRend.KeyLabelColor = (System.Drawing.Color)EditedProxy.Config.FindClosestValue("FontColor", layout);
+							keyRend.KeyLabelColor = EditedProxy.Config.FindClosestValue("FontColor", layout) as System.Drawing.Color? ?? System.Drawing.Color.Black;
 							keyRend.KeyLabelFont = EditedProxy.Config.FindClosestValue("Font", layout) as System.Drawing.Font;
 						}
 						keyRend.Update();
@@ -481,7 +483,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 					KeyRenderer keyRenderer = new KeyRenderer(key, (float)EditedProxy.Config.User["VisualEditorRatio"]);
 					keyRenderer.KeyDownImage = EditedProxy.Config.FindClosestValue("DownImage", keyRenderer.KeyLayout) as System.Drawing.Image;
 					keyRenderer.KeyUpImage = EditedProxy.Config.FindClosestValue("UpImage", keyRenderer.KeyLayout) as System.Drawing.Image;
-					keyRenderer.KeyLabelColor = (System.Drawing.Color)EditedProxy.Config.FindClosestValue("FontColor", keyRenderer.KeyLayout);
+					keyRenderer.KeyLabelColor = EditedProxy.Config.FindClosestValue("FontColor", keyRenderer.KeyLayout) as System.Drawing.Color? ?? System.Drawing.Color.Black;
 					keyRenderer.KeyLabelFont = EditedProxy.Config.FindClosestValue("Font", keyRenderer.KeyLayout) as System.Drawing.Font;
 
 
@@ -568,6 +570,8 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			else if (CVKContext.Count.ToString() != "0")
 			{
                 CVKContext.Remove(_currentKeyboard.Name.ToString());
+                // Removing the current keyboard leaves none current: the first one left takes its place.
+                CVKContext.CurrentKeyboard = new List<VKeyboard>(CVKContext)[0];
 
                 _currentKeyboard = CVKContext.CurrentKeyboard;
 				EditedProxy.Config.User["VisualEditorRatio"] = (float)_editorWindow.ratioBar.Value / 4;
@@ -705,7 +709,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 		void SelectAZoneAndAddAVKey_MouseClick(object sender, MouseEventArgs e)
 		{
-			if (_selectAZoneForm.listBox_selectAZone.SelectedItem.ToString() != null)
+			if (_selectAZoneForm.listBox_selectAZone.SelectedItem != null)
 			{	
 				foreach (VKeyboardZone zone in _currentKeyboard.Zones)
 				{
@@ -729,7 +733,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 		void SelectAZoneAndPasteVKeyBuffer_MouseClick(object sender, MouseEventArgs e)
 		{
-			if (_selectAZoneForm.listBox_selectAZone.SelectedItem.ToString() != null)
+			if (_selectAZoneForm.listBox_selectAZone.SelectedItem != null)
 			{
 				foreach (VKeyboardZone zone in _currentKeyboard.Zones)
 				{
@@ -753,7 +757,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		void DeleteAZone_MouseClick(object sender, MouseEventArgs e)
 		{
 
-            if (_editorWindow.BoxZones.SelectedText != null)
+            if (_editorWindow.BoxZones.SelectedItem != null)
 			{
 				if (_selectedKeyRenderers != null)
 				{
@@ -774,7 +778,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				}
 				// Only the selected key renderers are detached and removed from their zones before
 				// the zone itself is removed by name.
-				_currentKeyboard.RemoveZone(_editorWindow.BoxZones.SelectedText);
+				_currentKeyboard.RemoveZone(_editorWindow.BoxZones.SelectedItem.ToString());
 			}
 
 			_editorWindow.BoxZones.Items.Clear();
@@ -879,7 +883,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		}
 
 
-        [Service(Requires = PluginRequirements.None)]
+        [Service(Requires = PluginRequirements.Optional)]
 		public ISquareZoneGeneratorService SquareZoneGeneratorService
 		{
 			get
@@ -1135,6 +1139,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				e.CurrentKeyboard.ZoneAdded += new VKeyboardZoneEventHandler(CurrentKeyboard_ZoneChanged);
 				e.CurrentKeyboard.KeyPropertyChanged += new VKeyPropertyEventHandler(OnKeyPropertyChanged);
 
+				_currentKeyboard = e.CurrentKeyboard;
 				InitializeKeyboard(_currentKeyboard);
 			}
 			UpdateZoneNamesVisualEditorForm();
@@ -1461,10 +1466,6 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			{
 				_ctrlSelection = true;
 			}
-
-			// Any key press clears the zone combo box selection, so keyboard editing works on the
-			// current key selection, not on a zone.
-			_editorWindow.BoxZones.SelectedItem = null;
 
 			if (_selectedKeyRenderers.Count > 0)
 			{
@@ -1910,12 +1911,12 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				_extensionWindow.tabPageLayoutExtensions.Controls.Clear();
 
 				VKeyboardLayout layout = (VKeyboardLayout)objectToEdit;
-				UserControl layoutCtrl = CreateExtensionPanel(CVKTypeDescriptor.KeyboardLayout, layout);
+				UserControl layoutCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VKeyboardLayout, layout);
 				_extensionWindow.tabPageLayoutExtensions.Text = "Keyboard layout extensions";
 
 
 				VKeyboard vkbd = layout.VKeyboard;
-				UserControl vkbdCtrl = CreateExtensionPanel(CVKTypeDescriptor.Keyboard, vkbd);
+				UserControl vkbdCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VKeyboard, vkbd);
 				_extensionWindow.tabPageExtensions.Text = "Keyboard extensions";
 
 
@@ -1931,13 +1932,13 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				// A handler is added on every call, so showing the same key again subscribes it
 				// again.
 				vklayout.Current.KeyPropertyChanged += new VKeyPropertyEventHandler(OnKeyPropertyChanged);
-				UserControl vklayoutCtrl = CreateExtensionPanel(CVKTypeDescriptor.KeyLayout, vklayout);
+				UserControl vklayoutCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VKeyLayout, vklayout);
 				_extensionWindow.tabPageLayoutExtensions.Text = "Key layout extensions";
 
 
 				VKey vkey = vklayout.VKey;
 				vkey.Current.KeyPropertyChanged += new VKeyPropertyEventHandler(OnKeyPropertyChanged);
-				UserControl vkeyCtrl = CreateExtensionPanel(CVKTypeDescriptor.Key, vkey);
+				UserControl vkeyCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VKey, vkey);
 				_extensionWindow.tabPageExtensions.Text = "Key extensions";
 
 
@@ -1949,7 +1950,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				// The zone panel is built for _selectedZone, not for the argument. The two are the
 				// same for the only caller.
 				VKeyboardZone vkeyboardzone = _selectedZone;
-				UserControl vkeyboardzoneCtrl = CreateExtensionPanel(CVKTypeDescriptor.KeyboardZone, vkeyboardzone);
+				UserControl vkeyboardzoneCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VKeyboardZone, vkeyboardzone);
 				_extensionWindow.tabPageExtensions.Text = "Zone extensions";
 				_extensionWindow.tabPageLayoutExtensions.Text = "--";
 				_extensionWindow.tabPageExtensions.Controls.Add(vkeyboardzoneCtrl);
@@ -1964,7 +1965,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		/// <param name="MyCVKTypeDescriptor"></param>
 		/// <param name="CVKObjectTarget"></param>
 		/// <returns></returns>
-		public UserControl CreateExtensionPanel(CVKTypeDescriptor MyCVKTypeDescriptor, Object CVKObjectTarget)
+		public UserControl CreateExtensionPanel(PRIVOLIATypeDescriptor MyCVKTypeDescriptor, Object CVKObjectTarget)
 		{
 			UserControl UShow;
 			// GetEditorPlugins is called twice, once for the count and once for the loop. When no
@@ -1972,7 +1973,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			if (_currentContext.PluginManager.GetEditorPlugins(MyCVKTypeDescriptor, Guid.Empty).Count != 0)
 			{
 				VisualEditorPluginExtension Panel = new VisualEditorPluginExtension();
-				foreach (CVKPluginStub PluginEditor in _currentContext.PluginManager.GetEditorPlugins(MyCVKTypeDescriptor, Guid.Empty))
+				foreach (PRIVOLIAPluginStub PluginEditor in _currentContext.PluginManager.GetEditorPlugins(MyCVKTypeDescriptor, Guid.Empty))
 				{
 					VisualEditorPluginExtensionPlugin PanelExtensionPlugin = new VisualEditorPluginExtensionPlugin();
 					System.Windows.Forms.Panel PluginPanel = PluginEditor.Edition.CreatePanel(MyCVKTypeDescriptor, CVKObjectTarget);
@@ -2025,7 +2026,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 		#region CVKPluginEditorBase Members
 
-		public override System.Windows.Forms.Panel CreatePanel(CVKTypeDescriptor type, object o)
+		public override System.Windows.Forms.Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
 		{
 			// This editor offers no panel of its own to other editors.
 			return null;

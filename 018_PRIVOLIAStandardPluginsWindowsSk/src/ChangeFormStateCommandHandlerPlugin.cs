@@ -2,8 +2,6 @@ using System;
 using PRIVOLIA.Kernel.Plugin;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Basic;
-using PRIVOLIA.Kernel.Event;
-using PRIVOLIA.Kernel.XMLSerialization;
 using CVK.Services;
 
 namespace PRIVOLIA.StandardPlugins.WindowsSkin
@@ -12,7 +10,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
     /// Turns "minimize" and "maximize" commands carrying a quoted form name into ChangingState and
     /// ChangeState events.
     /// </summary>
-    [CVKPluginInfo("{249741D1-C02A-49fe-9EA6-8CD65B555B3D}", 
+    [PRIVOLIAPluginInfo("{249741D1-C02A-49fe-9EA6-8CD65B555B3D}", 
         Version = "1.0", 
         PublicName = "Change Form State",
         Categories = new string[]{"Advanced"})]

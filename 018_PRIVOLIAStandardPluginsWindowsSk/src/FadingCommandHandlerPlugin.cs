@@ -10,7 +10,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
     /// Fading(name_of_form_fading, duration, initial_opacity, target_opacity) or UnFading
     /// and it is sends a Fading event or UnFading event throw Services.
     /// </summary>
-    [CVKPluginInfo("{A3DDF34E-8556-47af-9789-D2EF993D5EF9}", PublicName = "Fading Command Handler",
+    [PRIVOLIAPluginInfo("{A3DDF34E-8556-47af-9789-D2EF993D5EF9}", PublicName = "Fading Command Handler",
         Categories = new string[] { "Advanced" }, Version = "0.9")]
     public class FadingCommandHandlerPlugin : CVKCommandHandlerBase, IFadingCommandHandlerService,ICVKService
     {

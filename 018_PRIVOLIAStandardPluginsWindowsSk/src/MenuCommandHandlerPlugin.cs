@@ -1,15 +1,13 @@
 using System;
 using System.Windows.Forms;
-using PRIVOLIA.Kernel.Diagnostics;
 using PRIVOLIA.Kernel.Plugin;
-using PRIVOLIA.Kernel.Style;
 using PRIVOLIA.Kernel.Basic;
-using PRIVOLIA.Services;
+using CVK.Services;
 
 namespace PRIVOLIA.StandardPlugins.WindowsSkin
 {
     [PRIVOLIAPluginInfo("{292F2A33-FAFD-46f7-BCE2-9786FC422425}", PublicName="Menu Command Handler", Version="1.0", Description="Service that will raise en event when a Command Menu is parsed.", Categories=new String[]{"Advanced"})]
-    public class MenuCommandHandlerPlugin :  PRIVOLIACommandHandlerBase, IMenuCommandHandlerService
+    public class MenuCommandHandlerPlugin :  CVKCommandHandlerBase, IMenuCommandHandlerService
     {
         const string CMDMenu = "openMenu";
         #region IMenuCommandHandlerService implementation

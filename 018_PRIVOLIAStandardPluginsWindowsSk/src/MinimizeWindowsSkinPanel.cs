@@ -34,7 +34,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             maxiButton.Dock = DockStyle.Fill;
             maxiButton.BackgroundImageLayout = ImageLayout.Stretch;
             // Normal logo; MouseEnter swaps in the hover image and MouseLeave restores this one.
-            maxiButton.BackgroundImage = PRIVOLIA.GraphicBasic.Properties.R.logo_cvk_200x200;
+            maxiButton.BackgroundImage = PRIVOLIA.GraphicBasic.Properties.GraphicResources.logo_privolia_200x200;
 
             // The child PictureBox fills the panel and receives all mouse input, so each handler
             // re-raises the event on the panel for its subscribers.
@@ -71,12 +71,12 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         void maxiButton_MouseLeave(object sender, EventArgs e)
         {
-            maxiButton.BackgroundImage = PRIVOLIA.GraphicBasic.Properties.R.logo_cvk_200x200;
+            maxiButton.BackgroundImage = PRIVOLIA.GraphicBasic.Properties.GraphicResources.logo_privolia_200x200;
         }
 
         void maxiButton_MouseEnter(object sender, EventArgs e)
         {
-            maxiButton.BackgroundImage = PRIVOLIA.GraphicBasic.Properties.R.logo_cvk_200x200_over;
+            maxiButton.BackgroundImage = PRIVOLIA.GraphicBasic.Properties.GraphicResources.logo_privolia_200x200_over;
         }
         void maxiButton_MouseMove(object sender, MouseEventArgs e)
         {

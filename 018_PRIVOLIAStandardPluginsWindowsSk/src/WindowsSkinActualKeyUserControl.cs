@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
-using PRIVOLIA.Model;
 using System.Drawing;
 
 namespace PRIVOLIA.StandardPlugins.WindowsSkin

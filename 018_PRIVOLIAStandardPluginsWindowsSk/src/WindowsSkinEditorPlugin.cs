@@ -10,14 +10,14 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
     /// Registers this editor for the plugin with the EditorOf id; AvailableTypes lists the only
     /// descriptors CreatePanel builds a panel for.
     /// </summary>
-    [CVKPluginEditorInfo("{99CF66E5-95A9-4c65-A90F-3183E208A92C}", 
+    [PRIVOLIAPluginEditorInfo("{99CF66E5-95A9-4c65-A90F-3183E208A92C}", 
         Version = "1.0", 
         EditorOf = "{28DA9022-E77C-41e6-807C-85119B07E70B}",
                 AvailableTypes =
-                CVKTypeDescriptor.CVKFormFullscreen |
-                CVKTypeDescriptor.CVKXMLKeyboardSkin | 
-                CVKTypeDescriptor.CVKXMLKeySkin | 
-                CVKTypeDescriptor.CVKXMLActualKeySkin) 
+                PRIVOLIATypeDescriptor.User |
+                PRIVOLIATypeDescriptor.VKeyboardLayout | 
+                PRIVOLIATypeDescriptor.VKeyLayout | 
+                PRIVOLIATypeDescriptor.VActualKeyLayout) 
     ]
     public class WindowsSkinEditorPlugin : CVKPluginEditorBase
     {
@@ -25,12 +25,12 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         /// Returns a panel sized to the one user control it holds, or null for any type not in
         /// AvailableTypes.
         /// </summary>
-        override public Panel CreatePanel(CVKTypeDescriptor type, object o)
+        override public Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
         {
             Panel panel = new Panel();
             switch (type)
             {
-                case CVKTypeDescriptor.CVKFormFullscreen:
+                case PRIVOLIATypeDescriptor.User:
                     WindowsSkinUserControl skinControl = 
                         new WindowsSkinUserControl(EditedProxy);
                     panel.Size = skinControl.Size;
@@ -39,21 +39,21 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 
                 // The "as" cast yields null when o is not a VKeyboardLayout, so the control
                 // receives null rather than an exception being thrown here.
-                case CVKTypeDescriptor.CVKXMLKeyboardSkin:
+                case PRIVOLIATypeDescriptor.VKeyboardLayout:
                     WindowsSkinKeyboardUserControl keyboardSkinControl = 
                         new WindowsSkinKeyboardUserControl(EditedProxy, o as VKeyboardLayout);
                     panel.Size = keyboardSkinControl.Size;
                     panel.Controls.Add(keyboardSkinControl);
                     break;
                 
-                case CVKTypeDescriptor.CVKXMLKeySkin:
+                case PRIVOLIATypeDescriptor.VKeyLayout:
                     WindowsSkinKeyUserControl keySkinControl = 
                         new WindowsSkinKeyUserControl(EditedProxy, o as VKeyLayout);
                     panel.Size = keySkinControl.Size;
                     panel.Controls.Add(keySkinControl);
                     break;
 
-                case CVKTypeDescriptor.CVKXMLActualKeySkin:
+                case PRIVOLIATypeDescriptor.VActualKeyLayout:
                     WindowsSkinActualKeyUserControl actualkeySkinControl =
                         new WindowsSkinActualKeyUserControl(EditedProxy, o as VActualKeyLayout);
                         panel.Size = actualkeySkinControl.Size;

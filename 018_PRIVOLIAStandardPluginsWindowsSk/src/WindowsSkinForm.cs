@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PRIVOLIA.Kernel.Plugin;
 using System.Windows.Forms;
 using PRIVOLIA.GraphicBasic;
-using CVK.Context;
 using System.Resources;
 using PRIVOLIA.StandardPlugins.WindowsSkin.Res;
 using System.IO;
@@ -118,7 +117,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         private void OnExitMenuClick(object sender, EventArgs e)
         {
             // The application exits only on Yes.
-            if (MessageBox.Show(this, WindowsSkinPlugin.ExitMessage, "Confirmation", MessageBoxButtons.YesNo) == DialogResult.Yes)
+            if (MessageBox.Show(this, Res.WindowsSkinPlugin.ExitMessage, "Confirmation", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 _proxy.CVKContext.ExitApplication();
         }
 
@@ -265,14 +264,14 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // 
             // saveAsToolStripMenuItem
             // 
-            this.saveAsToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.R.action_save1;
+            this.saveAsToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.GraphicResources.action_save1;
             resources.ApplyResources(this.saveAsToolStripMenuItem, "saveAsToolStripMenuItem");
             this.saveAsToolStripMenuItem.Name = "saveAsToolStripMenuItem";
             this.saveAsToolStripMenuItem.Click += new System.EventHandler(this.SaveAsMenuClick);
             // 
             // loadToolStripMenuItem
             // 
-            this.loadToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.R.folder_new1;
+            this.loadToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.GraphicResources.folder_new1;
             resources.ApplyResources(this.loadToolStripMenuItem, "loadToolStripMenuItem");
             this.loadToolStripMenuItem.Name = "loadToolStripMenuItem";
             this.loadToolStripMenuItem.Click += new System.EventHandler(this.LoadMenuClick);
@@ -284,7 +283,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // 
             // toolStripMenuItem1
             // 
-            this.toolStripMenuItem1.Image = global::PRIVOLIA.GraphicBasic.Properties.R.icon_component;
+            this.toolStripMenuItem1.Image = global::PRIVOLIA.GraphicBasic.Properties.GraphicResources.icon_component;
             this.toolStripMenuItem1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.skinConfigurationToolStripMenuItem,
             this.extensionsToolStripMenuItem});
@@ -293,14 +292,14 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // 
             // skinConfigurationToolStripMenuItem
             // 
-            this.skinConfigurationToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.R.icon_extension;
+            this.skinConfigurationToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.GraphicResources.icon_extension;
             resources.ApplyResources(this.skinConfigurationToolStripMenuItem, "skinConfigurationToolStripMenuItem");
             this.skinConfigurationToolStripMenuItem.Name = "skinConfigurationToolStripMenuItem";
             this.skinConfigurationToolStripMenuItem.Click += new System.EventHandler(this.OnSkinConfigurationMenuClick);
             // 
             // extensionsToolStripMenuItem
             // 
-            this.extensionsToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.R.list_extensions;
+            this.extensionsToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.GraphicResources.list_extensions;
             resources.ApplyResources(this.extensionsToolStripMenuItem, "extensionsToolStripMenuItem");
             this.extensionsToolStripMenuItem.Name = "extensionsToolStripMenuItem";
             // 
@@ -311,7 +310,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // 
             // exitToolStripMenuItem
             // 
-            this.exitToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.R.action_stop;
+            this.exitToolStripMenuItem.Image = global::PRIVOLIA.GraphicBasic.Properties.GraphicResources.action_stop;
             resources.ApplyResources(this.exitToolStripMenuItem, "exitToolStripMenuItem");
             this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
             this.exitToolStripMenuItem.Click += new System.EventHandler(this.OnExitMenuClick);
@@ -347,10 +346,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             get
             {
 
-                // Same rule as RealSkinLocation: the client size captured by MinimizeMe, or the
-                // current one when nothing was captured.
+                // Same rule as RealSkinLocation: the size captured by MinimizeMe, or the current
+                // one when nothing was captured. FindBestSize restores it as the window's Size.
                 if (_skinSize == Size.Empty)
-                    return this.ClientSize;
+                    return this.Size;
                 return _skinSize;
             }
         }
@@ -359,7 +358,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // Captured before the window shrinks, because MaximizeMe restores exactly these
             // values.
             _skinLocation = this.Location;
-            _skinSize = ClientSize;
+            _skinSize = Size;
 
             // Puts the window 180 px from the bottom-right of the working area; with the 150 px
             // MinimumSize this leaves a 30 px margin. Example: a 1920x1040 area gives (1740, 860).
@@ -371,7 +370,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         internal void MaximizeMe()
         {
             this.Location = _skinLocation;
-            this.ClientSize = _skinSize;
+            this.Size = _skinSize;
             this.ShowBorder = true;
         }
 

@@ -468,10 +468,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         internal void ShowLabelOfThisKey(bool show, VKeyLayout editedVKeyLayout)
         {
             if (show)
-                _keys[editedVKeyLayout.VKey].Show();
+                _keys[editedVKeyLayout.VKey].KeyLabel.Show();
 
             else
-                _keys[editedVKeyLayout.VKey].Hide();
+                _keys[editedVKeyLayout.VKey].KeyLabel.Hide();
                
         }
 

@@ -13,9 +13,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
     /// <summary>
     /// Classe implémentant les fonctionnalités d'un skin standard du CVK.
     /// </summary>
-    [CVKPluginInfo("{28DA9022-E77C-41e6-807C-85119B07E70B}",
+    [PRIVOLIAPluginInfo("{28DA9022-E77C-41e6-807C-85119B07E70B}",
         PublicName = "aaaa",
-        DefaultPluginStatus = CVKPluginStatus.Autostart,
+        DefaultPluginStatus = PRIVOLIAPluginStatus.AutomaticStart,
         Version = "1.0",
         Categories = new string[] { "Visual" }
         )]
@@ -70,7 +70,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
         }
 
-        [Service(Requires = PluginRequirements.RequireAndBindingRuntime)]
+        [Service(Requires = PluginRequirements.MustExistAndRun)]
         public IMenuCommandHandlerService Menu
         {
             get
@@ -296,7 +296,6 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // Handlers are attached after the initial setup, so the setup itself raises no
             // redundant relayout.
             Proxy.CVKContext.CurrentKeyboardChanged += OnKeyboardChanged;
-            Proxy.CVKContext.CurrentKeyboard.CurrentLayoutChanged += CurrentKeyboard_CurrentLayoutChanged;
             KeyboardEventRegistration(Proxy.CVKContext.CurrentKeyboard);
             MouseEventRegistration();
         }
@@ -343,6 +342,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 keyboard.KeyPropertyChanged += OnKeyPropertyChanged;
                 keyboard.ZoneAdded += OnKeyboardStructChange;
                 keyboard.ZoneRemoved += OnKeyboardStructChange;
+                keyboard.CurrentLayoutChanged += CurrentKeyboard_CurrentLayoutChanged;
                 keyboard.CurrentLayoutChanged += OnKeyboardStructChange;
                 keyboard.SizeChanged += OnKeyboardSizeChanged;
             }
@@ -435,15 +435,18 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             _wsForm.ClientSizeChanged -= OnFormClientSizeChanged;
             _wsForm.FormClosing -= OnFormClosing;
             _wsForm.LocationChanged -= OnLocationChanged;
-            _skinManager.SkinInfoChanged -= OnSkinInfoChanged;
-            _pointerDeviceDriver.PointerButtonDown -= OnPointerButtonDown;
-            _pointerDeviceDriver.PointerButtonUp -= OnPointerButtonUp;
+            if (_pointerDeviceDriver != null)
+            {
+                _pointerDeviceDriver.PointerButtonDown -= OnPointerButtonDown;
+                _pointerDeviceDriver.PointerButtonUp -= OnPointerButtonUp;
+            }
             // The form is disposed here, so anything touching _wsForm after Stop must run only
             // after a new Start.
             _wsForm.Dispose();
             _wsForm = null;
             if (_skinManager != null)
             {
+            _skinManager.SkinInfoChanged -= OnSkinInfoChanged;
             _skinManager.FocusedSkin = null;
             }
         }
@@ -466,6 +469,8 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             keyboard.LayoutRemoved -= OnKeyboardStructChange;
             keyboard.LayoutRenamed -= OnKeyboardStructChange;
             keyboard.CurrentLayoutChanged -= OnKeyboardStructChange;
+            keyboard.CurrentLayoutChanged -= CurrentKeyboard_CurrentLayoutChanged;
+            keyboard.SizeChanged -= OnKeyboardSizeChanged;
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using PRIVOLIA.Kernel.Plugin;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Basic;
-using PRIVOLIA.Kernel.Event;
 using CVK.Services;
 
 namespace PRIVOLIA.StandardPlugins.WindowsSkin
@@ -11,7 +10,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
     /// Raises ZoomAction only after a zoom command has been sent, never while it is still being
     /// sent.
     /// </summary>
-    [CVKPluginInfo("{26BED2EA-A736-4663-89F0-ABF245867564}", 
+    [PRIVOLIAPluginInfo("{26BED2EA-A736-4663-89F0-ABF245867564}", 
         PublicName = "Zoom Action Command Handler",
         Version = "1.0", 
         Categories = new string[]{"Advanced"})]

@@ -10,7 +10,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
     /// Settings panel for the plugin. EditorOf holds the plugin's GUID, which links this editor to
     /// the plugin.
     /// </summary>
-    [CVKPluginEditorInfo("{1827A0BA-1C9D-41a6-A75B-0CDF95DE61C1}", EditorOf= "{4859726A-D6A8-4545-8DE7-A84A406B70C0}", PublicName ="Basic word predictor editor", AvailableTypes= CVKTypeDescriptor.cvktypedescriptor_Panel, Categories=new[]{"Editor"})]
+    [PRIVOLIAPluginEditorInfo("{1827A0BA-1C9D-41a6-A75B-0CDF95DE61C1}", EditorOf= "{4859726A-D6A8-4545-8DE7-A84A406B70C0}", PublicName ="Basic word predictor editor", AvailableTypes= PRIVOLIATypeDescriptor.User, Categories=new[]{"Editor"})]
     public class WordPredictorBasicEditor : CVKPluginEditorBase
     {
         private WordPredictorBasicEditorUC _uc;
@@ -18,7 +18,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
 
         #region service LogService
         private CVK.Services.ILogService _logger = null;
-        [PRIVOLIA.Kernel.Plugin.ServiceAttribute(Requires = PluginRequirements.Must)]
+        [PRIVOLIA.Kernel.Plugin.ServiceAttribute(Requires = PluginRequirements.MustExist)]
         public CVK.Services.ILogService LogService
         {
             get
@@ -45,7 +45,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         #endregion
         // InitConfig is called first so that the two config keys read below exist, even if the
         // plugin has never started.
-        public override Panel CreatePanel(CVKTypeDescriptor type, object o)
+        public override Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
         {
             this.AddLogLine("CreatePanel");
             (this.EditedProxy.Instance as WordPredictorBasicPlugin).InitConfig();
@@ -138,6 +138,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             if (this.EditedProxy.IsRunning)
             {
                 (this.EditedProxy.Instance as WordPredictorBasicPlugin).LoadDictionary();
+                this.loadUserWordList();
             }
         }
         private void AutoLearningCheckbox_CheckedChanged(object sender, EventArgs e)

@@ -12,7 +12,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
     /// Plugin that suggests completions from an in-memory dictionary kept sorted by word, so that
     /// both prefix search and insertion can use binary search.
     /// </summary>
-    [CVKPluginInfo("{4859726A-D6A8-4545-8DE7-A84A406B70C0}", PublicName = "WordPredictorBasicPlugin", Version = "1.0", DefaultPluginStatus = default(CVKPluginStatus), Categories = new[] { "Predictors" })]
+    [PRIVOLIAPluginInfo("{4859726A-D6A8-4545-8DE7-A84A406B70C0}", PublicName = "WordPredictorBasicPlugin", Version = "1.0", DefaultPluginStatus = default(PRIVOLIAPluginStatus), Categories = new[] { "Predictors" })]
     public class WordPredictorBasicPlugin : CVKPluginBase, CVK.Services.IWordPredictorService
     {
 
@@ -58,7 +58,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         }
         #endregion
         #region service LogService
-        [PRIVOLIA.Kernel.Plugin.ServiceAttribute(Requires = PluginRequirements.Must)]
+        [PRIVOLIA.Kernel.Plugin.ServiceAttribute(Requires = PluginRequirements.MustExist)]
         public CVK.Services.ILogService LogService
         {
             get
@@ -136,9 +136,11 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             // complete.
             if (word == string.Empty)
             {
+                // The word before the separator is the one just finished.
+                this.contextWords = contextWordsArray.Length > 1 ? contextWordsArray[contextWordsArray.Length - 2] : string.Empty;
                 if ((bool)base.Proxy.Config.User["AutoLearning"] && this.contextWords.Length > 2)
                 {
-                    word = "";
+                    word = this.contextWords;
                     this.UseWord(word);
                 }
                 return new String[0];
@@ -148,6 +150,8 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
 
 
             // Collects every entry that starts with the typed prefix.
+            if (_dictionary.Count == 0)
+                return new String[0];
             List<WordPredictionEntry> tempArray = new List<WordPredictionEntry>();
 
             int ind_inf = 0;
@@ -330,8 +334,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         internal void deleteWord(string word)
         {
             int index = -1;
-            this.FindIndex(word, ref index);
-            if (this._dictionary[index].word.Equals(word))
+            if (this.FindIndex(word, ref index))
                 this._dictionary.RemoveAt(index);
             if (this._userWordList.Contains(word))
                 this._userWordList.Remove(word);
@@ -382,11 +385,11 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         internal bool FindIndex(string word, ref int midle)
         {
             int start = 0;
-            int end = this._dictionary.Count - 1;
+            int end = this._dictionary.Count;
 
-            // Stops when start and end are adjacent. On a miss, midle holds the last probe, which
-            // UseWord uses as its insert position.
-            while (end > start + 1)
+            // Searches [start, end). On a miss, midle ends as the index where the word would be
+            // inserted to keep the list sorted, which UseWord uses as its insert position.
+            while (end > start)
             {
                 // The integer division already truncates, so Math.Floor leaves the value
                 // unchanged.
@@ -397,11 +400,12 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
                 if (middleWord.CompareTo(word) > 0)
                     end = midle;
                 else if (middleWord.CompareTo(word) < 0)
-                    start = midle;
+                    start = midle + 1;
                 else
                     return true;
 
             }
+            midle = start;
             return false;
         }
         /// <summary>
@@ -461,7 +465,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         {
             int index = -1;
             bool wordFound = this.FindIndex(word, ref index);
-            this.AddLogLine("useWord: word -> " + word + " ,index -> " + index + ", wordFound -> " + this._dictionary[index].word);
+            this.AddLogLine("useWord: word -> " + word + " ,index -> " + index + ", wordFound -> " + wordFound);
             if (wordFound)
             {
                 this._dictionary[index].frequency++;
@@ -469,7 +473,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             }
             else
             {
-                // The new word is inserted at the last probe index from FindIndex. It is flagged
+                // The new word is inserted where FindIndex keeps the list sorted. It is flagged
                 // as a user entry with frequency 1, so it is saved and listed as a learned word.
                 this._dictionary.Insert(index, new WordPredictionEntry(word, 1, true));
                 this._userWordList.Add(word);

@@ -39,7 +39,7 @@ namespace CVK.Services
         protected abstract void OnCommandSending(object sender, CommandSendingEventArgs e);
 
         /// <summary>
-        /// Called once a command is sent (or canceled).
+        /// Called once a command is sent; a command canceled while sending never comes here.
         /// </summary>
         protected abstract void OnCommandSent(object sender, CommandSentEventArgs e);
     }

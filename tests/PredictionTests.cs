@@ -1,0 +1,299 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CVK.Services;
+using PRIVOLIA.Kernel;
+using PRIVOLIA.Kernel.Plugin;
+using Xunit;
+
+namespace PRIVOLIA.Tests
+{
+    /// <summary>
+    /// The word predictor (019) with its editor, and the letter predictor view (010) with its
+    /// editor, discovered from bin/Plugins (issue 14).
+    /// </summary>
+    public class PredictionTests : IDisposable
+    {
+        static readonly Guid PredictorId = new Guid("{4859726A-D6A8-4545-8DE7-A84A406B70C0}");
+        static readonly Guid PredictorEditorId = new Guid("{1827A0BA-1C9D-41a6-A75B-0CDF95DE61C1}");
+        static readonly Guid ViewId = new Guid("{772BA766-E89D-47f8-AC6F-8A2CA15EA54D}");
+        static readonly Guid ViewEditorId = new Guid("{610C24D5-1C76-4496-B9D2-FE9FE4BF1A56}");
+
+        /// <summary>A sorted dictionary file: word, frequency and user flag, or a bare word.</summary>
+        static readonly string[] Words = { "chameau\t1\tFalse", "chant\t5\tFalse", "chat\t9\tFalse", "chaton\t5\tFalse", "chien\t3\tFalse", "zebre" };
+
+        CVKContext _ctx;
+        Form _window;
+
+        /// <summary>
+        /// A context whose word predictor (and letter predictor view, if asked) start on a new
+        /// dictionary file holding <paramref name="lines"/>.
+        /// </summary>
+        CVKContext Start(bool view, params string[] lines)
+        {
+            TestEnv.NewUser();
+            _ctx = TestEnv.Start(null, false);
+            _ctx.PluginManager[PredictorId].Status = PRIVOLIAPluginStatus.AutomaticStart;
+            if (view) _ctx.PluginManager[ViewId].Status = PRIVOLIAPluginStatus.AutomaticStart;
+            string name = Guid.NewGuid().ToString("N") + ".txt";
+            File.WriteAllLines(Path.Combine(_ctx.PluginManager[PredictorId].Live.StoragePath, name), lines);
+            Config(PredictorId).User["dictionaryFileName"] = name;
+            _ctx.PluginManager.AutoStart(false);
+            return _ctx;
+        }
+
+        public void Dispose()
+        {
+            if (_window != null) _window.Dispose();
+            _ctx.PluginManager.StopAllPlugins();
+        }
+
+        ICVKPluginConfigAccessor Config(Guid id)
+        {
+            return _ctx.PluginManager[id].Live.Config;
+        }
+
+        IWordPredictorService Predictor
+        {
+            get { return (IWordPredictorService)((ICVKLiveEditedPluginProxy)_ctx.PluginManager[PredictorId].Live).Instance; }
+        }
+
+        string DictionaryFile
+        {
+            get { return _ctx.PluginManager[PredictorId].Live.StoragePath + Config(PredictorId).User["dictionaryFileName"]; }
+        }
+
+        /// <summary>The user control of an editor's panel, shown as the configuration window shows it.</summary>
+        Control Editor(Guid editor, Guid edited, PRIVOLIATypeDescriptor type)
+        {
+            PRIVOLIAPluginStub stub = _ctx.PluginManager.GetEditorPlugins(type, edited).Single(s => s.PluginInfo.PluginID == editor);
+            if (_window != null) _window.Dispose();
+            _window = new Form();
+            _window.Controls.Add(stub.Edition.CreatePanel(type, _ctx.CurrentKeyboard));
+            _window.Show();
+            return _window.Controls[0].Controls[0];
+        }
+
+        static T Get<T>(Control uc, string field)
+        {
+            return (T)uc.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc);
+        }
+
+        static void Click(Control uc, string button)
+        {
+            Get<Button>(uc, button).PerformClick();
+        }
+
+        static string[] Texts(ListView list)
+        {
+            return list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+        }
+
+        /// <summary>
+        /// Clicks a button of <paramref name="uc"/>, answering the modal window (file dialog, message
+        /// box) that it opens, again at each tick until it is gone. A window is answered one tick
+        /// after it shows: Mono's file dialog hangs when accepted while it still lists its folder.
+        /// </summary>
+        static void Click(Control uc, string button, Action<Form> answer)
+        {
+            using (Timer t = new Timer())
+            {
+                t.Interval = 300;
+                Form seen = null;
+                t.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                    if (dialog != seen) { seen = dialog; return; }
+                    try { if (dialog != null) answer(dialog); }
+                    catch (InvalidOperationException) { }
+                };
+                t.Start();
+                Click(uc, button);
+            }
+        }
+
+        static Control[] Descendants(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child))).ToArray();
+        }
+
+        static Action<Form> Answer(DialogResult result)
+        {
+            return d => Descendants(d).OfType<Button>().Single(b => b.Text.Replace("&", "") == result.ToString()).PerformClick();
+        }
+
+        static Action<Form> FileName(string path)
+        {
+            return d =>
+            {
+                Descendants(d).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                d.AcceptButton.PerformClick();
+            };
+        }
+
+        static VKey[] Keys(VKeyboard kb, string zone)
+        {
+            return kb.Zones.Single(z => z.Name == zone).ToArray();
+        }
+
+        static void Press(VKeyboard kb, params string[] labels)
+        {
+            foreach (string label in labels) Keys(kb, "").Single(k => k.Current.UpLabel == label).Pressed();
+        }
+
+        [Fact]
+        public void PredictsTheMostFrequentWordsOfTheLastWordAndLearnsFinishedWordsInOrder()
+        {
+            Start(false, Words);
+            Assert.Equal(new[] { "chat", "chant", "chaton" }, Predictor.Predict("le ch", 3));
+
+            // The finished word before a separator is learned in its sorted place, first and last included.
+            Predictor.Predict("le zoo ", 3);
+            Predictor.Predict("abeille ", 3);
+            Assert.Equal(new[] { "zoo", "zebre" }, Predictor.Predict("z", 5));
+            _ctx.PluginManager.StopAllPlugins();
+            string[] saved = File.ReadAllLines(DictionaryFile).Select(l => l.Split('\t')[0]).ToArray();
+            Assert.Equal(new[] { "abeille", "chameau", "chant", "chat", "chaton", "chien", "zebre", "zoo" }, saved);
+            _ctx.PluginManager.AutoStart(true);
+            Assert.Equal(new[] { "abeille" }, Predictor.Predict("ab", 3));
+        }
+
+        [Fact]
+        public void WithoutADictionaryFileThePredictorStartsEmptyAndLearns()
+        {
+            Start(false);
+            // The hidden embedded list is not shipped: a missing file gives an empty dictionary.
+            Config(PredictorId).User["dictionaryFileName"] = "missing.txt";
+            _ctx.PluginManager.StopAllPlugins();
+            _ctx.PluginManager.AutoStart(true);
+            Assert.Empty(Predictor.Predict("a", 3));
+            Predictor.Predict("abc ", 3);
+            Assert.Equal(new[] { "abc" }, Predictor.Predict("a", 3));
+        }
+
+        [Fact]
+        public void TheEditorAddsAndChoosesADictionaryTogglesLearningDeletesLearnedWordsAndReinitialises()
+        {
+            Start(false, Words);
+            Control uc = Editor(PredictorEditorId, PredictorId, PRIVOLIATypeDescriptor.User);
+            string added = Path.Combine(Directory.CreateDirectory(TestEnv.TempFile("dir")).FullName, "added.txt");
+            File.WriteAllLines(added, new[] { "abeille\t2\tTrue", "chat\t9\tFalse", "zoo\t1\tTrue" });
+            object before = Config(PredictorId).User["dictionaryFileName"];
+            Click(uc, "addNewButton", FileName(added));
+            ComboBox dictionaries = Get<ComboBox>(uc, "DictionaryComboBox");
+            Assert.Contains(Path.GetFileName(added), dictionaries.Items.Cast<string>());
+            Assert.Equal(before, Config(PredictorId).User["dictionaryFileName"]);
+            dictionaries.SelectedItem = Path.GetFileName(added);
+            Assert.Equal(Path.GetFileName(added), Config(PredictorId).User["dictionaryFileName"]);
+            ListView learned = Get<ListView>(uc, "WordListView");
+            Assert.Equal(new[] { "abeille", "zoo" }, Texts(learned));
+
+            Get<CheckBox>(uc, "autoLearningCheckbox").Checked = false;
+            Assert.Equal(false, Config(PredictorId).User["AutoLearning"]);
+            Predictor.Predict("chaton ", 1);
+            Assert.Empty(Predictor.Predict("chato", 1));
+            Get<CheckBox>(uc, "autoLearningCheckbox").Checked = true;
+            Predictor.Predict("chaton ", 1);
+            Assert.Equal(new[] { "chaton" }, Predictor.Predict("chato", 1));
+
+            // The checked words go once the deletion is confirmed.
+            foreach (ListViewItem item in learned.Items) item.Checked = true;
+            Click(uc, "deleteButton", Answer(DialogResult.Yes));
+            Assert.Equal(new[] { "chaton" }, Texts(learned));
+            Assert.Empty(Predictor.Predict("a", 3).Concat(Predictor.Predict("z", 3)));
+
+            Click(uc, "reinitButton", Answer(DialogResult.No));
+            Assert.Equal(new[] { "chaton" }, Predictor.Predict("chato", 1));
+            Click(uc, "reinitButton", Answer(DialogResult.Yes));
+            Assert.Empty(Predictor.Predict("chato", 1));
+            Assert.Empty(learned.Items);
+            Assert.Equal(new[] { "chat" }, Predictor.Predict("ch", 3));
+        }
+
+        [Fact]
+        public void OnItsKeyboardTypingShowsTheContextAndThePredictionsOnTheDynamicKeysInOrder()
+        {
+            Start(true, Words);
+            Click(Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard), "reloadKeyboardButton");
+            VKeyboard kb = _ctx.CurrentKeyboard;
+            VKey[] prediction = Keys(kb, "Prediction");
+            VKey context = prediction[0];
+            VKey[] dynamic = prediction.Skip(1).ToArray();
+            // The last dynamic key is made the first one.
+            Config(ViewId)[dynamic[3]]["DynamicKeysIndex"] = -1;
+
+            Press(kb, "C", "H");
+            Assert.Equal("ch", context.Current.UpLabel);
+            Assert.Equal(new[] { "chant", "chaton", "chien", "chat" }, dynamic.Select(k => k.Current.UpLabel));
+            // A separator sends the word: the next letter starts a new context.
+            Press(kb, "Space", "Z");
+            Assert.Equal("z", context.Current.UpLabel);
+            Assert.Equal(new[] { "", "", "", "zebre" }, dynamic.Select(k => k.Current.UpLabel));
+        }
+
+        [Fact]
+        public void ItsEditorStoresTheZoneModesContextKeyAndRecordedOrderedDynamicKeys()
+        {
+            Start(true, Words);
+            Control uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
+            Click(uc, "reloadKeyboardButton");
+            VKeyboard kb = _ctx.CurrentKeyboard;
+            Assert.Equal("Prediction", kb.Name);
+            ICVKPluginConfigAccessor config = Config(ViewId);
+            VKey[] prediction = Keys(kb, "Prediction");
+
+            Get<ComboBox>(uc, "defaultZoneComboBox").SelectedItem = "Prediction";
+            Assert.Equal("Prediction", config[kb]["DefaultZone"]);
+            Get<ComboBox>(uc, "defaultZoneComboBox").SelectedItem = "none";
+            Assert.Null(config[kb]["DefaultZone"]);
+            Get<ComboBox>(uc, "ShiftComboBox").SelectedItem = "Shift";
+            Get<ComboBox>(uc, "CapsComboBox").SelectedItem = "Caps";
+            Get<ComboBox>(uc, "AltComboBox").SelectedItem = "Alt";
+            Get<ComboBox>(uc, "CtrlComboBox").SelectedItem = "Ctrl";
+            Assert.Equal(new object[] { "Shift", "Caps", "Alt", "Ctrl" }, new[] { "ShiftMode", "CapsMod", "AltMode", "CtrlMode" }.Select(k => config[kb][k]));
+
+            ComboBox contextKey = Get<ComboBox>(uc, "ContextKeyComboBox");
+            Assert.Same(prediction[0], contextKey.SelectedItem);
+            VKey a = Keys(kb, "").First();
+            contextKey.SelectedItem = a;
+            Assert.Equal(true, config[a]["IsContextKey"]);
+            Assert.Null(config[prediction[0]]["IsContextKey"]);
+
+            // Recording: a listed key pressed goes out, another comes in at the end.
+            ListView list = Get<ListView>(uc, "DynamicsKeysListView");
+            Assert.Equal(4, list.Items.Count);
+            Click(uc, "reccordButton");
+            prediction[1].Pressed();
+            a.Pressed();
+            Click(uc, "reccordButton");
+            Assert.Null(config[prediction[1]]["DynamicKeysIndex"]);
+            Assert.Equal(3, config[a]["DynamicKeysIndex"]);
+            list.Items[3].Selected = true;
+            Click(uc, "upButton");
+            Assert.Equal(2, config[a]["DynamicKeysIndex"]);
+            list.Items[0].Selected = true;
+            Click(uc, "DeleteButton");
+            Assert.Null(config[prediction[2]]["DynamicKeysIndex"]);
+
+            // A new panel lists the keys in their stored order.
+            list = Get<ListView>(Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard), "DynamicsKeysListView");
+            Assert.Equal(new[] { prediction[3], a, prediction[4] }, list.Items.Cast<ListViewItem>().Select(i => i.Tag));
+        }
+
+        [Fact]
+        public void ItsEditorOpensOnAKeyboardWithoutKeysAndFollowsAKeyboardChange()
+        {
+            Start(true, Words);
+            Control uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
+            Click(uc, "reloadKeyboardButton");
+            Assert.Equal(4, Get<ListView>(uc, "DynamicsKeysListView").Items.Count);
+            _ctx.CurrentKeyboard = _ctx.Add(new VKeyboard("Empty"));
+            Assert.Empty(Get<ListView>(uc, "DynamicsKeysListView").Items);
+            Assert.Equal("none", Get<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
+            uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
+            Assert.Equal("none", Get<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
+        }
+    }
+}
