@@ -8,6 +8,7 @@ using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -31,11 +32,6 @@ namespace PRIVOLIA.Tests
         readonly List<int[]> _lit = new List<int[]>();
         int _seen;
         readonly List<string> _sent = new List<string>();
-
-        static T Service<T>(CVKContext ctx, Guid id)
-        {
-            return (T)((ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
-        }
 
         /// <summary>Raises a protected On* method of a control (LostFocus, Click).</summary>
         static void Raise(Control c, string method)

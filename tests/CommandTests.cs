@@ -9,6 +9,7 @@ using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Basic;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -26,11 +27,6 @@ namespace PRIVOLIA.Tests
         {
             TestEnv.NewUser();
             return TestEnv.Start();
-        }
-
-        static T Service<T>(CVKContext ctx, Guid id)
-        {
-            return (T)((ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
         }
 
         /// <summary>A key added to the keyboard's default zone, sending <paramref name="pressed"/> when pressed.</summary>

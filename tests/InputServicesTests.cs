@@ -11,6 +11,7 @@ using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -44,11 +45,6 @@ namespace PRIVOLIA.Tests
         public void Dispose()
         {
             _ctx.PluginManager.StopAllPlugins();
-        }
-
-        static T Service<T>(CVKContext ctx, Guid id)
-        {
-            return (T)((ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
         }
 
         static Form NewForm(params Control[] controls)

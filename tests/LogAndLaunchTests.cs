@@ -35,11 +35,6 @@ namespace PRIVOLIA.Tests
             return Directory.Exists(LogFolder) ? Directory.GetFiles(LogFolder) : new string[0];
         }
 
-        static object Instance(CVKContext ctx, Guid id)
-        {
-            return ((ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
-        }
-
         static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -66,7 +61,7 @@ namespace PRIVOLIA.Tests
             config.User["displayForm"] = true;
             ctx.PluginManager.AutoStart(false);
             string file = Assert.Single(LogFiles().Except(before));
-            ILogService log = (ILogService)Instance(ctx, LogId);
+            ILogService log = TestEnv.Service<ILogService>(ctx, LogId);
 
             // Windows refuses a control touched from a thread that did not create it.
             Control.CheckForIllegalCrossThreadCalls = true;
@@ -166,13 +161,13 @@ namespace PRIVOLIA.Tests
             PRIVOLIAPluginStub stub = ctx.PluginManager[LaunchId];
             stub.Status = PRIVOLIAPluginStatus.AutomaticStart;
             ctx.PluginManager.AutoStart(true);
-            ILaunchAppCommandHandlerService launcher = (ILaunchAppCommandHandlerService)Instance(ctx, LaunchId);
+            ILaunchAppCommandHandlerService launcher = TestEnv.Service<ILaunchAppCommandHandlerService>(ctx, LaunchId);
             List<string> launched = new List<string>();
             launcher.ApplicationLaunched += (s, e) => launched.Add(e.Name);
             List<Exception> raised = new List<Exception>();
             ctx.ExceptionRaised += (s, e) => raised.Add(e.Exception);
             List<string> sent = new List<string>();
-            ((ICommandManagerService)Instance(ctx, CommandManagerId)).CommandSent += (s, e) => sent.Add(e.Command);
+            TestEnv.Service<ICommandManagerService>(ctx, CommandManagerId).CommandSent += (s, e) => sent.Add(e.Command);
             string program = TestEnv.TempFile("program.sh");
             File.WriteAllText(program, "#!/bin/sh\ntouch \"$0.ran\"\n");
             Process.Start("chmod", "+x " + program).WaitForExit();

@@ -49,6 +49,12 @@ namespace PRIVOLIA.Tests
             return ctx;
         }
 
+        /// <summary>The plugin object of a runnable plugin, through its live proxy.</summary>
+        public static T Service<T>(CVKContext ctx, Guid id)
+        {
+            return (T)((PRIVOLIA.Kernel.Plugin.ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
+        }
+
         /// <summary>Runs the message loop of this thread for a while.</summary>
         public static void Pump(int milliseconds = 50)
         {

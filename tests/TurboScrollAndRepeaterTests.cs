@@ -7,6 +7,7 @@ using CVK.Services;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -29,11 +30,6 @@ namespace PRIVOLIA.Tests
         // The keys lit by the scanner (their place in _keys) and when, in order.
         readonly List<Tuple<int, DateTime>> _lit = new List<Tuple<int, DateTime>>();
         readonly List<string> _sent = new List<string>();
-
-        static T Service<T>(CVKContext ctx, Guid id)
-        {
-            return (T)((ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
-        }
 
         static T Field<T>(object o, string name)
         {

@@ -9,6 +9,7 @@ using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -29,11 +30,6 @@ namespace PRIVOLIA.Tests
         {
             TestEnv.NewUser();
             return TestEnv.Start();
-        }
-
-        static T Service<T>(CVKContext ctx, Guid id)
-        {
-            return (T)((ICVKLiveEditedPluginProxy)ctx.PluginManager[id].Live).Instance;
         }
 
         /// <summary>The keyboard window of the last started skin.</summary>
