@@ -279,7 +279,9 @@ namespace PRIVOLIA.Tests
             CVKContext ctx = Start();
             VKeyboardLayout layout = ctx.CurrentKeyboard.CurrentLayout;
             ICVKPluginConfigAccessor config = ctx.PluginManager[SkinId].Live.Config;
-            string png = TestEnv.TempFile("key.png");
+            // Not named .png: Mono's file dialog makes thumbnails of the images of the folder it
+            // shows, and hangs when it is answered before they are made.
+            string png = TestEnv.TempFile("key.img");
             new Bitmap(8, 8).Save(png, System.Drawing.Imaging.ImageFormat.Png);
 
             Control keyboardPanel = Editor(ctx, PRIVOLIATypeDescriptor.VKeyboardLayout, layout);
