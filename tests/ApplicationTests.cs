@@ -10,6 +10,7 @@ using app::PRIVOLIA.Application;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -22,11 +23,6 @@ namespace PRIVOLIA.Tests
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         static readonly Guid LogId = new Guid("{2CDE15E7-437E-412e-99BF-005AD999119D}");
         const string LaunchAppDll = "PRIVOLIA.Plugins.LaunchApp.dll";
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Private).GetValue(o);
-        }
 
         static CVKContext Ctx(CVKForm form)
         {
@@ -96,21 +92,13 @@ namespace PRIVOLIA.Tests
         {
             List<string> messages = new List<string>();
             Queue<string> answers = new Queue<string>(typed);
-            using (Timer timer = new Timer())
+            TestEnv.Answering(modal =>
             {
-                timer.Interval = 50;
-                timer.Tick += delegate
-                {
-                    Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
-                    if (modal == null) return;
-                    FieldInfo text = modal.GetType().GetField("msgbox_text", Private);
-                    if (text != null) messages.Add((string)text.GetValue(modal));
-                    else modal.ActiveControl.Text = answers.Dequeue();
-                    ((Button)modal.AcceptButton).PerformClick();
-                };
-                timer.Start();
-                click();
-            }
+                FieldInfo text = modal.GetType().GetField("msgbox_text", Private);
+                if (text != null) messages.Add((string)text.GetValue(modal));
+                else modal.ActiveControl.Text = answers.Dequeue();
+                ((Button)modal.AcceptButton).PerformClick();
+            }, click);
             return messages;
         }
 

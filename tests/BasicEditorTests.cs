@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
@@ -41,8 +40,8 @@ namespace PRIVOLIA.Tests
                 PRIVOLIAPluginStub stub = Ctx.PluginManager[EditorId];
                 stub.Status = PRIVOLIAPluginStatus.AutomaticStart;
                 Ctx.PluginManager.AutoStart(true);
-                Form = (Form)Get(((ICVKLiveEditedPluginProxy)stub.Live).Instance, "_form");
-                Tree = (TreeView)Get(Form, "mainTreeView");
+                Form = TestEnv.Field<Form>(((ICVKLiveEditedPluginProxy)stub.Live).Instance, "_form");
+                Tree = TestEnv.Field<TreeView>(Form, "mainTreeView");
             }
 
             public VKeyboard Kb { get { return Ctx["Default"]; } }
@@ -59,35 +58,13 @@ namespace PRIVOLIA.Tests
             public void Menu(string item, params string[] path)
             {
                 Tree.SelectedNode = path.Length == 0 ? null : Node(path);
-                ((ToolStripItem)Get(Form, item)).PerformClick();
+                TestEnv.Field<ToolStripItem>(Form, item).PerformClick();
             }
 
             public void Dispose()
             {
                 Ctx.PluginManager.StopAllPlugins();
             }
-        }
-
-        static object Get(object o, string field)
-        {
-            return o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        /// <summary>Answers the next file dialog with a path, as typed in its name box then accepted.</summary>
-        static void AnswerFileDialog(string path)
-        {
-            Timer t = new Timer();
-            t.Interval = 50;
-            t.Tick += delegate
-            {
-                foreach (Form f in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    t.Stop();
-                    foreach (ComboBox box in f.Controls.OfType<ComboBox>().Where(c => c.DropDownStyle == ComboBoxStyle.DropDown)) box.Text = path;
-                    ((Button)f.AcceptButton).PerformClick();
-                }
-            };
-            t.Start();
         }
 
         [Fact]
@@ -211,10 +188,10 @@ namespace PRIVOLIA.Tests
             using (Editor ed = new Editor())
             {
                 ed.Tree.SelectedNode = ed.Node("Default", Zones, Default, "0", Default);
-                Assert.Equal(new[] { "Default", Default, "0", Default, "" }, new[] { 1, 2, 3, 4, 5 }.Select(i => ((ToolStripItem)Get(ed.Form, "toolStripStatusLabelLevel" + i)).Text));
-                Control page = ((SplitContainer)Get(ed.Form, "splitContainer")).Panel2.Controls.Cast<Control>().Single();
-                ((TextBox)Get(page, "textBoxUpLabel")).Text = "Q";
-                ((TextBox)Get(page, "textBoxPressedCommand")).Text = "sendKey \"q\"\r\nzoomUp\r\n";
+                Assert.Equal(new[] { "Default", Default, "0", Default, "" }, new[] { 1, 2, 3, 4, 5 }.Select(i => TestEnv.Field<ToolStripItem>(ed.Form, "toolStripStatusLabelLevel" + i).Text));
+                Control page = TestEnv.Field<SplitContainer>(ed.Form, "splitContainer").Panel2.Controls.Cast<Control>().Single();
+                TestEnv.Field<TextBox>(page, "textBoxUpLabel").Text = "Q";
+                TestEnv.Field<TextBox>(page, "textBoxPressedCommand").Text = "sendKey \"q\"\r\nzoomUp\r\n";
                 VActualKey ak = ed.Kb.DefaultZone[0].Default;
                 Assert.Equal("Q", ak.UpLabel);
                 Assert.Equal(new[] { "sendKey \"q\"", "zoomUp" }, ak.OnKeyPressedCommands);
@@ -228,13 +205,11 @@ namespace PRIVOLIA.Tests
             using (Editor ed = new Editor())
             {
                 string path = TestEnv.TempFile("saved.xml");
-                AnswerFileDialog(path);
-                ed.Menu("saveToolStripMenuItem");
+                TestEnv.Answering(TestEnv.FileName(path), () => ed.Menu("saveToolStripMenuItem"));
                 ed.Ctx.Add(new VKeyboard("Added"));
                 Assert.NotNull(ed.Tree.Nodes["Added"]);
 
-                AnswerFileDialog(path);
-                ed.Menu("openToolStripMenuItem");
+                TestEnv.Answering(TestEnv.FileName(path), () => ed.Menu("openToolStripMenuItem"));
                 Assert.Equal(new[] { "Default" }, ed.Ctx.Select(k => k.Name));
                 Assert.Equal(new[] { "Default" }, ed.Tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
                 Assert.Equal(8, ed.Node("Default", Zones, Default).Nodes.Count);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -33,11 +32,6 @@ namespace PRIVOLIA.Tests
         static string[] LogFiles()
         {
             return Directory.Exists(LogFolder) ? Directory.GetFiles(LogFolder) : new string[0];
-        }
-
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         /// <summary>The open log window, null if none.</summary>
@@ -129,13 +123,13 @@ namespace PRIVOLIA.Tests
             window.Show();
             Control uc = window.Controls[0].Controls[0];
 
-            ((NumericUpDown)Field(uc, "nud_NuberOfFiles")).Value = 4;
-            ((CheckBox)Field(uc, "CB_size")).Checked = true;
+            TestEnv.Field<NumericUpDown>(uc, "nud_NuberOfFiles").Value = 4;
+            TestEnv.Field<CheckBox>(uc, "CB_size").Checked = true;
             Assert.Equal(4, config.User["clearNuberOfFiles"]);
             Assert.Equal(true, config.User["clearOnSize"]);
-            ((CheckBox)Field(uc, "CB_showlog")).Checked = true;
+            TestEnv.Field<CheckBox>(uc, "CB_showlog").Checked = true;
             Assert.NotNull(LogWindow());
-            ((CheckBox)Field(uc, "CB_showlog")).Checked = false;
+            TestEnv.Field<CheckBox>(uc, "CB_showlog").Checked = false;
             Assert.Null(LogWindow());
 
             // "browse" starts explorer.exe, found on PATH as the start command sets it.
@@ -143,7 +137,7 @@ namespace PRIVOLIA.Tests
             Environment.SetEnvironmentVariable("PATH", StubsDir() + Path.PathSeparator + path);
             try
             {
-                ((Button)Field(uc, "BT_browseFolder")).PerformClick();
+                TestEnv.Field<Button>(uc, "BT_browseFolder").PerformClick();
             }
             finally
             {

@@ -1,12 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CVK.Services;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -76,61 +76,14 @@ namespace PRIVOLIA.Tests
             return _window.Controls[0].Controls[0];
         }
 
-        static T Get<T>(Control uc, string field)
-        {
-            return (T)uc.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc);
-        }
-
         static void Click(Control uc, string button)
         {
-            Get<Button>(uc, button).PerformClick();
+            Field<Button>(uc, button).PerformClick();
         }
 
         static string[] Texts(ListView list)
         {
             return list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
-        }
-
-        /// <summary>
-        /// Clicks a button of <paramref name="uc"/>, answering the modal window (file dialog, message
-        /// box) that it opens, again at each tick until it is gone. A window is answered one tick
-        /// after it shows: Mono's file dialog hangs when accepted while it still lists its folder.
-        /// </summary>
-        static void Click(Control uc, string button, Action<Form> answer)
-        {
-            using (Timer t = new Timer())
-            {
-                t.Interval = 300;
-                Form seen = null;
-                t.Tick += (s, e) =>
-                {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
-                    if (dialog != seen) { seen = dialog; return; }
-                    try { if (dialog != null) answer(dialog); }
-                    catch (InvalidOperationException) { }
-                };
-                t.Start();
-                Click(uc, button);
-            }
-        }
-
-        static Control[] Descendants(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child))).ToArray();
-        }
-
-        static Action<Form> Answer(DialogResult result)
-        {
-            return d => Descendants(d).OfType<Button>().Single(b => b.Text.Replace("&", "") == result.ToString()).PerformClick();
-        }
-
-        static Action<Form> FileName(string path)
-        {
-            return d =>
-            {
-                Descendants(d).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                d.AcceptButton.PerformClick();
-            };
         }
 
         static VKey[] Keys(VKeyboard kb, string zone)
@@ -181,32 +134,32 @@ namespace PRIVOLIA.Tests
             string added = Path.Combine(Directory.CreateDirectory(TestEnv.TempFile("dir")).FullName, "added.txt");
             File.WriteAllLines(added, new[] { "abeille\t2\tTrue", "chat\t9\tFalse", "zoo\t1\tTrue" });
             object before = Config(PredictorId).User["dictionaryFileName"];
-            Click(uc, "addNewButton", FileName(added));
-            ComboBox dictionaries = Get<ComboBox>(uc, "DictionaryComboBox");
+            Answering(FileName(added), () => Click(uc, "addNewButton"));
+            ComboBox dictionaries = Field<ComboBox>(uc, "DictionaryComboBox");
             Assert.Contains(Path.GetFileName(added), dictionaries.Items.Cast<string>());
             Assert.Equal(before, Config(PredictorId).User["dictionaryFileName"]);
             dictionaries.SelectedItem = Path.GetFileName(added);
             Assert.Equal(Path.GetFileName(added), Config(PredictorId).User["dictionaryFileName"]);
-            ListView learned = Get<ListView>(uc, "WordListView");
+            ListView learned = Field<ListView>(uc, "WordListView");
             Assert.Equal(new[] { "abeille", "zoo" }, Texts(learned));
 
-            Get<CheckBox>(uc, "autoLearningCheckbox").Checked = false;
+            Field<CheckBox>(uc, "autoLearningCheckbox").Checked = false;
             Assert.Equal(false, Config(PredictorId).User["AutoLearning"]);
             Predictor.Predict("chaton ", 1);
             Assert.Empty(Predictor.Predict("chato", 1));
-            Get<CheckBox>(uc, "autoLearningCheckbox").Checked = true;
+            Field<CheckBox>(uc, "autoLearningCheckbox").Checked = true;
             Predictor.Predict("chaton ", 1);
             Assert.Equal(new[] { "chaton" }, Predictor.Predict("chato", 1));
 
             // The checked words go once the deletion is confirmed.
             foreach (ListViewItem item in learned.Items) item.Checked = true;
-            Click(uc, "deleteButton", Answer(DialogResult.Yes));
+            Answering(Answer(DialogResult.Yes), () => Click(uc, "deleteButton"));
             Assert.Equal(new[] { "chaton" }, Texts(learned));
             Assert.Empty(Predictor.Predict("a", 3).Concat(Predictor.Predict("z", 3)));
 
-            Click(uc, "reinitButton", Answer(DialogResult.No));
+            Answering(Answer(DialogResult.No), () => Click(uc, "reinitButton"));
             Assert.Equal(new[] { "chaton" }, Predictor.Predict("chato", 1));
-            Click(uc, "reinitButton", Answer(DialogResult.Yes));
+            Answering(Answer(DialogResult.Yes), () => Click(uc, "reinitButton"));
             Assert.Empty(Predictor.Predict("chato", 1));
             Assert.Empty(learned.Items);
             Assert.Equal(new[] { "chat" }, Predictor.Predict("ch", 3));
@@ -244,17 +197,17 @@ namespace PRIVOLIA.Tests
             ICVKPluginConfigAccessor config = Config(ViewId);
             VKey[] prediction = Keys(kb, "Prediction");
 
-            Get<ComboBox>(uc, "defaultZoneComboBox").SelectedItem = "Prediction";
+            Field<ComboBox>(uc, "defaultZoneComboBox").SelectedItem = "Prediction";
             Assert.Equal("Prediction", config[kb]["DefaultZone"]);
-            Get<ComboBox>(uc, "defaultZoneComboBox").SelectedItem = "none";
+            Field<ComboBox>(uc, "defaultZoneComboBox").SelectedItem = "none";
             Assert.Null(config[kb]["DefaultZone"]);
-            Get<ComboBox>(uc, "ShiftComboBox").SelectedItem = "Shift";
-            Get<ComboBox>(uc, "CapsComboBox").SelectedItem = "Caps";
-            Get<ComboBox>(uc, "AltComboBox").SelectedItem = "Alt";
-            Get<ComboBox>(uc, "CtrlComboBox").SelectedItem = "Ctrl";
+            Field<ComboBox>(uc, "ShiftComboBox").SelectedItem = "Shift";
+            Field<ComboBox>(uc, "CapsComboBox").SelectedItem = "Caps";
+            Field<ComboBox>(uc, "AltComboBox").SelectedItem = "Alt";
+            Field<ComboBox>(uc, "CtrlComboBox").SelectedItem = "Ctrl";
             Assert.Equal(new object[] { "Shift", "Caps", "Alt", "Ctrl" }, new[] { "ShiftMode", "CapsMod", "AltMode", "CtrlMode" }.Select(k => config[kb][k]));
 
-            ComboBox contextKey = Get<ComboBox>(uc, "ContextKeyComboBox");
+            ComboBox contextKey = Field<ComboBox>(uc, "ContextKeyComboBox");
             Assert.Same(prediction[0], contextKey.SelectedItem);
             VKey a = Keys(kb, "").First();
             contextKey.SelectedItem = a;
@@ -262,7 +215,7 @@ namespace PRIVOLIA.Tests
             Assert.Null(config[prediction[0]]["IsContextKey"]);
 
             // Recording: a listed key pressed goes out, another comes in at the end.
-            ListView list = Get<ListView>(uc, "DynamicsKeysListView");
+            ListView list = Field<ListView>(uc, "DynamicsKeysListView");
             Assert.Equal(4, list.Items.Count);
             Click(uc, "reccordButton");
             prediction[1].Pressed();
@@ -278,7 +231,7 @@ namespace PRIVOLIA.Tests
             Assert.Null(config[prediction[2]]["DynamicKeysIndex"]);
 
             // A new panel lists the keys in their stored order.
-            list = Get<ListView>(Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard), "DynamicsKeysListView");
+            list = Field<ListView>(Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard), "DynamicsKeysListView");
             Assert.Equal(new[] { prediction[3], a, prediction[4] }, list.Items.Cast<ListViewItem>().Select(i => i.Tag));
         }
 
@@ -288,12 +241,12 @@ namespace PRIVOLIA.Tests
             Start(true, Words);
             Control uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
             Click(uc, "reloadKeyboardButton");
-            Assert.Equal(4, Get<ListView>(uc, "DynamicsKeysListView").Items.Count);
+            Assert.Equal(4, Field<ListView>(uc, "DynamicsKeysListView").Items.Count);
             _ctx.CurrentKeyboard = _ctx.Add(new VKeyboard("Empty"));
-            Assert.Empty(Get<ListView>(uc, "DynamicsKeysListView").Items);
-            Assert.Equal("none", Get<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
+            Assert.Empty(Field<ListView>(uc, "DynamicsKeysListView").Items);
+            Assert.Equal("none", Field<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
             uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
-            Assert.Equal("none", Get<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
+            Assert.Equal("none", Field<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PRIVOLIA.Kernel;
@@ -77,6 +80,56 @@ namespace PRIVOLIA.Tests
                 Application.DoEvents();
                 Thread.Sleep(5);
             }
+        }
+
+        /// <summary>A field of an object, private or not, as the windows keep their controls.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        /// <summary>
+        /// Runs <paramref name="open"/>, answering each modal window (file dialog, message box) that
+        /// it opens, again at each tick until it is gone. A window is answered one tick after it
+        /// shows: Mono's file dialog hangs when accepted while it still lists its folder.
+        /// </summary>
+        public static void Answering(Action<Form> answer, Action open)
+        {
+            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer())
+            {
+                t.Interval = 300;
+                Form seen = null;
+                t.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                    if (dialog != seen) { seen = dialog; return; }
+                    try { if (dialog != null) answer(dialog); }
+                    catch (InvalidOperationException) { }
+                };
+                t.Start();
+                open();
+            }
+        }
+
+        public static IEnumerable<Control> Descendants(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        /// <summary>Presses the button of a message box that gives <paramref name="result"/>.</summary>
+        public static Action<Form> Answer(DialogResult result)
+        {
+            return d => Descendants(d).OfType<Button>().Single(b => b.Text.Replace("&", "") == result.ToString()).PerformClick();
+        }
+
+        /// <summary>Types a file name into a file dialog and accepts it.</summary>
+        public static Action<Form> FileName(string path)
+        {
+            return d =>
+            {
+                Descendants(d).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                d.AcceptButton.PerformClick();
+            };
         }
 
         public static string TempFile(string name)

@@ -31,11 +31,6 @@ namespace PRIVOLIA.Tests
         readonly List<Tuple<int, DateTime>> _lit = new List<Tuple<int, DateTime>>();
         readonly List<string> _sent = new List<string>();
 
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         /// <summary>Raises LostFocus, as leaving the field does.</summary>
         static void Leave(Control c)
         {

@@ -81,41 +81,6 @@ namespace PRIVOLIA.Tests
             Raise(c, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, up.X, up.Y, 0));
         }
 
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        /// <summary>Answers the next modal window (file dialog, message box) once it shows.</summary>
-        static void WhenModal(Action<Form> answer)
-        {
-            Timer t = new Timer();
-            t.Interval = 50;
-            t.Tick += (s, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (dialog == null) return;
-                t.Dispose();
-                answer(dialog);
-            };
-            t.Start();
-        }
-
-        static IEnumerable<Control> Descendants(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
-        }
-
-        /// <summary>Types a file name into a file dialog and accepts it.</summary>
-        static Action<Form> FileName(string path)
-        {
-            return d =>
-            {
-                Descendants(d).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                d.AcceptButton.PerformClick();
-            };
-        }
-
         static Control Find(Control parent, string name)
         {
             return parent.Controls.Find(name, true).Single();
@@ -125,11 +90,6 @@ namespace PRIVOLIA.Tests
         static Control Editor(CVKContext ctx, PRIVOLIATypeDescriptor type, object edited)
         {
             return ctx.PluginManager.GetEditorPlugins(type, SkinId).Single(s => s.PluginInfo.PluginID == SkinEditorId).Edition.CreatePanel(type, edited);
-        }
-
-        static Action<Form> Answer(DialogResult result)
-        {
-            return d => Descendants(d).OfType<Button>().Single(b => b.Text.Replace("&", "") == result.ToString()).PerformClick();
         }
 
         [Fact]
@@ -184,20 +144,18 @@ namespace PRIVOLIA.Tests
         public void SkinMenuSavesLoadsConfiguresAndExits()
         {
             CVKContext ctx = Start();
-            ContextMenuStrip menu = (ContextMenuStrip)Field(Window, "ContextSkinMenu");
+            ContextMenuStrip menu = Field<ContextMenuStrip>(Window, "ContextSkinMenu");
             Press(Key(ctx, "Menu"));
             Assert.True(menu.Visible);
             Press(Key(ctx, "Menu"));
             Assert.False(menu.Visible);
 
             string file = TestEnv.TempFile("ctx.xml");
-            WhenModal(FileName(file));
-            menu.Items["saveAsToolStripMenuItem"].PerformClick();
+            Answering(FileName(file), () => menu.Items["saveAsToolStripMenuItem"].PerformClick());
             Assert.True(System.IO.File.Exists(file));
 
             ctx.CurrentKeyboard.Rename("Renamed");
-            WhenModal(FileName(file));
-            menu.Items["loadToolStripMenuItem"].PerformClick();
+            Answering(FileName(file), () => menu.Items["loadToolStripMenuItem"].PerformClick());
             Assert.Equal("Default", ctx.CurrentKeyboard.Name);
 
             // The skin configuration window edits the running window.
@@ -209,11 +167,9 @@ namespace PRIVOLIA.Tests
 
             bool exited = false;
             ctx.OnExitApplication += (s, e) => exited = true;
-            WhenModal(Answer(DialogResult.No));
-            menu.Items["exitToolStripMenuItem"].PerformClick();
+            Answering(Answer(DialogResult.No), () => menu.Items["exitToolStripMenuItem"].PerformClick());
             Assert.False(exited);
-            WhenModal(Answer(DialogResult.Yes));
-            menu.Items["exitToolStripMenuItem"].PerformClick();
+            Answering(Answer(DialogResult.Yes), () => menu.Items["exitToolStripMenuItem"].PerformClick());
             Assert.True(exited);
         }
 
@@ -288,8 +244,7 @@ namespace PRIVOLIA.Tests
             ((CheckBox)Find(keyboardPanel, "IsTransparencyCheckBox")).Checked = true;
             Assert.Equal(true, config[layout]["IsTransparency"]);
             Assert.Null(KeyPanel.BackgroundImage);
-            WhenModal(FileName(png));
-            Raise(Find(keyboardPanel, "UpImagePictureBox"), "OnClick", EventArgs.Empty);
+            Answering(FileName(png), () => Raise(Find(keyboardPanel, "UpImagePictureBox"), "OnClick", EventArgs.Empty));
             Image up = (Image)config[layout]["UpImage"];
             Assert.All(KeyPanel.Controls.OfType<KeyRenderer>(), r => Assert.Same(up, r.Image));
 
@@ -303,8 +258,7 @@ namespace PRIVOLIA.Tests
 
             VActualKeyLayout b = Key(ctx, "B").Current.CurrentLayout;
             Control actualKeyPanel = Editor(ctx, PRIVOLIATypeDescriptor.VActualKeyLayout, b);
-            WhenModal(FileName(png));
-            Raise(Find(actualKeyPanel, "pbKeyUp"), "OnClick", EventArgs.Empty);
+            Answering(FileName(png), () => Raise(Find(actualKeyPanel, "pbKeyUp"), "OnClick", EventArgs.Empty));
             Assert.Same(config[b]["UpImage"], Renderer("B").Image);
             Assert.NotSame(up, Renderer("B").Image);
             ctx.PluginManager.StopAllPlugins();
