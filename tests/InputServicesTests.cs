@@ -199,6 +199,7 @@ namespace PRIVOLIA.Tests
 
             _ctx.PluginManager[TimerId].Status = PRIVOLIAPluginStatus.Disabled;
             Assert.Equal(Color.Pink, colours.Last());
+            Assert.True(w.Visible && !w.IsDisposed);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace PRIVOLIA.StandardPlugins.CommonTimerWindow {
         private Form _form;
         private Random _randomizer = new Random();
 
-        [Service(Requires = PluginRequirements.MustExistTryStart)]
+        [Service(Requires = PluginRequirements.OptionalTryStart)]
         public ICVKCommonTimer Timer
         {
             set
@@ -76,10 +76,11 @@ namespace PRIVOLIA.StandardPlugins.CommonTimerWindow {
 
         public override void Stop()
         {
-            ((ICVKLivePlugin)Proxy).Stub.GetImplementation(_timer).Stoped -= SetPink;
+            // The timer is null once it was disabled while this window ran: nothing to remove.
+            if(_timer != null) ((ICVKLivePlugin)Proxy).Stub.GetImplementation(_timer).Stoped -= SetPink;
             // Handlers are removed before the form is disposed so a late tick does not touch a
             // closed form.
-            Timer.Tick -= Timer_Tick;
+            if(_timer != null) Timer.Tick -= Timer_Tick;
             _form.Close();
             _form.Dispose();
             _form = null;
