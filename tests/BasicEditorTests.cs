@@ -1,7 +1,9 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
@@ -179,6 +181,35 @@ namespace PRIVOLIA.Tests
                 Assert.Equal(7, ed.Kb.DefaultZone.Count);
                 Assert.NotNull(ed.Node("Default", Zones, "Z"));
                 Assert.Equal(3, ed.Tree.Nodes.Count);
+            }
+        }
+
+        [Fact]
+        public void PastesIntoAKeyboardThatLacksALayoutAndShowsAPastedKeyAtItsPlace()
+        {
+            VKeyboard pad = null, other = null;
+            using (Editor ed = new Editor(ctx =>
+            {
+                (pad = ctx.Add(new VKeyboard("Pad"))).AddLayout("Wide");
+                pad.FindOrCreateZone("Z1").Add(new VKey());
+                other = ctx.Add(new VKeyboard("Other"));
+            }))
+            {
+                // Other has no layout Wide: its part of the copy is skipped.
+                ed.Menu("copyZoneToolStripMenuItem", "Pad", Zones, "Z1");
+                ed.Menu("pasteZoneToolStripMenuItem", "Other", Zones);
+                Assert.Single(other.Zones.Single(z => z.Name == "Z1"));
+                ed.Menu("copyKeyToolStripMenuItem", "Pad", Zones, "Z1", "0");
+                ed.Menu("pasteKeyToolStripMenuItem", "Other", Zones, Default);
+                Assert.Single(other.DefaultZone);
+
+                // The keyboard window draws a key pasted into the current keyboard where its layout puts it.
+                ed.Menu("copyKeyToolStripMenuItem", "Default", Zones, Default, "1");
+                ed.Menu("pasteKeyToolStripMenuItem", "Default", Zones, Default);
+                VKey pasted = ed.Kb.DefaultZone[8];
+                KeyRenderer r = Application.OpenForms.OfType<CVKFormBase>().Last().ContainerPanel.Controls.Find("CVK_Windows_Skin_Panel", false)
+                    .Single().Controls.OfType<KeyRenderer>().Single(k => k.Key == pasted);
+                Assert.Equal(new Rectangle((int)(80 * r.XRatio), (int)(10 * r.YRatio), (int)(60 * r.XRatio), (int)(50 * r.YRatio)), r.Bounds);
             }
         }
 

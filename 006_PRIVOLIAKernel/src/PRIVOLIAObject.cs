@@ -99,13 +99,13 @@ namespace PRIVOLIA.Kernel
         }
 
         /// <summary>
-        /// Always advances at least one node, then stops only at the next node at depth 1, which is
-        /// a direct child of the root.
+        /// Always advances at least one node, then stops at the next node at depth 1, which is
+        /// a direct child of the root, or at the end of the input.
         /// </summary>
         internal void ReadToNextElement()
         {
             _xr.Read();
-            while( _xr.Depth != 1 ) _xr.Read();
+            while( _xr.Depth != 1 && !_xr.EOF ) _xr.Read();
         }
        
         /// <summary>

@@ -556,6 +556,8 @@ namespace PRIVOLIA.Kernel
                         }
                     }
                 }
+                // The key was added without its layouts: those who show it read them now.
+                vk.OnKeyPropertyChanged();
             }
 
         }
@@ -586,6 +588,7 @@ namespace PRIVOLIA.Kernel
                         }
                     }
                 }
+                vk.OnKeyPropertyChanged();
             }
             return vk;
         }
