@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CVK.Services;
+using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
@@ -29,14 +30,17 @@ namespace PRIVOLIA.Tests
         CVKContext _ctx;
         string _previous;
 
-        /// <summary>The radar started on the default context; the "Mouse" keyboard is made current.</summary>
+        /// <summary>
+        /// The radar started on the default context as the configuration window starts it, after the
+        /// skin; the "Mouse" keyboard is made current.
+        /// </summary>
         VKeyboard Start()
         {
             TestEnv.NewUser();
-            _ctx = TestEnv.Start(null, false);
+            _ctx = TestEnv.Start();
             _previous = _ctx.CurrentKeyboard.Name;
             _ctx.PluginManager[RadarId].Status = PRIVOLIAPluginStatus.AutomaticStart;
-            _ctx.PluginManager.AutoStart(false);
+            _ctx.PluginManager.AutoStart(true);
             return _ctx.CurrentKeyboard = _ctx["Mouse"];
         }
 
@@ -89,7 +93,7 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
-        public void TheMouseKeyboardHasItsZonesAndSkinImagesAndBackReturnsToThePreviousKeyboard()
+        public void TheMouseKeyboardHasItsZonesAndSkinImagesFitsItsWindowAndBackReturnsToThePreviousKeyboard()
         {
             VKeyboard mouse = Start();
             Assert.Equal(new[] { 6, 9 }, new[] { "MouseAction", "MouseMove" }.Select(n => mouse.Zones.Single(z => z.Name == n).Count));
@@ -98,7 +102,12 @@ namespace PRIVOLIA.Tests
             Assert.All(mouse.Zones.SelectMany(z => z.Cast<VKey>()), k => Assert.IsAssignableFrom<Image>(skin[k.Current.CurrentLayout]["UpImage"]));
             Assert.IsAssignableFrom<Image>(skin[mouse.CurrentLayout]["BackgroundImage"]);
 
+            // Shown the first time at zoom 1 (issue 24): 210 x 300, the Back key inside it.
             VKey back = Assert.Single(mouse.DefaultZone.Cast<VKey>());
+            Form window = TestEnv.Field<Form>(Service<object>(SkinId), "_wsForm");
+            Assert.Equal(new Size(210, 300), window.ClientSize);
+            Control backControl = TestEnv.Descendants(window).OfType<KeyRenderer>().Single(r => r.Key == back);
+            Assert.True(window.RectangleToScreen(window.ClientRectangle).Contains(backControl.RectangleToScreen(backControl.ClientRectangle)));
             back.Push();
             back.Release(true);
             Assert.Equal(_previous, _ctx.CurrentKeyboard.Name);

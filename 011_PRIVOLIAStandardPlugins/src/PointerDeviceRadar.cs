@@ -182,6 +182,9 @@ namespace PRIVOLIA.StandardPlugins
             {
                 MouseKeyboard = new VKeyboard(ZoneAndKeyboardName);
                 CVKContext.Add(MouseKeyboard);
+                // Sized now: the skin's keyboard-change handler may size its window before ours runs.
+                MouseKeyboard.CurrentLayout.Width = 210;
+                MouseKeyboard.CurrentLayout.Height = 300;
 
                 MouseActionZone = MouseKeyboard.FindOrCreateZone(string.Format("{0}Action", ZoneAndKeyboardName));
                 MouseMoveZone = MouseKeyboard.FindOrCreateZone(string.Format("{0}Move", ZoneAndKeyboardName));
