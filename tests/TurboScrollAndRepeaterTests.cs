@@ -1,8 +1,10 @@
+extern alias app;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using app::PRIVOLIA.Application;
 using CVK.Services;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
@@ -177,6 +179,39 @@ namespace PRIVOLIA.Tests
             Press(_keys[1]);
             Assert.Equal(new[] { "k1" }, _sent);
             window.Close();
+            _ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void OnAFreshStartTheConfigurationWindowRunsTheScanEditorSoThatRecordingIndexesTheKeysPressed()
+        {
+            TestEnv.NewUser();
+            _ctx = TestEnv.Start();
+            _ctx.PluginManager[TurboId].Status = PRIVOLIAPluginStatus.Manual;
+            Service<ICommandManagerService>(_ctx, CommandManagerId).CommandSent += (s, e) => _sent.Add(e.Command);
+            CVKConfigForm config = new CVKConfigForm(_ctx.PluginManager);
+            config.Show();
+            ListView list = Field<ListView>(config, "pluginList");
+            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == TurboId).Selected = true;
+            Control panel = Field<FlowLayoutPanel>(config, "editorPanels").Controls[0];
+
+            // Recording, the keys pressed get the next indexes and send nothing, while the highlighter shows them.
+            Button record = (Button)Descendants(panel).Single(c => c.Name == "recordButton");
+            record.PerformClick();
+            List<VKey> keys = _ctx.CurrentKeyboard.DefaultZone.ToList();
+            Press(keys[2]);
+            Press(keys[0]);
+            TestEnv.Pump(300);
+            ICVKPluginConfigAccessor turbo = _ctx.PluginManager[TurboId].Live.Config;
+            Assert.Equal(new object[] { 1, null, 0 }, keys.Take(3).Select(k => turbo[k]["index"]));
+            Assert.Empty(_sent);
+            Assert.Equal(new[] { keys[2], keys[0] }, Service<IKeyHighLighterService>(_ctx, HighLighterId).KeysHighLighted);
+            record.PerformClick();
+
+            // Another plugin selected, the old panel is disposed.
+            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == RepeaterId).Selected = true;
+            Assert.True(panel.IsDisposed);
+            config.Close();
             _ctx.PluginManager.StopAllPlugins();
         }
 

@@ -34,13 +34,21 @@ namespace PRIVOLIA.Application
 
         private void OnPluginListSelectedIndexChanged(object sender, EventArgs e)
         {
-            editorPanels.Controls.Clear();
+            // Disposing a panel also removes it from editorPanels.
+            while (editorPanels.Controls.Count > 0)
+                editorPanels.Controls[0].Dispose();
             statusBox.Enabled = SelectedPlugin != null;
             if (SelectedPlugin == null)
                 return;
             statusBox.SelectedItem = SelectedPlugin.Status & PRIVOLIAPluginStatus.ConfigurationMask;
+            // A panel is shown with its editor running: started as the kernel starts a plugin, after
+            // the plugins that the editor requires to run.
             foreach (PRIVOLIAPluginStub editor in _pluginManager.GetEditorPlugins(PRIVOLIATypeDescriptor.User, SelectedPlugin.PluginInfo.PluginID))
+            {
+                editor.Status = PRIVOLIAPluginStatus.AutomaticStart;
+                _pluginManager.AutoStart(true);
                 editorPanels.Controls.Add(editor.Edition.CreatePanel(PRIVOLIATypeDescriptor.User, null));
+            }
         }
 
         private void OnStatusBoxSelectionChangeCommitted(object sender, EventArgs e)
