@@ -42,11 +42,13 @@ namespace PRIVOLIA.Application
                 return;
             statusBox.SelectedItem = SelectedPlugin.Status & PRIVOLIAPluginStatus.ConfigurationMask;
             // A panel is shown with its editor running: started as the kernel starts a plugin, after
-            // the plugins that the editor requires to run.
+            // the plugins that the editor requires to run; the editor's own status is kept.
             foreach (PRIVOLIAPluginStub editor in _pluginManager.GetEditorPlugins(PRIVOLIATypeDescriptor.User, SelectedPlugin.PluginInfo.PluginID))
             {
+                PRIVOLIAPluginStatus status = editor.Status;
                 editor.Status = PRIVOLIAPluginStatus.AutomaticStart;
                 _pluginManager.AutoStart(true);
+                editor.Status = status;
                 editorPanels.Controls.Add(editor.Edition.CreatePanel(PRIVOLIATypeDescriptor.User, null));
             }
         }
