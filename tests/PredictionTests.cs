@@ -174,8 +174,10 @@ namespace PRIVOLIA.Tests
             VKey[] prediction = Keys(kb, "Prediction");
             VKey context = prediction[0];
             VKey[] dynamic = prediction.Skip(1).ToArray();
-            // The last dynamic key is made the first one.
+            // The last dynamic key is made the first one; the keys are given labels of their own.
             Config(ViewId)[dynamic[3]]["DynamicKeysIndex"] = -1;
+            string[] own = { "ctx", "dyn1", "dyn2", "dyn3", "dyn4" };
+            for (int i = 0; i < own.Length; i++) prediction[i].Current.UpLabel = own[i];
 
             Press(kb, "C", "H");
             Assert.Equal("ch", context.Current.UpLabel);
@@ -184,6 +186,12 @@ namespace PRIVOLIA.Tests
             Press(kb, "Space", "Z");
             Assert.Equal("z", context.Current.UpLabel);
             Assert.Equal(new[] { "", "", "", "zebre" }, dynamic.Select(k => k.Current.UpLabel));
+
+            // Exit stops the view before it saves the context: the keys' own labels are saved.
+            _ctx.ExitApplication();
+            CVKContext saved = new CVKContext();
+            saved.ContextLoad(_ctx.ContextFileName);
+            Assert.Equal(own, Keys(saved.CurrentKeyboard, "Prediction").Select(k => k.Current.UpLabel));
         }
 
         [Fact]

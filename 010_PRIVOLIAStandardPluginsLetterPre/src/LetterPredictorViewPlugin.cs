@@ -17,6 +17,8 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
     {
         private VKeyboard _keyboard;
         private string _context = string.Empty;
+        // The keys' own labels, given back on Stop: the context saves the labels, not the predictions.
+        private Dictionary<VActualKey, string> _ownLabels = new Dictionary<VActualKey, string>();
 
         [Service(Requires = PluginRequirements.MustExistTryStart)]
         public IWordPredictorService WordPredictor { get; set; }
@@ -31,6 +33,8 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
         {
             Proxy.CVKContext.CurrentKeyboardChanged -= new CurrentKeyboardChangedEventHandler(CVKContext_CurrentKeyboardChanged);
             Listen(null);
+            foreach (KeyValuePair<VActualKey, string> label in _ownLabels) label.Key.UpLabel = label.Value;
+            _ownLabels.Clear();
         }
 
         void CVKContext_CurrentKeyboardChanged(object sender, CurrentKeyboardChangedEventArgs e)
@@ -81,7 +85,7 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
                 foreach (VKey key in zone)
                 {
                     if (Proxy.Config[key]["IsContextKey"] != null)
-                        key.Current.UpLabel = _context;
+                        Show(key, _context);
                     if (Proxy.Config[key]["DynamicKeysIndex"] != null)
                         dynamicKeys.Add(key);
                 }
@@ -89,10 +93,19 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
             dynamicKeys.Sort((a, b) => ((int)Proxy.Config[a]["DynamicKeysIndex"]).CompareTo((int)Proxy.Config[b]["DynamicKeysIndex"]));
             string[] words = WordPredictor.Predict(_context.ToLower(), dynamicKeys.Count);
             for (int i = 0; i < dynamicKeys.Count; i++)
-                dynamicKeys[i].Current.UpLabel = i < words.Length ? InModeCase(words[i]) : string.Empty;
+                Show(dynamicKeys[i], i < words.Length ? InModeCase(words[i]) : string.Empty);
             // A context that ends on a separator has sent its word.
             if (WordPredictor.FlushContextAfterWordSended && _context.Length > 0 && !Char.IsLetter(_context[_context.Length - 1]))
                 _context = string.Empty;
+        }
+
+        /// <summary>
+        /// Shows <paramref name="label"/> on <paramref name="key"/>, keeping the key's own label for Stop.
+        /// </summary>
+        void Show(VKey key, string label)
+        {
+            if (!_ownLabels.ContainsKey(key.Current)) _ownLabels.Add(key.Current, key.Current.UpLabel);
+            key.Current.UpLabel = label;
         }
 
         /// <summary>
