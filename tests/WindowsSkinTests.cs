@@ -25,6 +25,7 @@ namespace PRIVOLIA.Tests
         static readonly Guid SkinManagerId = new Guid("{1595E875-9A66-45e9-91FE-41A76EFF2B2B}");
         static readonly Guid PointerDriverId = new Guid("{A65F9645-721B-4DFD-9592-590453F66BC6}");
         static readonly Guid FadingId = new Guid("{A3DDF34E-8556-47af-9789-D2EF993D5EF9}");
+        static readonly Guid AutoScrollId = new Guid("{DD7B7833-2A9B-453E-85C0-643593030D95}");
 
         static CVKContext Start()
         {
@@ -261,6 +262,25 @@ namespace PRIVOLIA.Tests
             Answering(FileName(png), () => Raise(Find(actualKeyPanel, "pbKeyUp"), "OnClick", EventArgs.Empty));
             Assert.Same(config[b]["UpImage"], Renderer("B").Image);
             Assert.NotSame(up, Renderer("B").Image);
+            ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void TheSettingsPanelsLabelsAreHighEnoughForTheirText()
+        {
+            CVKContext ctx = Start();
+            Func<PRIVOLIATypeDescriptor, object, Control> scanPanel = (type, o) => ctx.PluginManager.GetEditorPlugins(type, AutoScrollId).Single().Edition.CreatePanel(type, o);
+            Control[] panels =
+            {
+                Editor(ctx, PRIVOLIATypeDescriptor.User, null),
+                Editor(ctx, PRIVOLIATypeDescriptor.VKeyboardLayout, ctx.CurrentKeyboard.CurrentLayout),
+                Editor(ctx, PRIVOLIATypeDescriptor.VKeyLayout, Key(ctx, "A").CurrentLayout),
+                scanPanel(PRIVOLIATypeDescriptor.User, null),
+                scanPanel(PRIVOLIATypeDescriptor.VKeyboard, ctx.CurrentKeyboard),
+                scanPanel(PRIVOLIATypeDescriptor.VKey, Key(ctx, "A")),
+            };
+            // Mono draws nothing of a label whose one line of text does not fit its height.
+            Assert.All(panels.SelectMany(Descendants).OfType<Label>(), l => Assert.True(TextRenderer.MeasureText(l.Text, l.Font).Height <= l.Height, l.Text));
             ctx.PluginManager.StopAllPlugins();
         }
 

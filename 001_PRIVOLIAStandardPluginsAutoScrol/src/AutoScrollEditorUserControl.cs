@@ -69,7 +69,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             Label label = new Label();
             label.Text = text;
             label.Location = new Point(10, 12 + row * 28);
-            label.Size = new Size(170, 13);
+            label.Size = new Size(170, 20);
             control.Location = new Point(185, 10 + row * 28);
             control.Size = new Size(135, 20);
             Controls.Add(label);

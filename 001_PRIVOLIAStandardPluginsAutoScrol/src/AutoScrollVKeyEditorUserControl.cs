@@ -15,7 +15,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             Label label = new Label();
             label.Text = "Group name :";
             label.Location = new Point(10, 12);
-            label.Size = new Size(90, 13);
+            label.Size = new Size(90, 20);
             tbGroupName = new TextBox();
             tbGroupName.Name = "tbGroupName";
             tbGroupName.Location = new Point(105, 10);

@@ -138,7 +138,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             Label label = new Label();
             label.Text = text;
             label.Location = new Point(15, 27 + row * 28);
-            label.Size = new Size(170, 13);
+            label.Size = new Size(170, 20);
             NumericUpDown number = new NumericUpDown();
             number.Minimum = minimum;
             number.Maximum = maximum;
