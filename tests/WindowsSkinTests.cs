@@ -26,6 +26,7 @@ namespace PRIVOLIA.Tests
         static readonly Guid PointerDriverId = new Guid("{A65F9645-721B-4DFD-9592-590453F66BC6}");
         static readonly Guid FadingId = new Guid("{A3DDF34E-8556-47af-9789-D2EF993D5EF9}");
         static readonly Guid AutoScrollId = new Guid("{DD7B7833-2A9B-453E-85C0-643593030D95}");
+        static readonly Guid VisualEditorId = new Guid("{91BA5107-1553-1c53-6680-07A20B4228C0}");
 
         static CVKContext Start()
         {
@@ -91,6 +92,38 @@ namespace PRIVOLIA.Tests
         static Control Editor(CVKContext ctx, PRIVOLIATypeDescriptor type, object edited)
         {
             return ctx.PluginManager.GetEditorPlugins(type, SkinId).Single(s => s.PluginInfo.PluginID == SkinEditorId).Edition.CreatePanel(type, edited);
+        }
+
+        /// <summary>The visual editor, started as the configuration window starts a plugin.</summary>
+        static object StartVisualEditor(CVKContext ctx)
+        {
+            ctx.PluginManager[VisualEditorId].Status = PRIVOLIAPluginStatus.AutomaticStart;
+            ctx.PluginManager.AutoStart(true);
+            return Service<object>(ctx, VisualEditorId);
+        }
+
+        /// <summary>The visual editor's renderer of a key.</summary>
+        static Control Shown(object editor, VKey key)
+        {
+            return Field<List<KeyRenderer>>(editor, "_keyboardkeyRenderers").Single(r => r.Key == key);
+        }
+
+        /// <summary>A control of the panels that the visual editor's extension window offers behind its Options buttons.</summary>
+        static Control Offered(object editor, string name)
+        {
+            return Descendants(Field<Form>(editor, "_extensionWindow")).OfType<Button>().Select(b => b.Tag).OfType<Panel>()
+                .SelectMany(p => p.Controls.Find(name, true)).Single();
+        }
+
+        /// <summary>Picks the size 20 in a font dialog, then presses the button that gives <paramref name="result"/>.</summary>
+        static Action<Form> Size20(DialogResult result)
+        {
+            return d =>
+            {
+                ListBox sizes = Descendants(d).OfType<ListBox>().Single(l => l.FindStringExact("20") >= 0);
+                sizes.SelectedIndex = sizes.FindStringExact("20");
+                Answer(result)(d);
+            };
         }
 
         [Fact]
@@ -281,6 +314,59 @@ namespace PRIVOLIA.Tests
             };
             // Mono draws nothing of a label whose one line of text does not fit its height.
             Assert.All(panels.SelectMany(Descendants).OfType<Label>(), l => Assert.True(TextRenderer.MeasureText(l.Text, l.Font).Height <= l.Height, l.Text));
+            ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void TheVisualEditorOffersThePanelOfTheSelectedKeysActualKey()
+        {
+            CVKContext ctx = Start();
+            object editor = StartVisualEditor(ctx);
+            Click(Shown(editor, Key(ctx, "B")), new Point(5, 5));
+            Control changeFont = Offered(editor, "bChangeFont");
+            Answering(Size20(DialogResult.OK), () => Raise(changeFont, "OnClick", EventArgs.Empty));
+            Font font = (Font)ctx.PluginManager[SkinId].Live.Config[Key(ctx, "B").Current.CurrentLayout]["Font"];
+            Assert.Equal(20, font.Size);
+            Assert.Same(font, Renderer("B").KeyLabel.Font);
+            ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void AKeysShowLabelIsKeptInTheContext()
+        {
+            CVKContext ctx = Start();
+            object editor = StartVisualEditor(ctx);
+            Click(Shown(editor, Key(ctx, "A")), new Point(5, 5));
+            ((CheckBox)Offered(editor, "ShowLabelCheckbox")).Checked = false;
+            string file = TestEnv.TempFile("ctx.xml");
+            Assert.True(ctx.ContextSave(file));
+            ctx.PluginManager.StopAllPlugins();
+
+            ctx = TestEnv.Start(file);
+            Assert.False(Renderer("A").KeyLabel.Visible);
+            Assert.True(Renderer("B").KeyLabel.Visible);
+            ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void CancelInChangeFontLeavesTheFontAsItWas()
+        {
+            CVKContext ctx = Start();
+            object editor = StartVisualEditor(ctx);
+            ICVKPluginConfigAccessor config = ctx.PluginManager[SkinId].Live.Config;
+            VKey a = Key(ctx, "A");
+            Action<Control, string, object> cancel = (clicked, button, edited) =>
+            {
+                object font = config[edited]["Font"];
+                Click(clicked, new Point(5, 5));
+                Control changeFont = Offered(editor, button);
+                Answering(Size20(DialogResult.Cancel), () => Raise(changeFont, "OnClick", EventArgs.Empty));
+                Assert.Same(font, config[edited]["Font"]);
+            };
+            // The keyboard's panel, the key's and its actual key's.
+            cancel(Field<Control>(editor, "_middlePanel"), "OpenFDButton", ctx.CurrentKeyboard.CurrentLayout);
+            cancel(Shown(editor, a), "OpenFDButton", a.CurrentLayout);
+            cancel(Shown(editor, a), "bChangeFont", a.Current.CurrentLayout);
             ctx.PluginManager.StopAllPlugins();
         }
 

@@ -1933,6 +1933,8 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				// again.
 				vklayout.Current.KeyPropertyChanged += new VKeyPropertyEventHandler(OnKeyPropertyChanged);
 				UserControl vklayoutCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VKeyLayout, vklayout);
+				UserControl vkactualCtrl = CreateExtensionPanel(PRIVOLIATypeDescriptor.VActualKeyLayout, vklayout.Current);
+				vkactualCtrl.Dock = DockStyle.Bottom;
 				_extensionWindow.tabPageLayoutExtensions.Text = "Key layout extensions";
 
 
@@ -1944,6 +1946,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 				_extensionWindow.tabPageExtensions.Controls.Add(vkeyCtrl);
 				_extensionWindow.tabPageLayoutExtensions.Controls.Add(vklayoutCtrl);
+				_extensionWindow.tabPageLayoutExtensions.Controls.Add(vkactualCtrl);
 			}
 			if (objectToEdit.GetType() == typeof(VKeyboardZone))
 			{

@@ -342,7 +342,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             {
                 FDialog.Font = _editedProxy.Config.FindClosestValue("Font", _editedActualKeyLayout) as System.Drawing.Font;
                 FDialog.Color = (System.Drawing.Color)_editedProxy.Config.FindClosestValue("FontColor", _editedActualKeyLayout);
-                FDialog.ShowDialog();
+                if (FDialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
                 // A black background keeps white sample text readable.
                 if (FDialog.Color == System.Drawing.Color.White)
                 {

@@ -141,7 +141,6 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
             this.ShowLabelCheckbox.BackgroundImage = null;
             this.ShowLabelCheckbox.Name = "ShowLabelCheckbox";
             this.ShowLabelCheckbox.UseVisualStyleBackColor = true;
-            this.ShowLabelCheckbox.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
             // 
             // WindowsSkinKeyUserControl
             // 

@@ -24,6 +24,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
             UpImagePictureBox.Click += UpImagePictureBoxClick;
             OpenFDButton.Click += OpenFDButtonClick;
             ImageTransparencyCheckBox.CheckedChanged += VKeyLayoutTransparencyChecked;
+            ShowLabelCheckbox.CheckedChanged += checkBox1_CheckedChanged;
         }
 
         #endregion
@@ -72,9 +73,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
             try {
                 FDialog.Font = _editedProxy.Config.FindClosestValue("Font", _editedVKeyLayout) as Font;
                 FDialog.Color = (Color) _editedProxy.Config.FindClosestValue("FontColor", _editedVKeyLayout);
-                // The dialog result is not checked, so on cancel the values loaded above are
-                // written to this layout's own settings.
-                FDialog.ShowDialog();
+                if (FDialog.ShowDialog() != DialogResult.OK) return;
                 // White text would not show on the white preview box, so it gets a black
                 // background.
                 if (FDialog.Color == Color.White) {
@@ -117,6 +116,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
         {
             TypeFont.Enabled = ShowLabelCheckbox.Checked;
             OpenFDButton.Enabled = ShowLabelCheckbox.Checked;
+            _editedProxy.Config[_editedVKeyLayout]["ShowLabels"] = ShowLabelCheckbox.Checked;
             if (IsCurrentLayout && _editedProxy.IsRunning) {
                 EditedPlugin.ShowLabelOfThisKey(ShowLabelCheckbox.Checked, _editedVKeyLayout);
             }

@@ -146,9 +146,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 FDialog.Font = _editedProxy.Config.FindClosestValue("Font", _editedVKeyboardLayout) as Font;
                 FDialog.Color = (Color)_editedProxy.Config.FindClosestValue("FontColor", _editedVKeyboardLayout);
 
-                // The result is not checked. On cancel the dialog keeps the Font and Color set
-                // above, so the lines below store those same values for this layout.
-                FDialog.ShowDialog();
+                if (FDialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
 
                 // White text on a white box would be invisible, so the preview switches to a black
                 // background for that one colour.
