@@ -2,9 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CVK.Services;
+using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Basic;
 using PRIVOLIA.Kernel.Plugin;
@@ -70,38 +72,46 @@ namespace PRIVOLIA.Tests
         }
 
         [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
-        [DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
-        [DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
-        [DllImport("libX11")] static extern int XChangeProperty(IntPtr display, IntPtr w, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int count);
+        [DllImport("libX11")] static extern int XQueryTree(IntPtr display, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+        [DllImport("libX11")] static extern IntPtr XGetWMHints(IntPtr display, IntPtr w);
+        [DllImport("libX11")] static extern int XSetInputFocus(IntPtr display, IntPtr w, int revertTo, IntPtr time);
+        [DllImport("libX11")] static extern int XFree(IntPtr data);
         [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
-
-        /// <summary>
-        /// Marks the form as the active window as a window manager would (Xvfb runs none): Mono's
-        /// SendKeys types into the active control of the window named by the root's _NET_ACTIVE_WINDOW.
-        /// </summary>
-        static void Activate(Form f)
-        {
-            IntPtr d = XOpenDisplay(IntPtr.Zero);
-            IntPtr w = f.Handle;
-            XChangeProperty(d, XDefaultRootWindow(d), XInternAtom(d, "_NET_ACTIVE_WINDOW", false), (IntPtr)33 /* XA_WINDOW */, 32, 0, ref w, 1);
-            XCloseDisplay(d);
-        }
 
         [Fact]
         public void LetterKeyOfTheDefaultContextTypesIntoTheFocusedTextBox()
         {
             CVKContext ctx = Start();
+            CVKFormBase keyboard = Application.OpenForms.OfType<CVKFormBase>().Last();
             using (Form f = new Form())
             {
                 TextBox box = new TextBox();
                 f.Controls.Add(box);
                 f.Show();
+                TestEnv.Pump();
+                // The keyboard window asks the window manager for no input focus: the hints of the X
+                // window around its client window hold a false input field (XWMHints: long flags, Bool input).
+                IntPtr d = XOpenDisplay(IntPtr.Zero), root, window, children;
+                int count;
+                XQueryTree(d, keyboard.Handle, out root, out window, out children, out count);
+                XFree(children);
+                IntPtr hints = XGetWMHints(d, window);
+                Assert.Equal(0, Marshal.ReadInt32(hints, IntPtr.Size));
+                XFree(hints);
+                // Xvfb runs no window manager: the form gets the X input focus as a click on it would
+                // give it, and Mono's SendKeys types into the window that has it.
+                XSetInputFocus(d, f.Handle, 2 /* RevertToParent */, IntPtr.Zero);
+                XCloseDisplay(d);
                 box.Focus();
-                Activate(f);
                 TestEnv.Pump();
 
-                Press(ctx.CurrentKeyboard.DefaultZone.First(k => k.Current.UpLabel == "A"));
-                TestEnv.PumpUntil(() => box.Text == "a");
+                foreach (string label in new[] { "A", "B", "C" })
+                {
+                    KeyRenderer key = Descendants(keyboard).OfType<KeyRenderer>().Single(r => r.KeyLabel.Text == label);
+                    foreach (string m in new[] { "OnMouseDown", "OnMouseUp" })
+                        typeof(Control).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(key, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                }
+                TestEnv.PumpUntil(() => box.Text == "abc");
             }
             ctx.PluginManager.StopAllPlugins();
         }

@@ -122,6 +122,27 @@ namespace PRIVOLIA.GraphicBasic
             set { ClientSize = value + Padding.Size; }
         }
 
+        /// <summary>
+        /// The window takes no input focus, so that typed keys go to the focused window: Windows reads
+        /// WS_EX_NOACTIVATE, Mono's X11 driver only WS_DISABLED (the X WM_HINTS input field).
+        /// </summary>
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                cp.ExStyle |= 0x08000000; // WS_EX_NOACTIVATE
+                if (Type.GetType("Mono.Runtime") != null)
+                    cp.Style |= 0x08000000; // WS_DISABLED
+                return cp;
+            }
+        }
+
+        protected override bool ShowWithoutActivation
+        {
+            get { return true; }
+        }
+
         #endregion
 
         #region Methods
