@@ -1,10 +1,13 @@
 extern alias app;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using app::PRIVOLIA.Application;
 using PRIVOLIA.Kernel;
@@ -299,6 +302,114 @@ namespace PRIVOLIA.Tests
             Assert.All(running, s => Assert.False(s.Live.IsRunning));
             TestEnv.NewUser();
             Assert.Equal(1, TestEnv.Start(path, false).Count);
+
+            // The program itself, docked in a system tray: Exit ends it at once, with status 0.
+            string output;
+            Assert.Equal(0, ExitFromTheTray(out output));
+            Assert.DoesNotContain("Unhandled Exception", output);
+        }
+
+        /// <summary>An X event, with the fields of a client message, a map or an unmap.</summary>
+        [StructLayout(LayoutKind.Sequential, Size = 192)]
+        struct XEvent
+        {
+            public int type;
+            public IntPtr serial;
+            public int send_event;
+            public IntPtr display, window, messageType;     // a map or unmap: the parent, then the window
+            public int format;                              // a map: override_redirect, set on a menu
+            public IntPtr time, opcode, icon;               // a client message's data
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        struct XInputEvent
+        {
+            public int type;
+            public IntPtr serial;
+            public int send_event;
+            public IntPtr display, window, root, subwindow, time;
+            public int x, y, x_root, y_root;
+            public uint state, detail;
+            public int same_screen;
+        }
+
+        [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+        [DllImport("libX11")] static extern IntPtr XCreateSimpleWindow(IntPtr display, IntPtr parent, int x, int y, uint width, uint height, uint border, IntPtr borderColor, IntPtr background);
+        [DllImport("libX11")] static extern int XSetSelectionOwner(IntPtr display, IntPtr selection, IntPtr owner, IntPtr time);
+        [DllImport("libX11")] static extern int XSelectInput(IntPtr display, IntPtr w, IntPtr mask);
+        [DllImport("libX11")] static extern int XPending(IntPtr display);
+        [DllImport("libX11")] static extern int XNextEvent(IntPtr display, out XEvent e);
+        [DllImport("libX11")] static extern int XSendEvent(IntPtr display, IntPtr w, bool propagate, IntPtr mask, ref XInputEvent e);
+        [DllImport("libX11")] static extern int XWarpPointer(IntPtr display, IntPtr src, IntPtr dest, int srcX, int srcY, uint srcWidth, uint srcHeight, int destX, int destY);
+        [DllImport("libX11")] static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+        [DllImport("libX11")] static extern int XFlush(IntPtr display);
+        [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
+
+        const int KeyPress = 2, ButtonPress = 4, UnmapNotify = 18, MapNotify = 19, ClientMessage = 33;
+
+        /// <summary>Waits for the next X event that <paramref name="wanted"/> takes.</summary>
+        static XEvent Next(IntPtr d, Func<XEvent, bool> wanted)
+        {
+            XEvent e = new XEvent();
+            TestEnv.PumpUntil(() => XPending(d) > 0 && XNextEvent(d, out e) == 0 && wanted(e), 20000);
+            return e;
+        }
+
+        /// <summary>Presses and releases a button, or a key given by its keysym, on a window.</summary>
+        static void Send(IntPtr d, IntPtr w, int down, uint detail)
+        {
+            foreach (int type in new[] { down, down + 1 })
+            {
+                XInputEvent e = new XInputEvent { type = type, display = d, window = w, root = XDefaultRootWindow(d), same_screen = 1,
+                    detail = down == KeyPress ? XKeysymToKeycode(d, (IntPtr)detail) : detail };
+                XSendEvent(d, w, false, IntPtr.Zero, ref e);
+            }
+            XFlush(d);
+        }
+
+        /// <summary>
+        /// Starts bin/PRIVOLIA.Application.exe for a new user, the test being the system tray (the
+        /// owner of _NET_SYSTEM_TRAY_S0, to which the program docks its icon). Once the program
+        /// has started, Exit is chosen as a user does: a right click on the icon opens the menu,
+        /// Up goes to Exit, its last item, and Return chooses it. Returns the exit code.
+        /// </summary>
+        static int ExitFromTheTray(out string output)
+        {
+            IntPtr d = XOpenDisplay(IntPtr.Zero);
+            IntPtr tray = XCreateSimpleWindow(d, XDefaultRootWindow(d), 0, 0, 1, 1, 0, IntPtr.Zero, IntPtr.Zero);
+            XSetSelectionOwner(d, XInternAtom(d, "_NET_SYSTEM_TRAY_S0", false), tray, IntPtr.Zero);
+            XSelectInput(d, XDefaultRootWindow(d), (IntPtr)(1 << 19) /* SubstructureNotifyMask */);
+            string home = TestEnv.TempFile("home");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(TestEnv.PluginsDir, "..", "PRIVOLIA.Application.exe") + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = TestEnv.Home };
+            foreach (string v in new[] { "HOME", "XDG_CONFIG_HOME", "XDG_DATA_HOME" }) start.EnvironmentVariables[v] = home;
+            using (Process p = Process.Start(start))
+            {
+                try
+                {
+                    Task<string> stdout = p.StandardOutput.ReadToEndAsync(), stderr = p.StandardError.ReadToEndAsync();
+                    IntPtr icon = Next(d, e => e.type == ClientMessage && e.window == tray && e.opcode == IntPtr.Zero /* SYSTEM_TRAY_REQUEST_DOCK */).icon;
+                    // Started: the hidden tray form, then at the end the loading window, are unmapped.
+                    Next(d, e => e.type == UnmapNotify);
+                    Next(d, e => e.type == UnmapNotify);
+                    // The pointer, which other tests move, rests off the menu: over it, it would pick an item.
+                    XWarpPointer(d, IntPtr.Zero, XDefaultRootWindow(d), 0, 0, 0, 0, 0, 0);
+                    Send(d, icon, ButtonPress, 3);
+                    Next(d, e => e.type == MapNotify && e.format != 0);          // the menu shows
+                    Send(d, icon, KeyPress, 0xff52 /* Up */);
+                    Send(d, icon, KeyPress, 0xff0d /* Return */);
+                    Assert.True(p.WaitForExit(20000), "the program is still running");
+                    output = stdout.Result + stderr.Result;
+                    return p.ExitCode;
+                }
+                finally
+                {
+                    if (!p.HasExited) p.Kill();
+                    XCloseDisplay(d);
+                }
+            }
         }
     }
 }

@@ -318,6 +318,9 @@ namespace PRIVOLIA.Application
             if (disposing && (components != null))
             {
                 components.Dispose();
+                // Mono's NotifyIcon is not held by the container it is made with: left to its
+                // finalizer, it leaves the tray after the X connection has closed.
+                systrayIcon.Dispose();
             }
             base.Dispose(disposing);
         }
