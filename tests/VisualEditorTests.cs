@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using CVK.Services;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
@@ -193,16 +192,26 @@ namespace PRIVOLIA.Tests
             using (Editor ed = new Editor())
             {
                 VKey a = ed.Ctx.CurrentKeyboard.FindOrCreateZone("")[0];
+                a.CurrentLayout.Default.SetProperties(100, 100, 50, 50);
+                Control panel = (Control)ed["_editorWindow.panel1"];
+
+                // After a resize by the right border, a right-click shows the label panel.
+                Mouse(ed.R(a), "OnMouseMove", MouseButtons.None, 48, 20);
+                Mouse(ed.R(a), "OnMouseDown", MouseButtons.Left, 48, 20);
+                Mouse(ed.R(a), "OnMouseMove", MouseButtons.Left, 68, 20);
+                Mouse(ed.R(a), "OnMouseUp", MouseButtons.Left, 68, 20);
                 Mouse(ed.R(a), "OnMouseDown", MouseButtons.Right, 10, 10);
                 Mouse(ed.R(a), "OnMouseUp", MouseButtons.Right, 10, 10);
-                Assert.True(((Control)ed["_editorWindow.panel1"]).Visible);
+                Assert.True(panel.Visible);
 
                 Click(ed["_editorWindow._editUplabel"]);
                 TextBox up = (TextBox)ed["_editorWindow._upLabelTextBox"];
                 Assert.Equal(a.Current.UpLabel, up.Text);
                 up.Text = "Up!";
                 Click(ed["_editorWindow._buttonValidateUpEditionLabel"]);
+                // A second right-click on the same key shows the panel again.
                 Mouse(ed.R(a), "OnMouseDown", MouseButtons.Right, 10, 10);
+                Assert.True(panel.Visible);
                 Click(ed["_editorWindow._editDownlabel"]);
                 ((TextBox)ed["_editorWindow._downLabelTextBox"]).Text = "Down!";
                 Click(ed["_editorWindow._buttonValidateDownEditionLabel"]);
@@ -254,10 +263,16 @@ namespace PRIVOLIA.Tests
             using (Editor ed = new Editor())
             {
                 VKeyboardZone z = ed.Ctx.CurrentKeyboard.FindOrCreateZone("");
-                ed.Ctx.CurrentKeyboard.FindOrCreateZone("Target");
+                VKeyboardZone target = ed.Ctx.CurrentKeyboard.FindOrCreateZone("Target");
                 VKey a = z[0];
                 a.CurrentLayout.Default.SetProperties(10, 20, 50, 50);
                 int count = z.Count;
+
+                // Edit > Add a key into the zone picked first: Paste still opens a picker after it.
+                ((ToolStripMenuItem)ed["_editorWindow.addAKeyToolStripMenuItem"]).PerformClick();
+                ((ListBox)ed["_selectAZoneForm.listBox_selectAZone"]).SelectedItem = "Target";
+                Click(ed["_selectAZoneForm.button1"]);
+                Assert.Equal(1, target.Count);
                 Mouse(ed.R(a), "OnMouseDown", MouseButtons.Left, 5, 5);
                 Mouse(ed.R(a), "OnMouseUp", MouseButtons.Left, 5, 5);
 
@@ -266,7 +281,8 @@ namespace PRIVOLIA.Tests
                 ((ToolStripMenuItem)ed["_editorWindow.pasteToolStripMenuItem"]).PerformClick();
                 ((ListBox)ed["_selectAZoneForm.listBox_selectAZone"]).SelectedItem = "Target";
                 Click(ed["_selectAZoneForm.button1"]);
-                VKey pasted = ed.Ctx.CurrentKeyboard.FindOrCreateZone("Target").Single();
+                Assert.Equal(2, target.Count);
+                VKey pasted = target[1];
                 Assert.Equal(new[] { 110, 120 }, new[] { pasted.X, pasted.Y });
                 Assert.Equal(a.Current.UpLabel, pasted.Current.UpLabel);
                 Assert.Equal(count, z.Count);
@@ -285,23 +301,24 @@ namespace PRIVOLIA.Tests
             using (Editor ed = new Editor())
             {
                 ed.Ctx.CurrentKeyboard.FindOrCreateZone("Grid");
-                string shownZone = null;
+                string[] fields = { "columsNumericUpDown", "RowsNumericUpDown", "widthNumericUpDown", "HeightNumericUpDown", "HorizontalSpacingNumericUpDown", "VerticalSpacingNumericUpDown", "XTopLeftLocationNumericUpDown", "YTopLeftLocationNumericUpDown" };
+                int[] values = { 3, 2, 40, 30, 5, 10, 10, 20 };
                 Timer t = new Timer { Interval = 50 };
                 t.Tick += delegate
                 {
                     Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "VisualEditorPluginGeneratorForm");
                     if (dialog == null) return;
                     t.Stop();
-                    ISquareZoneGeneratorUC uc = dialog.Controls.Find("SquareZoneGeneratorUC", true).Cast<ISquareZoneGeneratorUC>().Single();
-                    uc.SquareBlocksOfKeys = new SquareBlocksOfKeys("Grid", 3, 2) { keysWidth = 40, keysHeight = 30, HorizontalSpacing = 5, VerticalSpacing = 10, XtopLeftLocation = 10, YtopLeftLocation = 20 };
-                    shownZone = uc.Controls["ZoneComboBox"].Text;
+                    Control uc = dialog.Controls.Find("SquareZoneGeneratorUC", true).Single();
+                    // The zone is picked in the combo's list, then the grid typed in, as a user fills the form.
+                    ((ComboBox)uc.Controls["ZoneComboBox"]).SelectedItem = "Grid";
+                    for (int i = 0; i < fields.Length; i++) ((NumericUpDown)uc.Controls[fields[i]]).Value = values[i];
                     dialog.DialogResult = DialogResult.OK;
                 };
                 t.Start();
                 ((ToolStripMenuItem)ed["_editorWindow.squareGeneratorToolStripMenuItem"]).PerformClick();
                 t.Dispose();
 
-                Assert.Equal("Grid", shownZone);
                 VKeyboardZone grid = ed.Ctx.CurrentKeyboard.FindOrCreateZone("Grid");
                 Assert.Equal(new[] { "10,20", "55,20", "100,20", "10,60", "55,60", "100,60" }, grid.Keys.Select(k => k.X + "," + k.Y));
                 Assert.All(grid.Keys, k => Assert.Equal(new[] { 40, 30 }, new[] { k.W, k.H }));

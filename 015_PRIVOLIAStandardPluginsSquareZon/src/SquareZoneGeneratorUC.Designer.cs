@@ -313,6 +313,7 @@ namespace PRIVOLIA.StandardPlugins.SquareZoneGenerator
 			this.ZoneComboBox.FormattingEnabled = true;
 			this.ZoneComboBox.Name = "ZoneComboBox";
 			this.ZoneComboBox.TextChanged += new System.EventHandler(this.ZoneComboBox_TextChanged);
+			this.ZoneComboBox.SelectedIndexChanged += new System.EventHandler(this.ZoneComboBox_TextChanged);
 			// 
 			// SquareZoneGeneratorUC
 			// 

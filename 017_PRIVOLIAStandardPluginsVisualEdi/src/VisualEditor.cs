@@ -719,6 +719,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 					}	
 				}
 				_selectAZoneForm.Close();			
+				_selectAZoneForm = null;
 			}
 
 			// _zoneToEdit is a field and is not cleared, so if no list item matches, the zone
@@ -962,7 +963,8 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		{
 			System.Console.WriteLine("Paste current selection");
 			// Paste only opens a zone picker when none is pending.
-			// SelectAZoneAndPasteVKeyBuffer_MouseClick sets the field back to null after a paste.
+			// SelectAZoneAndAddAVKey_MouseClick sets the field back to null when it closes the picker,
+			// SelectAZoneAndPasteVKeyBuffer_MouseClick after a paste.
 			if (_selectAZoneForm == null)
 			{
 				PasteCurrentSelectionOfVKeys();
@@ -1034,6 +1036,12 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 ///Edition : Evenement de modification de la fenetre principale.
         void editorWindowChanged(object sender, EventArgs e)
 		{
+			// Under load the window manager may report, just after the window shows, a height that
+			// no screen holds (65558 px): sized from it, the extension window and panels fail to paint.
+			if (_editorWindow.Height > SystemInformation.VirtualScreen.Height)
+			{
+				return;
+			}
 			//Redimensionnement de la fenetre d'extensions.
 			_extensionWindow.Location = new System.Drawing.Point(_editorWindow.Location.X + _editorWindow.Width, _editorWindow.Location.Y);
 			_extensionWindow.Size = new Size(_extensionWindow.Size.Width, _editorWindow.Size.Height);
@@ -1344,6 +1352,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// also refreshes the position label.
 			SetKeyRendererPosition(_keyRendThatWillBeEdited, _keyRendThatWillBeEdited.Location.X, _keyRendThatWillBeEdited.Location.Y);
 			_editorWindow.panel1.Hide();
+			_lastPanelLocation = new Point();
 		}
 
 		void buttonValidateUpLabelEditon_Click(object sender, MouseEventArgs e)
@@ -1353,6 +1362,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_keyRendThatWillBeEdited.Key.Default.UpLabel = newLabel;
 			SetKeyRendererPosition(_keyRendThatWillBeEdited, _keyRendThatWillBeEdited.Location.X, _keyRendThatWillBeEdited.Location.Y);
 			_editorWindow.panel1.Hide();
+			_lastPanelLocation = new Point();
 		}
 
 
@@ -1776,6 +1786,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_rightResize = false;
 			_topResize = false;
 			_bottomResize = false;
+			_resize = false;
 		}
 
 
