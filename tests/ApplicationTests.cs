@@ -321,31 +321,14 @@ namespace PRIVOLIA.Tests
             public IntPtr time, opcode, icon;               // a client message's data
         }
 
-        [StructLayout(LayoutKind.Sequential)]
-        struct XInputEvent
-        {
-            public int type;
-            public IntPtr serial;
-            public int send_event;
-            public IntPtr display, window, root, subwindow, time;
-            public int x, y, x_root, y_root;
-            public uint state, detail;
-            public int same_screen;
-        }
-
-        [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
-        [DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
         [DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
         [DllImport("libX11")] static extern IntPtr XCreateSimpleWindow(IntPtr display, IntPtr parent, int x, int y, uint width, uint height, uint border, IntPtr borderColor, IntPtr background);
         [DllImport("libX11")] static extern int XSetSelectionOwner(IntPtr display, IntPtr selection, IntPtr owner, IntPtr time);
         [DllImport("libX11")] static extern int XSelectInput(IntPtr display, IntPtr w, IntPtr mask);
         [DllImport("libX11")] static extern int XPending(IntPtr display);
         [DllImport("libX11")] static extern int XNextEvent(IntPtr display, out XEvent e);
-        [DllImport("libX11")] static extern int XSendEvent(IntPtr display, IntPtr w, bool propagate, IntPtr mask, ref XInputEvent e);
         [DllImport("libX11")] static extern int XWarpPointer(IntPtr display, IntPtr src, IntPtr dest, int srcX, int srcY, uint srcWidth, uint srcHeight, int destX, int destY);
-        [DllImport("libX11")] static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
         [DllImport("libX11")] static extern int XFlush(IntPtr display);
-        [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
 
         const int KeyPress = 2, ButtonPress = 4, UnmapNotify = 18, MapNotify = 19, ClientMessage = 33;
 

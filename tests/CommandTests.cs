@@ -71,12 +71,10 @@ namespace PRIVOLIA.Tests
             ctx.PluginManager.StopAllPlugins();
         }
 
-        [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11")] static extern int XQueryTree(IntPtr display, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
         [DllImport("libX11")] static extern IntPtr XGetWMHints(IntPtr display, IntPtr w);
         [DllImport("libX11")] static extern int XSetInputFocus(IntPtr display, IntPtr w, int revertTo, IntPtr time);
         [DllImport("libX11")] static extern int XFree(IntPtr data);
-        [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
 
         [Fact]
         public void LetterKeyOfTheDefaultContextTypesIntoTheFocusedTextBox()

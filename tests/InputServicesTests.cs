@@ -64,25 +64,6 @@ namespace PRIVOLIA.Tests
             return c.Controls.Cast<Control>().SelectMany(x => Renderers(x).Concat(x is KeyRenderer ? new[] { (KeyRenderer)x } : new KeyRenderer[0]));
         }
 
-        /// <summary>XButtonEvent and XKeyEvent, padded to the size of an XEvent.</summary>
-        [StructLayout(LayoutKind.Sequential, Size = 192)]
-        struct XInputEvent
-        {
-            public int type;
-            public IntPtr serial;
-            public int send_event;
-            public IntPtr display, window, root, subwindow, time;
-            public int x, y, x_root, y_root;
-            public uint state, detail;
-            public int same_screen;
-        }
-
-        [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
-        [DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
-        [DllImport("libX11")] static extern int XSendEvent(IntPtr display, IntPtr w, bool propagate, IntPtr mask, ref XInputEvent e);
-        [DllImport("libX11")] static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
-        [DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
-
         const int KeyPress = 2, KeyRelease = 3, ButtonPress = 4, ButtonRelease = 5;
 
         /// <summary>

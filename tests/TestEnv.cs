@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using PRIVOLIA.Kernel;
@@ -131,6 +132,26 @@ namespace PRIVOLIA.Tests
                 d.AcceptButton.PerformClick();
             };
         }
+
+        /// <summary>XButtonEvent and XKeyEvent, padded to the size of an XEvent.</summary>
+        [StructLayout(LayoutKind.Sequential, Size = 192)]
+        public struct XInputEvent
+        {
+            public int type;
+            public IntPtr serial;
+            public int send_event;
+            public IntPtr display, window, root, subwindow, time;
+            public int x, y, x_root, y_root;
+            public uint state, detail;
+            public int same_screen;
+        }
+
+        // The libX11 calls with which tests act on the X server as a user's input or a desktop does.
+        [DllImport("libX11")] public static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11")] public static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [DllImport("libX11")] public static extern int XSendEvent(IntPtr display, IntPtr w, bool propagate, IntPtr mask, ref XInputEvent e);
+        [DllImport("libX11")] public static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+        [DllImport("libX11")] public static extern int XCloseDisplay(IntPtr display);
 
         public static string TempFile(string name)
         {
