@@ -33,12 +33,6 @@ namespace PRIVOLIA.Tests
         int _seen;
         readonly List<string> _sent = new List<string>();
 
-        /// <summary>Raises a protected On* method of a control (LostFocus, Click).</summary>
-        static void Raise(Control c, string method)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
-        }
-
         static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
@@ -186,17 +180,17 @@ namespace PRIVOLIA.Tests
             ((NumericUpDown)uc.Controls["durationLongClickNumericUpDown"]).Value = 600;
             ((ComboBox)uc.Controls["ListenMouseDownComboBox"]).SelectedIndex = 0;
             ((ComboBox)uc.Controls["keySimulateClickComboBox"]).SelectedItem = Keys.Enter;
-            foreach (Control c in uc.Controls) Raise(c, "OnLostFocus");
+            foreach (Control c in uc.Controls) Raise(c, "OnLostFocus", EventArgs.Empty);
             Assert.Equal(new object[] { 400, 3, 800, 600, 0, Keys.Enter },
                 new[] { "AutoScrollInterval", "NbrScrollLigne", "FirstKeyDuration", "DurationLongClick", "ListenMouseDown", "KeyContacter" }.Select(k => _config.User[k]));
 
             // A key's group; an empty name removes it.
             TextBox groupName = Find<TextBox>(editor.Edition.CreatePanel(PRIVOLIATypeDescriptor.VKey, _keys[0]), "tbGroupName");
             groupName.Text = "Vowels";
-            Raise(groupName, "OnLostFocus");
+            Raise(groupName, "OnLostFocus", EventArgs.Empty);
             Assert.Equal("Vowels", _config[_keys[0]]["GroupName"]);
             groupName.Text = "";
-            Raise(groupName, "OnLostFocus");
+            Raise(groupName, "OnLostFocus", EventArgs.Empty);
             Assert.Null(_config[_keys[0]]["GroupName"]);
 
             // The groups of a keyboard that is not the current one.
@@ -209,7 +203,7 @@ namespace PRIVOLIA.Tests
                 Find<Button>(window, "bCreateGroupName").PerformClick();
                 groups.SelectedItem = name;
                 foreach (KeyRenderer r in Find<Panel>(window, "panelPrincipal").Controls)
-                    if (keys.Contains(_keys.IndexOf(r.Key))) Raise(r, "OnClick");
+                    if (keys.Contains(_keys.IndexOf(r.Key))) Raise(r, "OnClick", EventArgs.Empty);
             };
             Func<object[]> groupNames = () => _keys.Select(k => _config[k]["GroupName"]).ToArray();
             make("G1", new[] { 0, 1 });

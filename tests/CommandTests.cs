@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CVK.Services;
@@ -107,7 +106,7 @@ namespace PRIVOLIA.Tests
                 {
                     KeyRenderer key = Descendants(keyboard).OfType<KeyRenderer>().Single(r => r.KeyLabel.Text == label);
                     foreach (string m in new[] { "OnMouseDown", "OnMouseUp" })
-                        typeof(Control).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(key, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                        Raise(key, m, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
                 }
                 TestEnv.PumpUntil(() => box.Text == "abc");
             }

@@ -212,7 +212,7 @@ namespace PRIVOLIA.Tests
             number("dragAndDropUpDown").Value = 0.3m;
             ((CheckBox)panel.Controls.Find("dragAndDropCheckBox", true)[0]).Checked = true;
             TextBox key = (TextBox)panel.Controls.Find("defineKeyTextBox", true)[0];
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(key, new object[] { new KeyEventArgs(Keys.F2) });
+            TestEnv.Raise(key, "OnKeyDown", new KeyEventArgs(Keys.F2));
             Assert.Equal("F2", key.Text);
             ICVKPluginConfigAccessor config = _ctx.PluginManager[RadarId].Live.Config;
             Assert.Equal(new object[] { 25, 30, 3, CheckState.Checked, Keys.F2 },

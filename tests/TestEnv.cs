@@ -112,6 +112,12 @@ namespace PRIVOLIA.Tests
             }
         }
 
+        /// <summary>Raises an event of a control through its protected On... method, as its window messages would.</summary>
+        public static void Raise(object control, string onMethod, EventArgs e)
+        {
+            typeof(Control).GetMethod(onMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
         public static IEnumerable<Control> Descendants(Control c)
         {
             return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));

@@ -36,7 +36,7 @@ namespace PRIVOLIA.Tests
         /// <summary>Raises LostFocus, as leaving the field does.</summary>
         static void Leave(Control c)
         {
-            typeof(Control).GetMethod("OnLostFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+            Raise(c, "OnLostFocus", EventArgs.Empty);
         }
 
         static void Press(VKey k)

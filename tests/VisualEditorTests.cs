@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
+using static PRIVOLIA.Tests.TestEnv;
 
 namespace PRIVOLIA.Tests
 {
@@ -64,12 +65,6 @@ namespace PRIVOLIA.Tests
                 o = fi != null ? fi.GetValue(o) : o.GetType().GetProperty(name, f).GetValue(o, null);
             }
             return o;
-        }
-
-        /// <summary>Raises an event of a control through its On... method, as WinForms does.</summary>
-        static void Raise(object control, string onMethod, EventArgs e)
-        {
-            typeof(Control).GetMethod(onMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }
 
         static void Mouse(object control, string onMethod, MouseButtons b, int x, int y)

@@ -71,12 +71,6 @@ namespace PRIVOLIA.Tests
             TestEnv.Pump();
         }
 
-        /// <summary>Raises a protected On* event method of a control, as its window messages would.</summary>
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
-        }
-
         static void Click(Control c, Point up)
         {
             Raise(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
