@@ -222,7 +222,7 @@ namespace PRIVOLIA.Tests
         }
 
         /// <summary>Picks a status in the window's box, as the user's choice commits it.</summary>
-        static void PickStatus(CVKConfigForm config, PRIVOLIAPluginStatus status)
+        internal static void PickStatus(CVKConfigForm config, PRIVOLIAPluginStatus status)
         {
             ComboBox box = Field<ComboBox>(config, "statusBox");
             box.SelectedItem = status;

@@ -1,6 +1,7 @@
 extern alias app;
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -26,6 +27,9 @@ namespace PRIVOLIA.Tests
         static readonly Guid PointerId = new Guid("{A65F9645-721B-4DFD-9592-590453F66BC6}");
         static readonly Guid ListenerId = new Guid("{3B78EE16-16BE-458D-A249-C4724724B182}");
         static readonly Guid CommandManagerId = new Guid("{68E6C886-F420-465F-B96B-8AC9BC443CCC}");
+        static readonly Guid SkinId = new Guid("{28DA9022-E77C-41e6-807C-85119B07E70B}");
+        static readonly Guid VisualEditorId = new Guid("{91BA5107-1553-1c53-6680-07A20B4228C0}");
+        static readonly Guid BasicEditorId = new Guid("{4A9776FE-654E-4EEF-B669-4B068C2AFAC7}");
 
         CVKContext _ctx;
         List<VKey> _keys = new List<VKey>();
@@ -37,6 +41,12 @@ namespace PRIVOLIA.Tests
         static void Leave(Control c)
         {
             Raise(c, "OnLostFocus", EventArgs.Empty);
+        }
+
+        /// <summary>Selects a plugin's row in the configuration window's list.</summary>
+        static void Choose(ListView list, Guid id)
+        {
+            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == id).Selected = true;
         }
 
         static void Press(VKey k)
@@ -192,7 +202,7 @@ namespace PRIVOLIA.Tests
             CVKConfigForm config = new CVKConfigForm(_ctx.PluginManager);
             config.Show();
             ListView list = Field<ListView>(config, "pluginList");
-            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == TurboId).Selected = true;
+            Choose(list, TurboId);
             Control panel = Field<FlowLayoutPanel>(config, "editorPanels").Controls[0];
 
             // Recording, the keys pressed get the next indexes and send nothing, while the highlighter shows them.
@@ -209,10 +219,41 @@ namespace PRIVOLIA.Tests
             record.PerformClick();
 
             // Another plugin selected, the old panel is disposed.
-            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == RepeaterId).Selected = true;
+            Choose(list, RepeaterId);
             Assert.True(panel.IsDisposed);
             config.Close();
             _ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void ChoosingTheSkinShowsItsSettingsPanelAndStartsNoEditorThatGivesNone()
+        {
+            TestEnv.NewUser();
+            _ctx = TestEnv.Start();
+            CVKConfigForm config = new CVKConfigForm(_ctx.PluginManager);
+            config.Show();
+            ListView list = Field<ListView>(config, "pluginList");
+            Choose(list, SkinId);
+            // The visual and basic editors work in their own windows: no panel, not started.
+            Assert.False(_ctx.PluginManager[VisualEditorId].Live.IsRunning || _ctx.PluginManager[BasicEditorId].Live.IsRunning);
+            Control skin = Field<FlowLayoutPanel>(config, "editorPanels").Controls.Cast<Control>().Single().Controls[0];
+            Field<NumericUpDown>(skin, "WidthRatioUpDown").Value = 50;
+            Field<NumericUpDown>(skin, "HeightRatioUpDown").Value = 35;
+            Rectangle area = Screen.PrimaryScreen.WorkingArea;
+            Form window = Application.OpenForms.Cast<Form>().Last(f => f.GetType().Name == "WindowsSkinForm");
+            Assert.Equal(new Size(area.Width / 2, (int)(area.Height * 0.35f)), window.Size);
+
+            // The visual editor set to start automatically is started, with its window.
+            Choose(list, VisualEditorId);
+            ApplicationTests.PickStatus(config, PRIVOLIAPluginStatus.AutomaticStart);
+            Assert.True(_ctx.PluginManager[VisualEditorId].Live.IsRunning);
+            config.Close();
+
+            // Exit saves the ratios.
+            _ctx.ExitApplication();
+            _ctx = TestEnv.Start(null, false);
+            ICVKPluginConfigAccessor saved = _ctx.PluginManager[SkinId].Live.Config;
+            Assert.Equal(new object[] { 0.5f, 0.35f }, new[] { saved.User["WidthRatio"], saved.User["HeightRatio"] });
         }
 
         [Fact]

@@ -42,14 +42,18 @@ namespace PRIVOLIA.Application
                 return;
             statusBox.SelectedItem = SelectedPlugin.Status & PRIVOLIAPluginStatus.ConfigurationMask;
             // A panel is shown with its editor running: started as the kernel starts a plugin, after
-            // the plugins that the editor requires to run; the editor's own status is kept.
+            // the plugins that the editor requires to run; the editor's own status is kept. An
+            // editor that gives no panel (it works in its own window) is not started.
             foreach (PRIVOLIAPluginStub editor in _pluginManager.GetEditorPlugins(PRIVOLIATypeDescriptor.User, SelectedPlugin.PluginInfo.PluginID))
             {
+                Panel panel = editor.Edition.CreatePanel(PRIVOLIATypeDescriptor.User, null);
+                if (panel == null)
+                    continue;
                 PRIVOLIAPluginStatus status = editor.Status;
                 editor.Status = PRIVOLIAPluginStatus.AutomaticStart;
                 _pluginManager.AutoStart(true);
                 editor.Status = status;
-                editorPanels.Controls.Add(editor.Edition.CreatePanel(PRIVOLIATypeDescriptor.User, null));
+                editorPanels.Controls.Add(panel);
             }
         }
 
