@@ -217,8 +217,14 @@ namespace PRIVOLIA.Tests
             Click(form, "menuSystrayItemOption");
             CVKConfigForm config = Field<CVKConfigForm>(form, "_configForm");
             Assert.True(config.Visible);
-            Field<ListView>(config, "pluginList").Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == LogId).Selected = true;
+            Choose(Field<ListView>(config, "pluginList"), LogId);
             return config;
+        }
+
+        /// <summary>Selects a plugin's row in the configuration window's list.</summary>
+        internal static void Choose(ListView list, Guid id)
+        {
+            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == id).Selected = true;
         }
 
         /// <summary>Picks a status in the window's box, as the user's choice commits it.</summary>

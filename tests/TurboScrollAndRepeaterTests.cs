@@ -43,12 +43,6 @@ namespace PRIVOLIA.Tests
             Raise(c, "OnLostFocus", EventArgs.Empty);
         }
 
-        /// <summary>Selects a plugin's row in the configuration window's list.</summary>
-        static void Choose(ListView list, Guid id)
-        {
-            list.Items.Cast<ListViewItem>().Single(i => ((PRIVOLIAPluginStub)i.Tag).PluginInfo.PluginID == id).Selected = true;
-        }
-
         static void Press(VKey k)
         {
             k.Push();
@@ -202,7 +196,7 @@ namespace PRIVOLIA.Tests
             CVKConfigForm config = new CVKConfigForm(_ctx.PluginManager);
             config.Show();
             ListView list = Field<ListView>(config, "pluginList");
-            Choose(list, TurboId);
+            ApplicationTests.Choose(list, TurboId);
             Control panel = Field<FlowLayoutPanel>(config, "editorPanels").Controls[0];
 
             // Recording, the keys pressed get the next indexes and send nothing, while the highlighter shows them.
@@ -219,7 +213,7 @@ namespace PRIVOLIA.Tests
             record.PerformClick();
 
             // Another plugin selected, the old panel is disposed.
-            Choose(list, RepeaterId);
+            ApplicationTests.Choose(list, RepeaterId);
             Assert.True(panel.IsDisposed);
             config.Close();
             _ctx.PluginManager.StopAllPlugins();
@@ -233,7 +227,7 @@ namespace PRIVOLIA.Tests
             CVKConfigForm config = new CVKConfigForm(_ctx.PluginManager);
             config.Show();
             ListView list = Field<ListView>(config, "pluginList");
-            Choose(list, SkinId);
+            ApplicationTests.Choose(list, SkinId);
             // The visual and basic editors work in their own windows: no panel, not started.
             Assert.False(_ctx.PluginManager[VisualEditorId].Live.IsRunning || _ctx.PluginManager[BasicEditorId].Live.IsRunning);
             Control skin = Field<FlowLayoutPanel>(config, "editorPanels").Controls.Cast<Control>().Single().Controls[0];
@@ -244,7 +238,7 @@ namespace PRIVOLIA.Tests
             Assert.Equal(new Size(area.Width / 2, (int)(area.Height * 0.35f)), window.Size);
 
             // The visual editor set to start automatically is started, with its window.
-            Choose(list, VisualEditorId);
+            ApplicationTests.Choose(list, VisualEditorId);
             ApplicationTests.PickStatus(config, PRIVOLIAPluginStatus.AutomaticStart);
             Assert.True(_ctx.PluginManager[VisualEditorId].Live.IsRunning);
             config.Close();
