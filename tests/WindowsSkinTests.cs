@@ -223,10 +223,10 @@ namespace PRIVOLIA.Tests
             Press(Key(ctx, "Zoom-"));
             Assert.True(Window.ClientSize.Width < width);
 
-            // Fading's parser takes no comma after the name.
+            // Fading is written as its usage text says, with a comma after the name.
             FadingEventArgs fading = null;
             Service<IFadingCommandHandlerService>(ctx, FadingId).Fading += (s, e) => fading = e;
-            Press(AddKey(ctx.CurrentKeyboard, "F", "Fading(\"WindowsSkinForm\" 10, 50, 30)"));
+            Press(AddKey(ctx.CurrentKeyboard, "F", "Fading(\"WindowsSkinForm\", 10, 50, 30)"));
             Assert.Equal(10, fading.Duration);
             Assert.Equal(0.5f, fading.InitialOpacity);
             Assert.Equal(0.3f, fading.MinimumOpacity);
@@ -289,6 +289,48 @@ namespace PRIVOLIA.Tests
             Answering(FileName(png), () => Raise(Find(actualKeyPanel, "pbKeyUp"), "OnClick", EventArgs.Empty));
             Assert.Same(config[b]["UpImage"], Renderer("B").Image);
             Assert.NotSame(up, Renderer("B").Image);
+            ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void KeyEditorsSkipAFileThatIsNoImageAndAnEdgeFollowsTheCursor()
+        {
+            CVKContext ctx = Start();
+            ICVKPluginConfigAccessor config = ctx.PluginManager[SkinId].Live.Config;
+            string bad = TestEnv.TempFile("bad.img");
+            System.IO.File.WriteAllText(bad, "not an image");
+            VKey a = Key(ctx, "A");
+            Control keyPanel = Editor(ctx, PRIVOLIATypeDescriptor.VKeyLayout, a.CurrentLayout);
+            Answering(FileName(bad), () => Raise(Find(keyPanel, "UpImagePictureBox"), "OnClick", EventArgs.Empty));
+            Assert.Null(config[a.CurrentLayout]["UpImage"]);
+
+            // The included picture's right edge, pressed then dragged 5 and 6 px out, ends 6 px wider.
+            Control actualKeyPanel = Editor(ctx, PRIVOLIATypeDescriptor.VActualKeyLayout, a.Current.CurrentLayout);
+            ((CheckBox)Find(actualKeyPanel, "cbIncludedPicture")).Checked = true;
+            ((CheckBox)Find(actualKeyPanel, "cbMovePictureBox")).Checked = true;
+            Control picture = Find(actualKeyPanel, "pbIncluded");
+            int width = picture.Width;
+            Raise(picture, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, width - 2, 10, 0));
+            Raise(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, width + 3, 10, 0));
+            Raise(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, width + 4, 10, 0));
+            Assert.Equal(width + 6, picture.Width);
+            ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
+        public void TheSkinRunsWithoutItsSkinManagerAndWithoutACurrentKeyboard()
+        {
+            TestEnv.NewUser();
+            CVKContext ctx = TestEnv.Start(null, false);
+            ctx.PluginManager[SkinManagerId].Status = PRIVOLIAPluginStatus.Disabled;
+            ctx.PluginManager.AutoStart(false);
+            Assert.True(ctx.PluginManager[SkinId].Live.IsRunning && Window.Visible);
+            Assert.Equal(8, KeyPanel.Controls.Count);
+
+            ctx.Remove(ctx.CurrentKeyboard.Name);
+            object skin = Service<object>(ctx, SkinId);
+            skin.GetType().GetMethod("RecomputeZones").Invoke(skin, null);
+            ctx.Add(new VKeyboard("Other"));
             ctx.PluginManager.StopAllPlugins();
         }
 

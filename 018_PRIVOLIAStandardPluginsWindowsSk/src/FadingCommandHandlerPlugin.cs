@@ -42,7 +42,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         if (cp.MatchIdentifier(FadingCMD)&&!e.Canceled)
         {
-                if (cp.Match(CommandParser.Token.OpenParenthesis) && cp.IsString(out fadingObjectName) && cp.IsNumber(out deviceIdentified) && cp.MatchIsolatedChar(',')
+                if (cp.Match(CommandParser.Token.OpenParenthesis) && cp.IsString(out fadingObjectName) && cp.MatchIsolatedChar(',') && cp.IsNumber(out deviceIdentified) && cp.MatchIsolatedChar(',')
                                 && cp.IsNumber(out initialOpacity) && cp.MatchIsolatedChar(',') && cp.IsNumber(out targetOpacity) && cp.Match(CommandParser.Token.CloseParenthesis))
                 {
                     // The command gives opacities in percent; GoFade expects 0..1. Example: 50

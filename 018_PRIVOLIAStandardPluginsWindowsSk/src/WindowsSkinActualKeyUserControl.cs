@@ -129,7 +129,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             {
                 if (PicDialog.ShowDialog() == DialogResult.OK)
                 {
-                    pbIncluded.Image = Image.FromFile(PicDialog.FileName);
+                    // A file that is not an image is ignored, as a cancelled dialog is.
+                    try { pbIncluded.Image = Image.FromFile(PicDialog.FileName); }
+                    catch (OutOfMemoryException) { return; }
                     UpdateIncludedPicture();
                 }
             }
@@ -190,6 +192,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             {
                 this.UpdateCursor(pictureBoxSender, e);
                 CustomResize(e.Location, deltaPos, pictureBoxSender);
+                // A right or bottom edge follows the cursor while the box stays put, so the next
+                // offset is measured from where the cursor is now.
+                if (_rightResize) _mouseStart.X = e.X;
+                if (_bottomResize) _mouseStart.Y = e.Y;
                 if (this._dragOperation)
                 {
                     pictureBoxSender.Location = new Point(pictureBoxSender.Location.X + deltaPos.X, pictureBoxSender.Location.Y + deltaPos.Y);
@@ -304,7 +310,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             if (PicDialog.ShowDialog() == DialogResult.OK)
             {
 
-                Image newImage = Image.FromFile(PicDialog.FileName);
+                Image newImage;
+                try { newImage = Image.FromFile(PicDialog.FileName); }
+                catch (OutOfMemoryException) { return; }
                 // The same Image instance goes to the config and the preview, and is also passed
                 // to the plugin.
                 _editedProxy.Config[_editedActualKeyLayout]["DownImage"] = pbKeyDown.Image = newImage;
@@ -325,7 +333,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             if (PicDialog.ShowDialog() == DialogResult.OK)
             {
 
-                Image newImage = Image.FromFile(PicDialog.FileName);
+                Image newImage;
+                try { newImage = Image.FromFile(PicDialog.FileName); }
+                catch (OutOfMemoryException) { return; }
 
                 _editedProxy.Config[_editedActualKeyLayout]["UpImage"] = pbKeyUp.Image = newImage;
 

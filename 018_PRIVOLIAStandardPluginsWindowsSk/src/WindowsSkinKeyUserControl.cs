@@ -51,7 +51,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
 
         private void DownImagePictureBoxClick(object sender, EventArgs e) {
             if (PicDialog.ShowDialog() != DialogResult.OK) return;
-            Image img = Image.FromFile(PicDialog.FileName);
+            Image img;
+            // A file that is not an image is ignored, as a cancelled dialog is.
+            try { img = Image.FromFile(PicDialog.FileName); }
+            catch (OutOfMemoryException) { return; }
             // The picture box, the config and the running plugin all receive the same Image
             // instance.
             _editedProxy.Config[_editedVKeyLayout]["DownImage"] = DownImagePictureBox.Image = img;
@@ -62,7 +65,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
 
         private void UpImagePictureBoxClick(object sender, EventArgs e) {
             if (PicDialog.ShowDialog() != DialogResult.OK) return;
-            Image img = Image.FromFile(PicDialog.FileName);
+            Image img;
+            // A file that is not an image is ignored, as a cancelled dialog is.
+            try { img = Image.FromFile(PicDialog.FileName); }
+            catch (OutOfMemoryException) { return; }
             _editedProxy.Config[_editedVKeyLayout]["UpImage"] = UpImagePictureBox.Image = img;
             if (IsCurrentLayout && _editedProxy.IsRunning) {
                 EditedPlugin.SetUpImage(img, _editedVKeyLayout);

@@ -100,7 +100,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             {
                 // The same Image instance goes to the preview box and the config entry, and is
                 // passed to the plugin.
-                var modifiedImage = Image.FromFile(PicDialog.FileName);
+                Image modifiedImage;
+                // A file that is not an image is ignored, as a cancelled dialog is.
+                try { modifiedImage = Image.FromFile(PicDialog.FileName); }
+                catch (OutOfMemoryException) { return; }
                 _editedProxy.Config[_editedVKeyboardLayout]["DownImage"] = DownImagePictureBox.Image = modifiedImage;
 
                 if (IsCurrentLayout && _editedProxy.IsRunning)
@@ -114,7 +117,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         {
             if (PicDialog.ShowDialog() == DialogResult.OK)
             {
-                var modifiedImage = Image.FromFile(PicDialog.FileName);
+                Image modifiedImage;
+                // A file that is not an image is ignored, as a cancelled dialog is.
+                try { modifiedImage = Image.FromFile(PicDialog.FileName); }
+                catch (OutOfMemoryException) { return; }
                 _editedProxy.Config[_editedVKeyboardLayout]["BackgroundImage"] = BackgroundPictureBox.Image = modifiedImage;
 
                 if (IsCurrentLayout && _editedProxy.IsRunning)
@@ -128,7 +134,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         {
             if (PicDialog.ShowDialog() == DialogResult.OK)
             {
-                var modifiedImage = Image.FromFile(PicDialog.FileName);
+                Image modifiedImage;
+                // A file that is not an image is ignored, as a cancelled dialog is.
+                try { modifiedImage = Image.FromFile(PicDialog.FileName); }
+                catch (OutOfMemoryException) { return; }
                 _editedProxy.Config[_editedVKeyboardLayout]["UpImage"] = UpImagePictureBox.Image = modifiedImage;
 
                 if (IsCurrentLayout && _editedProxy.IsRunning)

@@ -95,18 +95,20 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         internal void ComputeContext()
         {
             _keys.Clear();
-            // CurrentLayout is read on the next statement, before the null check further down, so
-            // a null keyboard fails there rather than being skipped.
+            // With no current keyboard the window keeps its size and the rest is skipped.
             VKeyboard vkeyboard = _proxy.CVKContext.CurrentKeyboard;
 
             // Resize Window
-            this.FindForm().ClientSize = _basicClientSize = 
-                new Size(vkeyboard.CurrentLayout.Width, vkeyboard.CurrentLayout.Height);
+            if (vkeyboard != null)
+                this.FindForm().ClientSize = _basicClientSize =
+                    new Size(vkeyboard.CurrentLayout.Width, vkeyboard.CurrentLayout.Height);
             
             if (vkeyboard != null)
             {
-                // Old key controls are removed here, matching the _keys.Clear above, so controls
-                // and the dictionary stay in step.
+                // Old key controls are removed and disposed here, matching the _keys.Clear above,
+                // so controls and the dictionary stay in step.
+                while (this.Controls.Count > 0)
+                    this.Controls[0].Dispose();
                 this.Controls.Clear();
                 this.SuspendLayout();
 

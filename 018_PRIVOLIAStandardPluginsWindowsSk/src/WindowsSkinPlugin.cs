@@ -57,7 +57,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             {
                 // The old service is detached before the new one is attached, so a handler never
                 // stays subscribed on both.
-                if (_fadingService != null && value != null)
+                if (_fadingService != null)
                 {
                     _fadingService.WakeUp -= OnUnFadingDetected;
                 }
@@ -79,7 +79,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
             set
             {
-                if (_menuService != null && value != null)
+                if (_menuService != null)
                 {
                     _menuService.MenuOpen -= OnMenuOpen;
                 }
@@ -116,7 +116,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
             set
             {
-                if (_pointerDeviceDriver != null && value != null)
+                if (_pointerDeviceDriver != null)
                 {
                     _pointerDeviceDriver.PointerButtonDown -= OnPointerButtonDown;
                     _pointerDeviceDriver.PointerButtonUp -= OnPointerButtonUp;
@@ -154,7 +154,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
             set
             {
-                if (_keyHighLighterService != null && value != null)
+                if (_keyHighLighterService != null)
                 {
                     _keyHighLighterService.HighLighted -= OnNewHighLight;
                 }
@@ -177,7 +177,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
             set
             {
-                if (_zoomAction != null && value != null)
+                if (_zoomAction != null)
                 {
                     _zoomAction.ZoomAction -= OnZoomAction;
                 }
@@ -200,7 +200,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
             set
             {
-                if (_minimizeService != null && value != null)
+                if (_minimizeService != null)
                 {
                     _minimizeService.ChangeState -= GoMinimize;
                 }
@@ -251,9 +251,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             _wsForm.ContainerPanel.Controls.Add(_wsMinimizePanel);
 
 
-            // Creation subscribes to the skin manager without a null check, so Start assumes a
-            // skin manager is bound.
-            _skinManager.SkinInfoChanged += OnSkinInfoChanged;
+            // The skin manager is optional: without one the window starts unmanaged.
+            if (_skinManager != null)
+                _skinManager.SkinInfoChanged += OnSkinInfoChanged;
         }
 
         /// <summary>
@@ -431,7 +431,10 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             _wsPanel.MouseDown -= OnMouseDown;
             _wsPanel.MouseEnter -= MouseEnter;
             _wsPanel.MouseLeave -= MouseLeave;
-            _wsMinimizePanel.MouseUp -= OnMaximize;
+            _wsMinimizePanel.MouseDown -= BeginMovingMinimizePanel;
+            _wsMinimizePanel.MouseUp -= FinishMovingMinimizePanel;
+            _wsMinimizePanel.MouseMove -= MoveMinimizePanel;
+            _wsMinimizePanel.MouseDoubleClick -= OnMaximize;
             _wsForm.ClientSizeChanged -= OnFormClientSizeChanged;
             _wsForm.FormClosing -= OnFormClosing;
             _wsForm.LocationChanged -= OnLocationChanged;
