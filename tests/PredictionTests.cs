@@ -114,6 +114,15 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
+        public void AMalformedLineOfTheDictionaryFileLosesNoWord()
+        {
+            Start(false, "chameau\t1\tFalse", "chant\tx\tFalse", "chat\t9", "chien\t3\tFalse");
+            Assert.Equal(new[] { "chat", "chien", "chameau", "chant" }, Predictor.Predict("ch", 5));
+            _ctx.PluginManager.StopAllPlugins();
+            Assert.Equal(new[] { "chameau", "chant", "chat", "chien" }, File.ReadAllLines(DictionaryFile).Select(l => l.Split('\t')[0]));
+        }
+
+        [Fact]
         public void WithoutADictionaryFileThePredictorStartsEmptyAndLearns()
         {
             Start(false);

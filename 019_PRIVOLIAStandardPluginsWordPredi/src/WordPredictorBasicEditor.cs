@@ -159,6 +159,10 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
                 {
                     _uc.DictionaryComboBox.Items.Add(dictionaryName);
                 }
+                if (!_uc.DictionaryComboBox.Items.Contains(WordPredictorBasicPlugin.DEFAULT_DICTIONARY_NAME))
+                {
+                    _uc.DictionaryComboBox.Items.Add(WordPredictorBasicPlugin.DEFAULT_DICTIONARY_NAME);
+                }
             }
         }
     }

@@ -275,12 +275,18 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
                         while ((line = reader.ReadLine()) != null)
                         {
                             // Tab-separated lines hold word, frequency and user flag. Lines
-                            // without a tab are bare words with frequency 0.
+                            // without a tab are bare words with frequency 0, and a frequency or
+                            // flag that does not read as one counts as 0 or false, so the word
+                            // and the lines after it are still loaded.
                             if (line.Contains("\t"))
                             {
                                 string[] split = line.Split('\t');
+                                int frequency;
+                                bool isUserEntry;
+                                int.TryParse(split[1].Trim(), out frequency);
+                                bool.TryParse(split.Length > 2 ? split[2].Trim() : null, out isUserEntry);
                                 WordPredictionEntry entry = new WordPredictionEntry(split[0].ToLower().Trim(),
-                                    int.Parse(split[1].Trim()), bool.Parse(split[2].Trim()));
+                                    frequency, isUserEntry);
                                 this._dictionary.Add(entry);
                                 if (entry.isUserEntry)
                                     this._userWordList.Add(entry.word);
