@@ -291,6 +291,19 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
+        public void TheRepeaterStopsWithoutACurrentKeyboard()
+        {
+            TestEnv.NewUser();
+            _ctx = TestEnv.Start(null, false);
+            _ctx.PluginManager[SkinId].Status = PRIVOLIAPluginStatus.Disabled;
+            _ctx.PluginManager.AutoStart(false);
+            // The current keyboard removed, as the basic editor's Remove keyboard does.
+            _ctx.Remove(_ctx.CurrentKeyboard.Name);
+            _ctx.PluginManager.StopAllPlugins();
+            Assert.False(_ctx.PluginManager[RepeaterId].Live.IsRunning);
+        }
+
+        [Fact]
         public void TheRepeaterEditorPanelsStoreTheThreeSettingsOfTheKeyboardAndOfTheUser()
         {
             TestEnv.NewUser();

@@ -323,15 +323,17 @@ namespace PRIVOLIA.Tests
             TestEnv.NewUser();
             CVKContext ctx = TestEnv.Start(null, false);
             ctx.PluginManager[SkinManagerId].Status = PRIVOLIAPluginStatus.Disabled;
+            ctx.PluginManager[new Guid("{2F01C819-0D9A-438d-AF3B-F115091FAB70}")].Status = PRIVOLIAPluginStatus.Disabled;
             ctx.PluginManager.AutoStart(false);
             Assert.True(ctx.PluginManager[SkinId].Live.IsRunning && Window.Visible);
             Assert.Equal(8, KeyPanel.Controls.Count);
 
+            // The current keyboard removed, as the basic editor's Remove keyboard does.
             ctx.Remove(ctx.CurrentKeyboard.Name);
             object skin = Service<object>(ctx, SkinId);
             skin.GetType().GetMethod("RecomputeZones").Invoke(skin, null);
-            ctx.Add(new VKeyboard("Other"));
             ctx.PluginManager.StopAllPlugins();
+            Assert.False(ctx.PluginManager[SkinId].Live.IsRunning);
         }
 
         [Fact]

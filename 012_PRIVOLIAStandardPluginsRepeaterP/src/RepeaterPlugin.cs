@@ -107,8 +107,8 @@ namespace PRIVOLIA.StandardPlugins.RepeaterPlugin
         public override void Stop()
         {
             // Must run before the timer is disposed so a late key event cannot start a disposed
-            // timer.
-            UnRegistersFromKeyboard( Proxy.CVKContext.CurrentKeyboard );
+            // timer. With no current keyboard, OnCurrentKeyboardChanged has already unregistered.
+            if( Proxy.CVKContext.CurrentKeyboard != null ) UnRegistersFromKeyboard( Proxy.CVKContext.CurrentKeyboard );
             Proxy.CVKContext.CurrentKeyboardChanged -= new CurrentKeyboardChangedEventHandler( OnCurrentKeyboardChanged );
             _repeatingTimer.Tick -= SendTheCommand;
             _repeatingTimer.Dispose();

@@ -419,12 +419,14 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 Proxy.Config.User["SkinLocationSaved"] = _wsForm.RealSkinLocation;
                 Proxy.Config.User["SkinSizeSaved"] = _wsForm.RealSkinSize;
             }
-            // Saved so Initialization can reselect this keyboard on the next start.
-            Proxy.Config.User["CurrentKeyboardName"] = Proxy.CVKContext.CurrentKeyboard.Name;
+            // Saved so Initialization can reselect this keyboard on the next start; with none
+            // current (its keyboard was removed) no name is saved.
+            Proxy.Config.User["CurrentKeyboardName"] = Proxy.CVKContext.CurrentKeyboard != null ? Proxy.CVKContext.CurrentKeyboard.Name : null;
             Proxy.CVKContext.CurrentKeyboardChanged -= OnKeyboardChanged;
             // Handlers are removed from the keyboard that is current at stop time. Restart relies
             // on this so Start does not subscribe them twice.
-            KeyboardEventUnRegistration(Proxy.CVKContext.CurrentKeyboard);
+            if (Proxy.CVKContext.CurrentKeyboard != null)
+                KeyboardEventUnRegistration(Proxy.CVKContext.CurrentKeyboard);
 
             _wsPanel.MouseUp -= OnMouseUp;
             _wsPanel.MouseMove -= OnMouseMove;
