@@ -114,12 +114,30 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
-        public void AMalformedLineOfTheDictionaryFileLosesNoWord()
+        public void AMalformedLineLosesNoWordAndTheFirstAndLastWordsAreFound()
         {
             Start(false, "chameau\t1\tFalse", "chant\tx\tFalse", "chat\t9", "chien\t3\tFalse");
             Assert.Equal(new[] { "chat", "chien", "chameau", "chant" }, Predictor.Predict("ch", 5));
+            // Used again, the first and last words count once more; they are not added twice.
+            Predictor.Predict("chameau ", 1);
+            Predictor.Predict("chien ", 1);
             _ctx.PluginManager.StopAllPlugins();
-            Assert.Equal(new[] { "chameau", "chant", "chat", "chien" }, File.ReadAllLines(DictionaryFile).Select(l => l.Split('\t')[0]));
+            Assert.Equal(new[] { "chameau\t2\tFalse", "chant\t0\tFalse", "chat\t9\tFalse", "chien\t4\tFalse" }, File.ReadAllLines(DictionaryFile));
+        }
+
+        [Fact]
+        public void ChoosingAnotherDictionaryInTheEditorKeepsTheWordsLearnedInTheFirst()
+        {
+            Start(false, Words);
+            object first = Config(PredictorId).User["dictionaryFileName"];
+            string other = Guid.NewGuid().ToString("N") + ".txt";
+            File.WriteAllLines(_ctx.PluginManager[PredictorId].Live.StoragePath + other, new[] { "zoo" });
+            ComboBox dictionaries = Field<ComboBox>(Editor(PredictorEditorId, PredictorId, PRIVOLIATypeDescriptor.User), "DictionaryComboBox");
+            Predictor.Predict("abeille ", 1);
+            dictionaries.SelectedItem = other;
+            Assert.Equal(new[] { "zoo" }, Predictor.Predict("z", 3));
+            dictionaries.SelectedItem = first;
+            Assert.Equal(new[] { "abeille" }, Predictor.Predict("ab", 3));
         }
 
         [Fact]

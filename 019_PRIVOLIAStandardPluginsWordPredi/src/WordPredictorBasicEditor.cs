@@ -132,6 +132,9 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         private void DictionaryComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.AddLogLine("current dictionary changing");
+            // The words learned in the dictionary left are saved before its name is replaced.
+            if (this.EditedProxy.IsRunning)
+                (this.EditedProxy.Instance as WordPredictorBasicPlugin).SaveDictionary();
             // When the plugin is not running, the new name is only stored and is loaded on the
             // next Start.
             this.EditedProxy.Config.User["dictionaryFileName"] = _uc.DictionaryComboBox.SelectedItem;
