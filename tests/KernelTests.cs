@@ -1,9 +1,12 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using CVK.Services;
 using Microsoft.CSharp;
+using PRIVOLIA.GraphicBasic;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
@@ -110,6 +113,53 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
+        public void ModesCountOnceAndALayoutOfAModeTheKeyboardLacksIsSkippedWhole()
+        {
+            VKeyboardMode twice = new VKeyboardMode("Shift+Shift");
+            Assert.Equal(new VKeyboardMode("Shift"), twice);
+            twice.Remove("Shift");
+            Assert.Equal(VKeyboardMode.Empty, twice);
+
+            TestEnv.NewUser();
+            CVKContext ctx = TestEnv.Start(null, false);
+            VKeyboardZone zone = ctx.CurrentKeyboard.DefaultZone;
+            // A key copied from a keyboard with a Shift mode; a plugin keeps data on its Shift layout.
+            VKey.Paste("<PRIVOLIAElements Type=\"VKey\"><Key><ActualKeys><ActualKey Mode=\"\" UpLabel=\"Q\" DownLabel=\"Q\"></ActualKey></ActualKeys></Key>" +
+                "<Comment VKeyboardLayoutName=\"\" /><KeyLayout Index=\"0\"><ActualKeyLayout Mode=\"Shift\" X=\"5\" Y=\"6\" W=\"7\" H=\"8\" Visible=\"true\">" +
+                "<PluginData><Plugin Guid=\"{1595E875-9A66-45e9-91FE-41A76EFF2B2B}\"><Data Key=\"Count\" Type=\"System.Int32\">7</Data></Plugin></PluginData>" +
+                "</ActualKeyLayout><ActualKeyLayout Mode=\"\" X=\"1\" Y=\"2\" W=\"3\" H=\"4\" Visible=\"true\" /></KeyLayout></PRIVOLIAElements>", zone);
+            VKey pasted = zone[zone.Count - 1];
+            Assert.Equal("Q", pasted.Default.UpLabel);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { pasted.X, pasted.Y, pasted.W, pasted.H });
+        }
+
+        [Fact]
+        public void ANewDefaultActualKeyReplacesTheOldOne()
+        {
+            TestEnv.NewUser();
+            CVKContext ctx = TestEnv.Start(null, false);
+            VKey a = ctx.CurrentKeyboard.DefaultZone[0], b = ctx.CurrentKeyboard.DefaultZone[1];
+            a.Default = b.Default;
+            Assert.Same(b.Default, a[VKeyboardMode.Empty]);
+            Assert.Equal(new[] { b.Default }, a.ActualKeys);
+        }
+
+        [Fact]
+        public void AKeyWithOnlyAnUpImageKeepsItThroughAPress()
+        {
+            TestEnv.NewUser();
+            CVKContext ctx = TestEnv.Start(null, false);
+            using (Bitmap up = new Bitmap(4, 4))
+            using (KeyRenderer r = new KeyRenderer(ctx.CurrentKeyboard.DefaultZone[0]))
+            {
+                r.KeyUpImage = up;
+                TestEnv.Raise(r, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                TestEnv.Raise(r, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Assert.Same(up, r.Image);
+            }
+        }
+
+        [Fact]
         public void DiscoveryStartStatusAndExit()
         {
             TestEnv.NewUser();
@@ -158,6 +208,58 @@ namespace PRIVOLIA.Tests
             Assert.NotNull(layer.Discover(new FileInfo(Path.Combine(dir, "Broken.dll"))).LoadError);
             Assert.Contains(ctx.PluginManager.Plugins, s => s.PluginInfo.PublicName == "Needy");
             Assert.Equal(new[] { "Skin Manager" }, ctx.PluginManager.RunnablePlugins.Select(s => s.PluginInfo.PublicName));
+        }
+
+        static void Compile(string path, string source, params string[] references)
+        {
+            CompilerParameters p = new CompilerParameters(new[] { typeof(CVKContext).Assembly.Location, "System.Windows.Forms.dll" }.Concat(references).ToArray(), path);
+            Assert.Empty(new CSharpCodeProvider().CompileAssemblyFromSource(p, "using PRIVOLIA.Kernel.Plugin;" + source).Errors);
+        }
+
+        [Fact]
+        public void AProviderThatCannotRunAndAStartThatThrowsLeaveTheManagerUsable()
+        {
+            string dir = Path.Combine(TestEnv.Home, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(TestEnv.PluginsDir, "PRIVOLIA.StandardPlugins.SkinManager.dll"), Path.Combine(dir, "PRIVOLIA.StandardPlugins.SkinManager.dll"));
+            // B provides IB, but one of its [Service] types lives in an assembly that is not there.
+            string gone = TestEnv.TempFile("Gone.dll");
+            Compile(gone, "public interface IGone {}");
+            Compile(Path.Combine(dir, "Trio.dll"),
+                "public interface IB : ICVKService {} public interface IAbsent : ICVKService {}" +
+                "[PRIVOLIAPluginInfo(\"{6B0E5C1A-2D47-4C1B-9E3A-0A5F1D7C2B01}\", PublicName = \"B\", Version = \"1.0\")]" +
+                "public class B : CVKPluginBase, IB { [Service] public IGone Gone { get { return null; } set { } } [Service(Requires = PluginRequirements.MustExistAndRun)] public IAbsent Absent { get; set; } }" +
+                "[PRIVOLIAPluginInfo(\"{6B0E5C1A-2D47-4C1B-9E3A-0A5F1D7C2B02}\", PublicName = \"A\", Version = \"1.0\")]" +
+                "public class A : CVKPluginBase { [Service(Requires = PluginRequirements.MustExistAndRun)] public IB B { get; set; } }" +
+                "[PRIVOLIAPluginInfo(\"{6B0E5C1A-2D47-4C1B-9E3A-0A5F1D7C2B03}\", PublicName = \"Failing\", Version = \"1.0\", DefaultPluginStatus = PRIVOLIAPluginStatus.AutomaticStart)]" +
+                "public class Failing : CVKPluginBase { public override void Start() { throw new System.ApplicationException(); } }", gone);
+
+            TestEnv.NewUser();
+            CVKContext ctx = new CVKContext();
+            ctx.PluginManager.DiscoverPlugins(dir, false);
+            ctx.RestoreLastContext();
+            Assert.Equal(new[] { "Failing", "Skin Manager" }, ctx.PluginManager.RunnablePlugins.Select(s => s.PluginInfo.PublicName).OrderBy(n => n));
+
+            Assert.Throws<ApplicationException>(() => ctx.PluginManager.AutoStart(false));
+            PRIVOLIAPluginStub skin = ctx.PluginManager[SkinManagerId];
+            skin.Status = PRIVOLIAPluginStatus.AutomaticStart;
+            ctx.PluginManager[new Guid("{6B0E5C1A-2D47-4C1B-9E3A-0A5F1D7C2B03}")].Status = PRIVOLIAPluginStatus.Manual;
+            ctx.PluginManager.AutoStart(true);
+            Assert.True(skin.Live.IsRunning);
+            ctx.PluginManager.StopAllPlugins();
+            Assert.False(skin.Live.IsRunning);
+        }
+
+        [Fact]
+        public void ASecondDiscoveryListsEachEditorOnce()
+        {
+            TestEnv.NewUser();
+            CVKContext ctx = TestEnv.Start(null, false);
+            ctx.PluginManager.DiscoverPlugins(TestEnv.PluginsDir, true);
+            PRIVOLIAPluginInfoLayer layer = ((PRIVOLIAPluginManager)ctx.PluginManager).PluginInfoLayer;
+            Guid[] editors = layer.FindEditors(PRIVOLIATypeDescriptor.None).ToArray();
+            Assert.NotEmpty(editors);
+            Assert.Equal(editors.Distinct(), editors);
         }
     }
 }

@@ -620,11 +620,12 @@ namespace PRIVOLIA.Kernel
             SkippedFragments fragmentsplugin = new SkippedFragments();
             SharedDictionaryReader dicReader = new SharedDictionaryReader(dic, fragmentsplugin, _pluginManager.PluginInfoLayer);
             
+            // The stream is closed even when Read throws.
+            using (xmlStream)
             using (XmlReader r = XmlReader.Create(xmlStream, dicReader.StandardReaderSettings))
             {
                 Read(r, dicReader);
             }
-            xmlStream.Dispose();
 
             if (this.CVKContextLoaded != null)
                 CVKContextLoaded(this, new EventArgs());
@@ -661,9 +662,9 @@ namespace PRIVOLIA.Kernel
                 {
                     //error, can not restore last context
                     RaiseException(this, ex, R.RestoreLastContextFail);
-                    // After a failed restore the default is loaded, yet the method still returns
-                    // true.
+                    // After a failed restore the default is loaded and false is returned.
                     LoadDefaultXml();
+                    return false;
                 }
             }
             else

@@ -241,7 +241,8 @@ namespace PRIVOLIA.Kernel
         public VActualKey Default
         {
             get { return _default; }
-            set { _default = value; }
+            // The default is also the entry of the Empty mode (see the constructor).
+            set { _default = value; _actuals[VKeyboardMode.Empty] = value; }
         }
 
         /// <summary>

@@ -445,8 +445,8 @@ namespace PRIVOLIA.Kernel
                     }
                     else
                     {
-                        // Advances past the skipped element's start tag only.
-                        r.Read();
+                        // Skips the whole element, plugin data included.
+                        r.Skip();
                     }
                 }
             }

@@ -38,11 +38,10 @@ namespace PRIVOLIA.Kernel
         /// <returns>New string reference.</returns>
         public string Remove( string modes )
         {
-            // Canonicalizing first strips stray '+' so Split yields no empty names. Removing an
-            // empty string still throws here, because "" canonicalizes to "", splits to one empty
-            // element and RemoveOne rejects it.
+            // Canonicalizing first strips stray '+'; an empty set ("" or only '+') splits to no
+            // name at all and removes nothing.
             modes = Canonicalize( modes );
-            string[] a = modes.Split( '+' );
+            string[] a = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
             foreach( string oneMode in a ) RemoveOne( oneMode );
             return _m;
         }
@@ -92,7 +91,7 @@ namespace PRIVOLIA.Kernel
         public string Add( string modes )
         {
             modes = Canonicalize( modes );
-            string[] a = modes.Split( '+' );
+            string[] a = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
             foreach( string oneMode in a ) AddOne( oneMode );
             return _m;
         }
@@ -119,11 +118,11 @@ namespace PRIVOLIA.Kernel
         /// </summary>
         public string Replace( string previousOneMode, string newOneMode )
         {
-            // Both checks report the parameter name "oneMode", even for the other argument. A
-            // composite newOneMode is rejected later by AddOne, after the previous mode has
-            // already been removed.
+            // The checks report the parameter name "oneMode", even for the other argument. A
+            // composite newOneMode is rejected before the previous mode is removed.
             if( previousOneMode == null || previousOneMode.Length == 0 ) throw new ArgumentException( R.MustNotBeNullOrEmpty, "oneMode" );
             if( newOneMode == null || newOneMode.Length == 0 ) throw new ArgumentException( R.MustNotBeNullOrEmpty, "oneMode" );
+            if( newOneMode.IndexOf( '+' ) >= 0 ) throw new ArgumentException( string.Format( R.ModeCompositeError, newOneMode ), "oneMode" );
             if( HasMode( previousOneMode ) )
             {
                 RemoveOne( previousOneMode );
@@ -140,7 +139,7 @@ namespace PRIVOLIA.Kernel
         public string Toggle( string modes )
         {
             modes = Canonicalize( modes );
-            string[] a = modes.Split( '+' );
+            string[] a = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
             foreach( string oneMode in a )
             {
                 // Each name is tested against the set as it stands, so toggling "A+B" on "A" gives
@@ -266,7 +265,11 @@ namespace PRIVOLIA.Kernel
             // Array.Sort on strings uses the current culture, so the canonical order can differ
             // between cultures.
             Array.Sort( split, iSortStart, lenSort - iSortStart );
-            return string.Join( "+", split, iSortStart, lenSort - iSortStart );
+            // A mode repeated is kept once: after the sort its copies are neighbours, so "B+A+B"
+            // gives "A+B".
+            int kept = iSortStart;
+            for( int i = iSortStart; i < lenSort; ++i ) if( kept == iSortStart || split[i] != split[kept - 1] ) split[kept++] = split[i];
+            return string.Join( "+", split, iSortStart, kept - iSortStart );
         }
 
         /// <summary>

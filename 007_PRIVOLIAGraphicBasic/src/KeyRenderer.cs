@@ -507,11 +507,12 @@ namespace PRIVOLIA.GraphicBasic
                 return;
             }
 
+            // Without a down image the up image stays, rather than leaving the key blank.
             if (Image == null)
             {
                 BackColor = _keyOverColor;
             }
-            else
+            else if (_keyDownImage != null)
             {
                 Image = _keyDownImage;
             }
@@ -705,9 +706,19 @@ namespace PRIVOLIA.GraphicBasic
             base.OnPaint(pe);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // Releases the Graphics taken from the window handle in the constructor.
+            if (disposing && _ownGraphic != null)
+            {
+                _ownGraphic.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         /// <summary>
-        /// Child controls cover the key, so their events are re-raised here. e.Location stays
-        /// relative to the child that raised the event.
+        /// Child controls cover the key, so their events are re-raised here. The label fills the
+        /// key, so its e.Location is already relative to the key.
         /// </summary>
         private void OnlabelMouseDown(object sender, MouseEventArgs e)
         {
@@ -745,14 +756,15 @@ namespace PRIVOLIA.GraphicBasic
             this.OnMouseMove(e);
         }
 
+        // The picture box's location is added, so that e.Location is relative to the key.
         private void OnIncludedPictureBoxMouseUp(object sender, MouseEventArgs e)
         {
-            this.OnMouseUp(e);
+            this.OnMouseUp(new MouseEventArgs(e.Button, e.Clicks, e.X + _keyIncludedPictureBox.Left, e.Y + _keyIncludedPictureBox.Top, e.Delta));
         }
 
         private void OnIncludedPictureBoxMouseDown(object sender, MouseEventArgs e)
         {
-            this.OnMouseDown(e);
+            this.OnMouseDown(new MouseEventArgs(e.Button, e.Clicks, e.X + _keyIncludedPictureBox.Left, e.Y + _keyIncludedPictureBox.Top, e.Delta));
         }
         
         private void OnLabelMouseEnter(object sender, EventArgs e)

@@ -197,9 +197,9 @@ namespace PRIVOLIA.Kernel.Plugin
             {
                 if( i.Requirements == PluginRequirements.MustExistAndRun )
                 {
-                    // The result is not checked for null here, unlike ExpandTryStart, so a
-                    // required service with no implementation fails inside IndexOf or on the next
-                    // member access.
+                    // The result is not checked for null here, unlike ExpandTryStart: only runnable
+                    // plugins are walked, and a service they must run always has a runnable
+                    // provider.
                     PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( i.AssemblyQualifiedPropertyTypeName );
                     if( list.IndexOf( e ) < 0 )
                     {

@@ -332,6 +332,7 @@ namespace PRIVOLIA.Kernel.Plugin
             _oldVersions.Clear();
             _existing.Clear();
             _existingServices.Clear();
+            _existingEditors.Clear();
 
             PRIVOLIAPluginInfoExtended newP, p;
             PRIVOLIAPluginInfoExtended[] sA;
@@ -448,6 +449,12 @@ namespace PRIVOLIA.Kernel.Plugin
                     _runnableServices.Add( kv.Key, kv.Value );
                 }
             }
+            // The plugins eliminated at step 0 provide no service either, so that no runnable
+            // plugin relies on them.
+            foreach( KeyValuePair<Guid, PRIVOLIAPluginInfoExtended> c in _existing )
+            {
+                if( !_runnable.ContainsKey( c.Key ) ) HandleNotRunnablePlugin( c.Value );
+            }
             #region Main iteration
             // Must iterate until stability!
             bool stab = true;
@@ -459,7 +466,7 @@ namespace PRIVOLIA.Kernel.Plugin
 
                 #region Handling of missing Service provider (Null -> NotRunnable) and Editor of RunnableServices map construction.
                 // Goes up the dependencies tree until we can no longer find dependency or services.
-                int nextFromNotRunnable = 0;
+                int nextFromNotRunnable = _notRunnable.Count;
                 // To detect infinite loop.
                 bool oneHasBeenRemoved;
                 // Removing one plugin can remove the services other plugins need, so the pass
@@ -633,7 +640,8 @@ namespace PRIVOLIA.Kernel.Plugin
             // Removes it from _runnableServices.
             foreach( PRIVOLIAPluginInfoExtended.ServiceInfo s in p.Services )
             {
-                sA = _runnableServices[s.AssemblyQualifiedInterfaceName];
+                // A service disabled in the configuration is not in the map at all.
+                if( !_runnableServices.TryGetValue( s.AssemblyQualifiedInterfaceName, out sA ) ) continue;
                 Debug.Assert( sA != null && sA.Length > 0, "The plugin p currently implements its services." );
 
                 // When the plugin was the last provider of a service, the service entry is removed

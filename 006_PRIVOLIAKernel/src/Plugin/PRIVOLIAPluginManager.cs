@@ -162,18 +162,25 @@ namespace PRIVOLIA.Kernel.Plugin
                 // throwError is true, so calling this from inside another start/stop throws
                 // InvalidOperationException.
                 StartStopEnter( true );
-                // Starts every runnable plugin whose status is AutomaticStart.
-                foreach( PRIVOLIAPluginStub s in _runnablePlugins.Values )
+                // The try/finally keeps the depth counter balanced when a DoStart throws.
+                try
                 {
-                    System.Diagnostics.Debug.Assert( s.LiveInternal != null );
-                    if( s.Status == PRIVOLIAPluginStatus.AutomaticStart ) 
+                    // Starts every runnable plugin whose status is AutomaticStart.
+                    foreach( PRIVOLIAPluginStub s in _runnablePlugins.Values )
                     {
-                        s.LiveInternal.DoStart();
+                        System.Diagnostics.Debug.Assert( s.LiveInternal != null );
+                        if( s.Status == PRIVOLIAPluginStatus.AutomaticStart ) 
+                        {
+                            s.LiveInternal.DoStart();
+                        }
                     }
+                    System.Diagnostics.Debug.Assert( _startStopCall == 1 );
+                    _hasRunOnce = true;
                 }
-                System.Diagnostics.Debug.Assert( _startStopCall == 1 );
-                _hasRunOnce = true;
-                StartStopLeave();
+                finally
+                {
+                    StartStopLeave();
+                }
             }
         }
 
@@ -221,8 +228,7 @@ namespace PRIVOLIA.Kernel.Plugin
         public void StopAllPlugins()
         {
             StartStopEnter( true );
-            // The try/finally keeps the depth counter balanced when a DoStop throws. AutoStart has
-            // no such guard.
+            // The try/finally keeps the depth counter balanced when a DoStop throws.
             try
             {
                 foreach( PRIVOLIAPluginStub s in _runnablePlugins.Values )
