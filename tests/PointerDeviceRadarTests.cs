@@ -34,11 +34,12 @@ namespace PRIVOLIA.Tests
         /// The radar started on the default context as the configuration window starts it, after the
         /// skin; the "Mouse" keyboard is made current.
         /// </summary>
-        VKeyboard Start()
+        VKeyboard Start(bool scroller = true)
         {
             TestEnv.NewUser();
             _ctx = TestEnv.Start();
             _previous = _ctx.CurrentKeyboard.Name;
+            if (!scroller) _ctx.PluginManager[ScrollerId].Status = PRIVOLIAPluginStatus.Disabled;
             _ctx.PluginManager[RadarId].Status = PRIVOLIAPluginStatus.AutomaticStart;
             _ctx.PluginManager.AutoStart(true);
             return _ctx.CurrentKeyboard = _ctx["Mouse"];
@@ -111,6 +112,13 @@ namespace PRIVOLIA.Tests
             back.Push();
             back.Release(true);
             Assert.Equal(_previous, _ctx.CurrentKeyboard.Name);
+        }
+
+        [Fact]
+        public void WithoutTheOptionalScrollerTheMouseKeyboardIsBuiltWhole()
+        {
+            VKeyboard mouse = Start(false);
+            Assert.Equal(new[] { 6, 9, 1 }, new[] { "MouseAction", "MouseMove", "" }.Select(n => mouse.Zones.Single(z => z.Name == n).Count));
         }
 
         [Fact]

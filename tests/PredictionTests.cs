@@ -256,5 +256,27 @@ namespace PRIVOLIA.Tests
             uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
             Assert.Equal("none", Field<ComboBox>(uc, "ContextKeyComboBox").SelectedItem);
         }
+
+        [Fact]
+        public void ItsRecordingMovesToTheNewKeyboardAndStopsOnEveryKeyboard()
+        {
+            Start(true, Words);
+            Control uc = Editor(ViewEditorId, ViewId, PRIVOLIATypeDescriptor.VKeyboard);
+            Click(uc, "reloadKeyboardButton");
+            VKeyboard prediction = _ctx.CurrentKeyboard;
+            VKey k = new VKey();
+            _ctx.Add(new VKeyboard("Other")).FindOrCreateZone("").Add(k);
+
+            // A key of the keyboard made current while recording is recorded.
+            Click(uc, "reccordButton");
+            _ctx.CurrentKeyboard = _ctx["Other"];
+            k.Pressed();
+            Click(uc, "reccordButton");
+            Assert.Equal(0, Config(ViewId)[k]["DynamicKeysIndex"]);
+            // Once stopped, typing on the first keyboard records nothing.
+            _ctx.CurrentKeyboard = prediction;
+            Press(prediction, "C");
+            Assert.Equal(4, Field<ListView>(uc, "DynamicsKeysListView").Items.Count);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using CVK.Services;
 using PRIVOLIA.Kernel;
 using PRIVOLIA.Kernel.Plugin;
 using Xunit;
@@ -153,6 +154,10 @@ namespace PRIVOLIA.Tests
                 Assert.DoesNotContain(a, z.Keys);
                 Assert.DoesNotContain(c, z.Keys);
                 Assert.Contains(b, z.Keys);
+                // The deleted keys are neither shown nor selected: the arrows act on no removed key.
+                Assert.Equal(ed.Ctx.CurrentKeyboard.Zones.Sum(zone => zone.Count), ed.Renderers.Count);
+                Key(ed, "OnKeyDown", Keys.Left);
+                Assert.Equal(199, b.X);
             }
         }
 
@@ -240,6 +245,8 @@ namespace PRIVOLIA.Tests
                 Assert.Equal(401, numbers[0].X);
                 Click(ed["_editorWindow.DeleteZone"]);
                 Assert.DoesNotContain(kb.Zones, z => z.Name == "Numbers");
+                Key(ed, "OnKeyDown", Keys.Right);
+                Assert.Equal(kb.Zones.Sum(z => z.Count), ed.Renderers.Count);
 
                 // Add a keyboard, then delete the current one.
                 ((ToolStripMenuItem)ed["_editorWindow.addAKeyboardToolStripMenuItem"]).PerformClick();
@@ -271,9 +278,13 @@ namespace PRIVOLIA.Tests
                 Mouse(ed.R(a), "OnMouseDown", MouseButtons.Left, 5, 5);
                 Mouse(ed.R(a), "OnMouseUp", MouseButtons.Left, 5, 5);
 
-                // Copy, then paste into the zone picked from the list: shifted by 100 units.
+                // Copy, then paste into the zone picked from the list: shifted by 100 units. A picker
+                // closed without a choice does not keep Paste from opening a new one.
                 ((ToolStripMenuItem)ed["_editorWindow.copyToolStripMenuItem"]).PerformClick();
                 ((ToolStripMenuItem)ed["_editorWindow.pasteToolStripMenuItem"]).PerformClick();
+                ((Form)ed["_selectAZoneForm"]).Close();
+                ((ToolStripMenuItem)ed["_editorWindow.pasteToolStripMenuItem"]).PerformClick();
+                Assert.True(((Form)ed["_selectAZoneForm"]).Visible);
                 ((ListBox)ed["_selectAZoneForm.listBox_selectAZone"]).SelectedItem = "Target";
                 Click(ed["_selectAZoneForm.button1"]);
                 Assert.Equal(2, target.Count);
@@ -318,6 +329,23 @@ namespace PRIVOLIA.Tests
                 Assert.Equal(new[] { "10,20", "55,20", "100,20", "10,60", "55,60", "100,60" }, grid.Keys.Select(k => k.X + "," + k.Y));
                 Assert.All(grid.Keys, k => Assert.Equal(new[] { 40, 30 }, new[] { k.W, k.H }));
                 Assert.Equal(6, ed.Renderers.Cast<object>().Count(r => ((VKey)Get(r, "Key")).Zone == grid));
+            }
+        }
+
+        [Fact]
+        public void TheSquareGeneratorShowsTheZoneOfTheBlockItIsGiven()
+        {
+            using (Editor ed = new Editor())
+            {
+                ed.Ctx.CurrentKeyboard.FindOrCreateZone("Grid");
+                ISquareZoneGeneratorUC uc = ((ISquareZoneGeneratorService)ed["SquareZoneGeneratorService"]).GetSquareUserControl();
+                ComboBox zone = (ComboBox)uc.Controls["ZoneComboBox"];
+                uc.SquareBlocksOfKeys = new SquareBlocksOfKeys("Grid", 2, 3);
+                Assert.Equal("Grid", zone.SelectedItem);
+                // The default zone is shown under its display name.
+                uc.SquareBlocksOfKeys = new SquareBlocksOfKeys("", 2, 3);
+                Assert.Equal("Default zone", zone.SelectedItem);
+                Assert.Equal("", uc.SquareBlocksOfKeys.ZoneName);
             }
         }
 

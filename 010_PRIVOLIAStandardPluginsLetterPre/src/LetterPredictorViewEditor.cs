@@ -19,8 +19,9 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
         
         public override Panel CreatePanel(PRIVOLIATypeDescriptor type, object o)
         {
-            // This subscription is added on every call and never removed, so each new panel adds
-            // one more reload when the current keyboard changes.
+            // The subscription is removed before it is added, so a new panel does not add one more
+            // reload when the current keyboard changes.
+            Proxy.CVKContext.CurrentKeyboardChanged -= new CurrentKeyboardChangedEventHandler(CVKContext_CurrentKeyboardChanged);
             Proxy.CVKContext.CurrentKeyboardChanged += new CurrentKeyboardChangedEventHandler(CVKContext_CurrentKeyboardChanged);
             _editedKeyboard = Proxy.CVKContext.CurrentKeyboard;
             _uc = new LetterPredictorViewEditorUC();
@@ -37,8 +38,10 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
         void CVKContext_CurrentKeyboardChanged(object sender, CurrentKeyboardChangedEventArgs e)
         {
             // The lists are rebuilt from the new keyboard so zone, mode and key choices match it
-            // before the stored values are read back.
+            // before the stored values are read back. A recording moves to the new keyboard.
+            if (_imRecording) _editedKeyboard.KeyPressed -= new VKeyInteractionEventHandler(_editedKeyboard_KeyPressed);
             _editedKeyboard = Proxy.CVKContext.CurrentKeyboard;
+            if (_imRecording) _editedKeyboard.KeyPressed += new VKeyInteractionEventHandler(_editedKeyboard_KeyPressed);
             initUC();
             // The handlers stay attached from the first build: reading the values fires them,
             // which stores back the values read.
@@ -253,9 +256,8 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
             if (_imRecording)
             {
                 _imRecording = false;
-                // The handler is removed from the keyboard that was subscribed at start; if the
-                // current keyboard changed while recording, the old subscription stays on the
-                // keyboard it was added to.
+                // The handler is removed from the edited keyboard, which a keyboard change while
+                // recording has subscribed in place of the old one.
                 _editedKeyboard.KeyPressed -= new VKeyInteractionEventHandler(_editedKeyboard_KeyPressed);
                 _uc.reccordButton.Text = "reccord";
                 // Keys added while recording get an index only here, so stopping the recording is
@@ -395,9 +397,8 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
                 }
             }
 
-            // With no item selected SelectedItem is null, which is not "none", so the branch runs
-            // with a null key.
-            if (_uc.ContextKeyComboBox.SelectedItem as string != "none")
+            // Only a key is flagged: "none", or no item selected, leaves every key cleared.
+            if (_uc.ContextKeyComboBox.SelectedItem is VKey)
             {
                 EditedProxy.Config[_uc.ContextKeyComboBox.SelectedItem as VKey]["IsContextKey"] = true;
             }

@@ -189,8 +189,12 @@ namespace PRIVOLIA.StandardPlugins
                 MouseActionZone = MouseKeyboard.FindOrCreateZone(string.Format("{0}Action", ZoneAndKeyboardName));
                 MouseMoveZone = MouseKeyboard.FindOrCreateZone(string.Format("{0}Move", ZoneAndKeyboardName));
 
-                Scroller.SetScrollCaptureState(MouseMoveZone, true);
-                Scroller.SetScrollCaptureState(MouseActionZone, true);
+                // The scroller is optional: without it the keys are still built.
+                if (Scroller != null)
+                {
+                    Scroller.SetScrollCaptureState(MouseMoveZone, true);
+                    Scroller.SetScrollCaptureState(MouseActionZone, true);
+                }
 
                 //Default image
                 StdSkinService.SetBackgroundImage(MouseKeyboard.CurrentLayout, PointerDeviceRadarResource.Back);

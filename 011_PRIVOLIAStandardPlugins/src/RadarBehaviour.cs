@@ -375,7 +375,11 @@ namespace PRIVOLIA.StandardPlugins
             }
             else if (_numberClick == 2)
             {
-                System.Windows.Forms.Cursor.Show();
+                // Only the cross mode hid the cursor.
+                if (_radarMode == 1)
+                {
+                    System.Windows.Forms.Cursor.Show();
+                }
                 // From here TimerRotate_Tick moves the cursor along the fixed direction. The end
                 // point no longer changes, since mode 2 neither rotates nor turns the cross.
                 _oldRadarMode = _radarMode;
@@ -844,6 +848,7 @@ namespace PRIVOLIA.StandardPlugins
         public void Dispose()
         {
             _p.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnUserAction);
+            _p.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnUserAction);
             _graphicsObj.Dispose();
             // Timers are stopped before they are disposed, so no Tick handler runs during
             // teardown.

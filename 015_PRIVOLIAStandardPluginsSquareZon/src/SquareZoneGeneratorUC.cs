@@ -35,6 +35,9 @@ namespace PRIVOLIA.StandardPlugins.SquareZoneGenerator
 		private void Synchronize()
 		{
 			this.ZoneComboBox.Text = this._squareBlocksOfKeys.ZoneName;
+			// A drop-down list ignores that text: the zone is selected among its items, the default
+			// zone under its display name.
+			this.ZoneComboBox.SelectedItem = String.IsNullOrEmpty(this._squareBlocksOfKeys.ZoneName) ? Resources.DefaultZoneName : this._squareBlocksOfKeys.ZoneName;
 			this.columsNumericUpDown.Value = this._squareBlocksOfKeys.Columns;
 			this.RowsNumericUpDown.Value = this._squareBlocksOfKeys.Rows;
 			this.HeightNumericUpDown.Value = this._squareBlocksOfKeys.keysHeight;

@@ -325,7 +325,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				{
 					// Walks up the saved context path until an existing folder is found. The
 					// desktop is used when no folder remains.
-					while (!System.IO.Directory.Exists(s) && s.Length > 0)
+					while (!System.IO.Directory.Exists(s) && !String.IsNullOrEmpty(s))
 					{
 						s = System.IO.Path.GetDirectoryName(s);
 					}
@@ -420,6 +420,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 						item.MouseUp -= new MouseEventHandler(OnMouseUp);
 						item.MouseMove -= new MouseEventHandler(OnMouseMove);
                         _middlePanel.Controls.Remove(item);
+						_keyboardkeyRenderers.Remove(item);
 						//On supprime complètement la VKey de la zone.
 						if (item.Key.VKeyboardZone != null && item.Key != null)
 						{
@@ -427,6 +428,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 						}
 					}
 				}
+				_selectedKeyRenderers.Clear();
 			}
 		}
 
@@ -770,12 +772,14 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 							keyRenderer.MouseUp -= new MouseEventHandler(OnMouseUp);
 							keyRenderer.MouseMove -= new MouseEventHandler(OnMouseMove);
                             _middlePanel.Controls.Remove(keyRenderer);
+							_keyboardkeyRenderers.Remove(keyRenderer);
 							if (keyRenderer.Key.VKeyboardZone != null && keyRenderer.Key != null)
 							{
 								keyRenderer.Key.VKeyboardZone.Remove(keyRenderer.Key);
 							}
 						}
 					}
+					_selectedKeyRenderers.Clear();
 				}
 				// Only the selected key renderers are detached and removed from their zones before
 				// the zone itself is removed by name.
@@ -962,10 +966,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
         void OnMouseClick_Menu_PasteCurrentSelection(object sender, EventArgs e)
 		{
 			System.Console.WriteLine("Paste current selection");
-			// Paste only opens a zone picker when none is pending.
+			// Paste only opens a zone picker when none is pending: a picker closed without a choice
+			// is disposed and no longer pending.
 			// SelectAZoneAndAddAVKey_MouseClick sets the field back to null when it closes the picker,
 			// SelectAZoneAndPasteVKeyBuffer_MouseClick after a paste.
-			if (_selectAZoneForm == null)
+			if (_selectAZoneForm == null || _selectAZoneForm.IsDisposed)
 			{
 				PasteCurrentSelectionOfVKeys();
 			}
