@@ -119,6 +119,17 @@ namespace PRIVOLIA.Tests
         {
             VKeyboard mouse = Start(false);
             Assert.Equal(new[] { 6, 9, 1 }, new[] { "MouseAction", "MouseMove", "" }.Select(n => mouse.Zones.Single(z => z.Name == n).Count));
+
+            // Moves and radar sessions run without it too.
+            Point start = Cursor.Position = new Point(100, 100);
+            Press("Move", 5);
+            TravelFrom(start, 30);
+            PressKey(Keys.A);
+            Press("Action", 0);
+            Assert.True(RadarForm.Visible);
+            PressKey(Keys.Space);
+            PressKey(Keys.Space);
+            Assert.False(RadarForm.Visible);
         }
 
         [Fact]

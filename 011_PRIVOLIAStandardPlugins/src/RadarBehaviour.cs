@@ -158,6 +158,15 @@ namespace PRIVOLIA.StandardPlugins
             set;
         }
 
+        /// <summary>
+        /// Indique qu'aucune session ni aucun déplacement n'est en cours : l'état du scroller, ou
+        /// celui du comportement quand le scroller (optionnel) est absent.
+        /// </summary>
+        private bool Idle
+        {
+            get { return _p.Scroller != null ? _p.Scroller.Enabled : !IsMoving && _radarMode == -1; }
+        }
+
 		/// <summary>
 		/// Initialise une nouvelle instance de la classe <see cref="PRIVOLIA.StandardPlugins.RadarBehaviour"/>.
 		/// </summary>
@@ -229,16 +238,19 @@ namespace PRIVOLIA.StandardPlugins
         /// <param name="dir"><see cref="PointerDeviceDirections"/></param>
 		public void PointerMove(PointerDeviceDirections dir)
 		{
-			// An enabled scroller means no session or move is running. Disabling it keeps a second
-			// call from adding MoveCursor to Tick again. The move then ends on the next key or
+			// An enabled scroller (without one, IsMoving and the mode) means no session or move is
+			// running. Disabling it keeps a second call from adding MoveCursor to Tick again. The move then ends on the next key or
 			// button press of any kind.
-			if (_p.Scroller.Enabled)
+			if (Idle)
 			{	
                 IsMoving = true;
                 _dir = dir;
                 _mouseTimer.Tick += new EventHandler(MoveCursor);
                 _mouseTimer.Start();
-                _p.Scroller.Enabled = false;
+                if (_p.Scroller != null)
+                {
+                    _p.Scroller.Enabled = false;
+                }
                 _p.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnPointerDown);
                 _p.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnKeyDown);
 			}
@@ -275,17 +287,20 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private void EndMove()
         {
-            // The scroller test makes a repeated call do nothing, so the handlers are removed only
+            // The Idle test makes a repeated call do nothing, so the handlers are removed only
             // once.
-            if (!_p.Scroller.Enabled)
+            if (!Idle)
             {
                 IsMoving = false;
                 _mouseTimer.Stop();
                 _mouseTimer.Tick -= new EventHandler(MoveCursor);
                 _p.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnPointerDown);
                 _p.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnKeyDown);
-                _p.Scroller.Enabled = true;
-                _p.Scroller.Resume();
+                if (_p.Scroller != null)
+                {
+                    _p.Scroller.Enabled = true;
+                    _p.Scroller.Resume();
+                }
             }
         }
 
@@ -419,7 +434,10 @@ namespace PRIVOLIA.StandardPlugins
             _radarForm.Visible = true;
             // A disabled scroller lets OnUserAction pass presses to Process and keeps PointerMove
             // from starting a move during the session.
-            _p.Scroller.Enabled = false;
+            if (_p.Scroller != null)
+            {
+                _p.Scroller.Enabled = false;
+            }
         }
 
         /// <summary>
@@ -439,7 +457,10 @@ namespace PRIVOLIA.StandardPlugins
             // Cache la forme du radar
             _radarForm.Visible = false;
             // on réactive le scroller
-            _p.Scroller.Enabled = true;
+            if (_p.Scroller != null)
+            {
+                _p.Scroller.Enabled = true;
+            }
         }
 
         /// <summary>
@@ -470,7 +491,7 @@ namespace PRIVOLIA.StandardPlugins
             // the press that ends a move could also advance the radar. A key code of 0 means no
             // key is defined and never matches. The cast throws InvalidCastException if Proxy does
             // not implement ICVKLivePlugin.
-            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !_p.Scroller.Enabled && !IsMoving && Config.DefinedContacter.DefineKey != 0 && e.KeyCode == Config.DefinedContacter.DefineKey && _radarMode != -1)
+            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.DefineKey != 0 && e.KeyCode == Config.DefinedContacter.DefineKey && _radarMode != -1)
             {
                 Process();
             }
@@ -485,7 +506,7 @@ namespace PRIVOLIA.StandardPlugins
         {
             // Same rule for the pointer switch: button and extra info must both match, and
             // ButtonInfo.None means no button is defined.
-            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !_p.Scroller.Enabled && !IsMoving && Config.DefinedContacter.Button != ButtonInfo.None && e.ButtonInfo == Config.DefinedContacter.Button && e.ExtraInfo == Config.DefinedContacter.ExtraInfo && _radarMode != -1)
+            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.Button != ButtonInfo.None && e.ButtonInfo == Config.DefinedContacter.Button && e.ExtraInfo == Config.DefinedContacter.ExtraInfo && _radarMode != -1)
             {
                 Process();
             }
