@@ -162,6 +162,26 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
+        public void WithoutACurrentKeyboardTheSwitchEntersNothingUntilAKeyboardIsCurrentAgain()
+        {
+            Start();
+            TestEnv.PumpUntil(() => Last == "a b");
+            _ctx.Remove("Scan");
+            Assert.Null(_ctx["Scan"]);
+            TestEnv.Pump(300);
+            Assert.True(PressKey());
+
+            VKeyboard other = _ctx.Add(new VKeyboard("Other"));
+            VKey x = new VKey();
+            other.FindOrCreateZone("X").Add(x);
+            x.Current.UpLabel = "x";
+            _ctx.CurrentKeyboard = other;
+            // The switch before the first step on it enters nothing either.
+            Assert.True(PressKey());
+            TestEnv.PumpUntil(() => Last == "x");
+        }
+
+        [Fact]
         public void TheFirstKeyOfAZoneStaysLitAndALongPointerInputLeavesACaptureZone()
         {
             Start();

@@ -83,7 +83,7 @@ namespace PRIVOLIA.StandardPlugins
 
 		public bool GotoZone(VKeyboardZone z)
 		{
-			if (z != null && _ctx.CurrentKeyboard.Zones.Contains(z))
+			if (z != null && _ctx.CurrentKeyboard != null && _ctx.CurrentKeyboard.Zones.Contains(z))
 			{
 				LoadZones();
 				if (_zones.Contains(z))
@@ -133,8 +133,10 @@ namespace PRIVOLIA.StandardPlugins
 		{
 			if (_bZone)
 			{
-				// Assumes _index is within _zones, which holds only after ApplyChanges has wrapped
-				// it.
+				// _index is within _zones only after ApplyChanges has wrapped it: before the first
+				// step, or with no zone to scan, nothing is lit and there is nothing to enter.
+				if (_index < 0 || _index >= _zones.Count)
+					return false;
 				var z = _zones[_index];
 				LoadKeys(z);
 				_bZone = false; // now, traverse keys
@@ -214,6 +216,9 @@ namespace PRIVOLIA.StandardPlugins
 		void LoadZones()
 		{
 			_zones.Clear();
+			// With no current keyboard there is no zone to scan.
+			if (_ctx.CurrentKeyboard == null)
+				return;
 			foreach (var z in _ctx.CurrentKeyboard.Zones)
 			{
 				bool bOK = false;
