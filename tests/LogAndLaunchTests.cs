@@ -79,6 +79,20 @@ namespace PRIVOLIA.Tests
             ctx.PluginManager.StopAllPlugins();
         }
 
+        [Fact]
+        public void ClosedByItsCloseButtonTheLogWindowGetsNoMoreLines()
+        {
+            TestEnv.NewUser();
+            CVKContext ctx = TestEnv.Start(null, false);
+            ctx.PluginManager[LogId].Live.Config.User["displayForm"] = true;
+            ctx.PluginManager.AutoStart(false);
+            Control view = LogWindow().Controls[0].Controls[0];
+            LogWindow().Close();
+            TestEnv.Service<ILogService>(ctx, LogId).AddLogLine("after the close");
+            Assert.DoesNotContain("after the close", view.Text);
+            ctx.PluginManager.StopAllPlugins();
+        }
+
         [Theory]
         [InlineData("clearOnNuberOfFiles", "clearNuberOfFiles", 2)]
         [InlineData("clearOnSize", "clearSize", 1)]

@@ -165,6 +165,7 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 				_logForm = new Form();
 				_logForm.Controls.Add(_logUC);
 				_logUC.Dock = DockStyle.Fill;
+				_logForm.FormClosed += new FormClosedEventHandler(_logForm_FormClosed);
 
 				_logForm.Size = new Size((Int32)Proxy.Config.User[CONF_FormSizeW], (Int32)Proxy.Config.User[CONF_FormSizeH]);
 				_logForm.Show();
@@ -193,6 +194,16 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 				_logForm = null;
 				_logUC = null;
 			}
+		}
+
+		/// <summary>
+		/// The window closed by its own close button is gone as after HideForm: AddLogLine stops
+		/// writing to it and ShowForm can build a new one
+		/// </summary>
+		void _logForm_FormClosed(object sender, FormClosedEventArgs e)
+		{
+			_logForm = null;
+			_logUC = null;
 		}
 
 		/// <summary>
