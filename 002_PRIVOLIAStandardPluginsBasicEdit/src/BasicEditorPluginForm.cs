@@ -1201,12 +1201,12 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
                     // name. This loop must therefore run before LayZone is renamed below.
                     foreach (TreeNode Layout in this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes)
                     {
-                        Layout.Nodes[LayZone.Text].Text = KeyboardZone.Name;
-                        Layout.Nodes[LayZone.Text].Name = KeyboardZone.Name;
+                        Layout.Nodes[LayZone.Text].Text = this.CheckDefault(KeyboardZone.Name);
+                        Layout.Nodes[LayZone.Text].Name = this.CheckDefault(KeyboardZone.Name);
                     }
 
-                    LayZone.Text = KeyboardZone.Name;
-                    LayZone.Name = KeyboardZone.Name;
+                    LayZone.Text = this.CheckDefault(KeyboardZone.Name);
+                    LayZone.Name = this.CheckDefault(KeyboardZone.Name);
                 }
             }
         }
@@ -1536,8 +1536,8 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
                     {
                         this.toolStripStatusLabelLevel2.Text = KeyboardLayout.Name;
                     }
-                    Layout.Text = KeyboardLayout.Name;
-                    Layout.Name = KeyboardLayout.Name;
+                    Layout.Text = this.CheckDefault(KeyboardLayout.Name);
+                    Layout.Name = this.CheckDefault(KeyboardLayout.Name);
                 }
             }
         }
