@@ -198,6 +198,8 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 }
                 foreach (var renderer in _keyRenderers)
                 {
+                    // Keys hidden by a group selection come back with the groups gone.
+                    renderer.Show();
                     renderer.MouseOut();
                 }
 

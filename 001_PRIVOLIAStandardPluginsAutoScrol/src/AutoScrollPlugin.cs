@@ -384,8 +384,9 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 _keyEnumerator = null;
                 _currentNbrScrollLigne = 0;
                 // Steps back one group, so the next tick highlights that group again, or enters it
-                // again when already at key level.
-                _currentZone--;
+                // again when already at key level. At -1 no group is lit yet, and the next tick
+                // starts from the first one.
+                if (_currentZone >= 0) _currentZone--;
                 if (_level < 0)
                 {
                     _level++;

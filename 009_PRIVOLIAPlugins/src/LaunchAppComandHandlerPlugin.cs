@@ -77,13 +77,13 @@ namespace PRIVOLIA.Plugins
                 // running.
                 using (Process p = Process.Start( new ProcessStartInfo(name, parameters)))
                 {
+                    launched = true;
                     if (ApplicationLaunched != null)
                         ApplicationLaunched(this, new CVKS.LaunchAppEventArgs(name, parameters));
 
                     // Holds name and parameters joined by one space, so with empty parameters the
                     // value ends in a trailing space.
                     _lastLaunchedApplicationName = name + " " + parameters;
-                    launched = true;
                 }
 
             }
@@ -94,8 +94,8 @@ namespace PRIVOLIA.Plugins
             finally
             {
                 // The finally block also runs after a successful start, so this flag is what keeps
-                // the file picker from appearing then; it is set only after the event and the name
-                // update have both completed.
+                // the file picker from appearing then; it is set as soon as the program has started,
+                // so a failing ApplicationLaunched subscriber does not open the picker.
                 if (!launched)
                 {
                     OpenFileDialog choix = new OpenFileDialog();
@@ -125,6 +125,7 @@ namespace PRIVOLIA.Plugins
                         }
                     
                     }
+                    choix.Dispose();
                 }
             }
 
