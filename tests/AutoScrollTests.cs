@@ -158,6 +158,21 @@ namespace PRIVOLIA.Tests
         }
 
         [Fact]
+        public void ASwitchWhenNoListedGroupHasKeysLeavesTheScanGoingOnAtGroupLevel()
+        {
+            VKeyboard kb = new VKeyboard("Scan");
+            Open(kb);
+            AddKeys(kb);
+            _config[kb]["GroupsName"] = new List<string> { "Gone" };
+            StartScan();
+            Assert.Empty(Next());
+            Click();
+            Assert.Empty(Next());
+            Assert.Empty(Next());
+            _ctx.PluginManager.StopAllPlugins();
+        }
+
+        [Fact]
         public void TheEditorStoresTheSettingsAndTheKeysGroupAndTheKeyboardPanelMakesTheGroupsThatAreScanned()
         {
             Open(null);

@@ -262,9 +262,11 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     List<VKey> keysInZone2 = (List<VKey>)_table[_zones[_currentZone]];
 
                     // This skips listed groups that have no keys, wrapping from the last group to
-                    // the first.
+                    // the first. When no listed group has keys, the scan stays at group level.
+                    int skipped = 0;
                     while (keysInZone2 == null)
                     {
+                        if (skipped++ == _zones.Count) { _level = 0; return; }
                         keysInZone2 = (List<VKey>)_table[_zones[_currentZone = (_currentZone + 1) % _zones.Count]];
                     }
 
