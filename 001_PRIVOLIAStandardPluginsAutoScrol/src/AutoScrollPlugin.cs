@@ -262,9 +262,11 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     List<VKey> keysInZone2 = (List<VKey>)_table[_zones[_currentZone]];
 
                     // This skips listed groups that have no keys, wrapping from the last group to
-                    // the first.
+                    // the first. When no listed group has keys, the scan stays at group level.
+                    int skipped = 0;
                     while (keysInZone2 == null)
                     {
+                        if (skipped++ == _zones.Count) { _level = 0; return; }
                         keysInZone2 = (List<VKey>)_table[_zones[_currentZone = (_currentZone + 1) % _zones.Count]];
                     }
 
@@ -384,8 +386,9 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 _keyEnumerator = null;
                 _currentNbrScrollLigne = 0;
                 // Steps back one group, so the next tick highlights that group again, or enters it
-                // again when already at key level.
-                _currentZone--;
+                // again when already at key level. At -1 no group is lit yet, and the next tick
+                // starts from the first one.
+                if (_currentZone >= 0) _currentZone--;
                 if (_level < 0)
                 {
                     _level++;
