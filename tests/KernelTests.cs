@@ -193,13 +193,10 @@ namespace PRIVOLIA.Tests
             Directory.CreateDirectory(dir);
             File.Copy(Path.Combine(TestEnv.PluginsDir, "PRIVOLIA.StandardPlugins.SkinManager.dll"), Path.Combine(dir, "PRIVOLIA.StandardPlugins.SkinManager.dll"));
             File.WriteAllText(Path.Combine(dir, "Broken.dll"), "not an assembly");
-            CompilerParameters p = new CompilerParameters(new[] { typeof(CVKContext).Assembly.Location, "System.Windows.Forms.dll" }, Path.Combine(dir, "Needy.dll"));
-            CompilerResults r = new CSharpCodeProvider().CompileAssemblyFromSource(p,
-                "using PRIVOLIA.Kernel.Plugin;" +
+            Compile(Path.Combine(dir, "Needy.dll"),
                 "public interface IAbsentService : ICVKService {}" +
                 "[PRIVOLIAPluginInfo(\"{0D3C07A4-3F6B-4A43-9C51-6E1B0C2F8E11}\", PublicName = \"Needy\", Version = \"1.0\")]" +
                 "public class NeedyPlugin : CVKPluginBase { [Service(Requires = PluginRequirements.MustExist)] public IAbsentService Absent { get; set; } }");
-            Assert.Empty(r.Errors);
 
             TestEnv.NewUser();
             CVKContext ctx = new CVKContext();

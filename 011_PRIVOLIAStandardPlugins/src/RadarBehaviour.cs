@@ -239,8 +239,8 @@ namespace PRIVOLIA.StandardPlugins
 		public void PointerMove(PointerDeviceDirections dir)
 		{
 			// An enabled scroller (without one, IsMoving and the mode) means no session or move is
-			// running. Disabling it keeps a second call from adding MoveCursor to Tick again. The move then ends on the next key or
-			// button press of any kind.
+			// running. Disabling it keeps a second call from adding MoveCursor to Tick again. The
+			// move then ends on the next key or button press of any kind.
 			if (Idle)
 			{	
                 IsMoving = true;
