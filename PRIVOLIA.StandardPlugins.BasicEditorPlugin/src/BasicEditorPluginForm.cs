@@ -1186,27 +1186,27 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
             string keyboardname = this.CheckDefault(Keyboard.Name);
 
             // Nodes are matched by Tag because the zone already carries its new name.
-            foreach (TreeNode LayZone in this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Zones].Nodes)
+            foreach (TreeNode ZoneTreeNode in this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Zones].Nodes)
             {
-                if (LayZone.Tag == KeyboardZone)
+                if (ZoneTreeNode.Tag == KeyboardZone)
                 {
                     // Level 2 holds the selected zone or layout name. It follows the rename only
                     // when it showed this zone.
-                    if (LayZone.Name == this.toolStripStatusLabelLevel2.Text)
+                    if (ZoneTreeNode.Name == this.toolStripStatusLabelLevel2.Text)
                     {
                         this.toolStripStatusLabelLevel2.Text = KeyboardZone.Name;
                     }
 
-                    // The layout copies are found through LayZone.Text, which still holds the old
-                    // name. This loop must therefore run before LayZone is renamed below.
+                    // The layout copies are found through ZoneTreeNode.Text, which still holds the old
+                    // name. This loop must therefore run before ZoneTreeNode is renamed below.
                     foreach (TreeNode Layout in this.mainTreeView.Nodes[keyboardname].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Layouts].Nodes)
                     {
-                        Layout.Nodes[LayZone.Text].Text = this.CheckDefault(KeyboardZone.Name);
-                        Layout.Nodes[LayZone.Text].Name = this.CheckDefault(KeyboardZone.Name);
+                        Layout.Nodes[ZoneTreeNode.Text].Text = this.CheckDefault(KeyboardZone.Name);
+                        Layout.Nodes[ZoneTreeNode.Text].Name = this.CheckDefault(KeyboardZone.Name);
                     }
 
-                    LayZone.Text = this.CheckDefault(KeyboardZone.Name);
-                    LayZone.Name = this.CheckDefault(KeyboardZone.Name);
+                    ZoneTreeNode.Text = this.CheckDefault(KeyboardZone.Name);
+                    ZoneTreeNode.Name = this.CheckDefault(KeyboardZone.Name);
                 }
             }
         }
