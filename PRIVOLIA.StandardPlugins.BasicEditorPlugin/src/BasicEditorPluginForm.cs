@@ -1351,7 +1351,6 @@ namespace PRIVOLIA.StandardPlugins.BasicEditorPlugin
             {
                 throw new InvalidOperationException("The ActualKey must be of the Default Mode");
             }
-            string mode = this.CheckDefault(ActualKey.Mode);
 
             // Only Text changes. The Name stays the key index, so lookups are not affected.
             this.mainTreeView.Nodes[this.CheckDefault(ActualKey.Key.Zone.Keyboard.Name)].Nodes[PRIVOLIA.StandardPlugins.BasicEditorPlugin.Properties.Resources.Zones].Nodes[this.CheckDefault(ActualKey.Key.Zone.Name)].Nodes[ActualKey.Key.Index.ToString()].Text = ActualKey.Key.Index + " -> " + ActualKey.UpLabel;
