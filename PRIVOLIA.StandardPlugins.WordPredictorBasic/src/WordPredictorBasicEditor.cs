@@ -35,7 +35,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
         /// Method for add log line in log service if exist
         /// </summary>
         /// <param name="str">string added in log line</param>
-        internal new void AddLogLine(string str)
+        internal void AddLogLine(string str)
         {
             // Unlike the plugin version, this assumes Proxy is set.
             string logEntry = this.Proxy.PluginInfo.PublicName + "\t" + str;
