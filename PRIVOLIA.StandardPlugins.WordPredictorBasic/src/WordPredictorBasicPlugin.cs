@@ -12,7 +12,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
     /// Plugin that suggests completions from an in-memory dictionary kept sorted by word, so that
     /// both prefix search and insertion can use binary search.
     /// </summary>
-    [PRIVOLIAPluginInfo("{4859726A-D6A8-4545-8DE7-A84A406B70C0}", PublicName = "WordPredictorBasicPlugin", Version = "1.0", DefaultPluginStatus = default(PRIVOLIAPluginStatus), Categories = new[] { "Predictors" })]
+    [PRIVOLIAPluginInfo("{4859726A-D6A8-4545-8DE7-A84A406B70C0}", PublicName = "WordPredictorBasicPlugin", Version = "1.0", DefaultPluginStatus = PRIVOLIAPluginStatus.Disabled, Categories = new[] { "Predictors" })]
     public class WordPredictorBasicPlugin : CVKPluginBase, CVK.Services.IWordPredictorService
     {
 
