@@ -137,10 +137,10 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             if (word == string.Empty)
             {
                 // The word before the separator is the one just finished.
-                this.contextWords = contextWordsArray.Length > 1 ? contextWordsArray[contextWordsArray.Length - 2] : string.Empty;
-                if ((bool)base.Proxy.Config.User["AutoLearning"] && this.contextWords.Length > 2)
+                this.finishedWord = contextWordsArray.Length > 1 ? contextWordsArray[contextWordsArray.Length - 2] : string.Empty;
+                if ((bool)base.Proxy.Config.User["AutoLearning"] && this.finishedWord.Length > 2)
                 {
-                    word = this.contextWords;
+                    word = this.finishedWord;
                     this.UseWord(word);
                 }
                 return new String[0];
@@ -501,7 +501,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             }
         }
 
-        private string contextWords = string.Empty; 
+        private string finishedWord = string.Empty; 
 
         #endregion
         #region Implements IWordPredictorService
