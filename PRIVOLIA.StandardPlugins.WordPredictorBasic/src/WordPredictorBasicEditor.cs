@@ -50,7 +50,7 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             this.AddLogLine("CreatePanel");
             (this.EditedProxy.Instance as WordPredictorBasicPlugin).InitConfig();
 
-            Panel panels = new Panel();
+            Panel panel = new Panel();
             _uc = new WordPredictorBasicEditorUC();
             foreach (string dictionaryName in (this.EditedProxy.Instance as WordPredictorBasicPlugin).DictionaryList)
             {
@@ -75,11 +75,11 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             _uc.DictionaryComboBox.SelectedIndexChanged += new EventHandler(DictionaryComboBox_SelectedIndexChanged);
             _uc.reinitButton.Click += new EventHandler(ReinitButton_Click);
 
-            panels.Size = _uc.Size;
-            panels.Controls.Add(_uc);
+            panel.Size = _uc.Size;
+            panel.Controls.Add(_uc);
 
             _uc.Dock = System.Windows.Forms.DockStyle.Fill;
-            return panels;
+            return panel;
         }
         /// <summary>
         /// Delete words selected in dictionary
