@@ -313,8 +313,8 @@ namespace PRIVOLIA.StandardPlugins.LetterPredictorView
             //add key if not exist on the list
             if (!removeKey)
             {
-                string key = e.Key.Default.UpLabel == string.Empty ? Resources.noKeyLabel : e.Key.Default.UpLabel;
-                ListViewItem li = new ListViewItem(key);
+                string textKey = e.Key.Default.UpLabel == string.Empty ? Resources.noKeyLabel : e.Key.Default.UpLabel;
+                ListViewItem li = new ListViewItem(textKey);
                 li.Tag = e.Key;
                 _uc.DynamicsKeysListView.Items.Add(li);
             
