@@ -903,15 +903,15 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 		void squareGeneratorToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			VisualEditorPluginGeneratorForm gotoform = new VisualEditorPluginGeneratorForm();
+			VisualEditorPluginGeneratorForm generatorForm = new VisualEditorPluginGeneratorForm();
 
 			ISquareZoneGeneratorUC squareGeneratorUC = _squareZoneGeneratorService.GetSquareUserControl();
-			gotoform.Width = squareGeneratorUC.Width+50;
-			gotoform.Height = squareGeneratorUC.Height+100;			
-			gotoform.MainPanel.Controls.Add(squareGeneratorUC);
+			generatorForm.Width = squareGeneratorUC.Width+50;
+			generatorForm.Height = squareGeneratorUC.Height+100;			
+			generatorForm.MainPanel.Controls.Add(squareGeneratorUC);
 
 
-			if (gotoform.ShowDialog(_editorWindow) == DialogResult.OK)
+			if (generatorForm.ShowDialog(_editorWindow) == DialogResult.OK)
 			{
 				_squareZoneGeneratorService.BuildSquareZone(squareGeneratorUC.SquareBlocksOfKeys);
 
