@@ -1696,8 +1696,8 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 					if (!_dragAndDrop && !_resize)
 					{
-						Point cursorpos = ((KeyRenderer)sender).Location;
-						Point newLabelEditionLocalisation = new Point(cursorpos.X + (((KeyRenderer)sender).Width / 2) - 10, ((KeyRenderer)sender).Location.Y + (((KeyRenderer)sender).Height / 2) + 130);
+						Point keyLocation = ((KeyRenderer)sender).Location;
+						Point newLabelEditionLocalisation = new Point(keyLocation.X + (((KeyRenderer)sender).Width / 2) - 10, ((KeyRenderer)sender).Location.Y + (((KeyRenderer)sender).Height / 2) + 130);
 
 						//On place le panel d'édition du label au niveau de la touche.
 						if (_lastPanelLocation != newLabelEditionLocalisation)
