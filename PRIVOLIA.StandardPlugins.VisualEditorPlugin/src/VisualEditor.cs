@@ -1066,9 +1066,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_editorWindow.MiddleZone.Width = newW;
 			_middlePanel.Width = newW;
 
-			int pos = 912 + (_editorWindow.Size.Width - 920);
-			_editorWindow.HeaderLine.Width = pos;
-			_editorWindow.HeaderPanel.Width = pos;
+			int headerWidth = 912 + (_editorWindow.Size.Width - 920);
+			_editorWindow.HeaderLine.Width = headerWidth;
+			_editorWindow.HeaderPanel.Width = headerWidth;
   
 			_editorWindow.Refresh();
 		}
