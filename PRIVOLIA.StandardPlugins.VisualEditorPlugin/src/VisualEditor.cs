@@ -1291,11 +1291,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// index of the grid line at or below _x. Example: _x = 42 with a grid of 10 gives
 			// nbline = 4 and linePos = 40.
 			double nbline = _x / squareGridSize;
-			double nbline2 = (double)(nbline + 1);
-			double linePos = (double)nbline * squareGridSize;
-			double linePos2 = (double)nbline2 * squareGridSize;
-			double disttoline = (double)_x - linePos;
-			double disttoline2 = (double)_x - linePos2;
+			double nbline2 = nbline + 1;
+			double linePos = nbline * squareGridSize;
+			double linePos2 = nbline2 * squareGridSize;
+			double disttoline = _x - linePos;
+			double disttoline2 = _x - linePos2;
 			// disttoline2 always equals disttoline minus the grid size, so this test always holds
 			// and linePos, the lower line, is returned. Callers add half a grid before calling,
 			// which turns this floor into rounding to the nearest line. Example: x = 37 with a
@@ -1318,11 +1318,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// OnMouseUp, GetClosestLine is always evaluated first as the earlier argument, so its
 			// check runs before this division.
 			double nbColumn = _y / squareGridSize;
-			double nbColumn2 = (double)(nbColumn + 1);
-			double columnPos = (double)nbColumn * squareGridSize;
-			double columnPos2 = (double)nbColumn2 * squareGridSize;
-			double disttocolumn = (double)_y - columnPos;
-			double disttocolumn2 = (double)_y - columnPos2;
+			double nbColumn2 = nbColumn + 1;
+			double columnPos = nbColumn * squareGridSize;
+			double columnPos2 = nbColumn2 * squareGridSize;
+			double disttocolumn = _y - columnPos;
+			double disttocolumn2 = _y - columnPos2;
 			if (disttocolumn >= disttocolumn2)
 			{
 				return (int)columnPos;
