@@ -233,9 +233,9 @@ namespace PRIVOLIA.Tests
                 Assert.Contains("Numbers", ((ComboBox)ed["_editorWindow.BoxZones"]).Items.Cast<string>());
                 Click(ed["_editorWindow.AddAKey"]);
                 ListBox zones = (ListBox)ed["_selectAZoneForm.listBox_selectAZone"];
-                Click(ed["_selectAZoneForm.button1"]);
+                Click(ed["_selectAZoneForm.buttonOk"]);
                 zones.SelectedItem = "Numbers";
-                Click(ed["_selectAZoneForm.button1"]);
+                Click(ed["_selectAZoneForm.buttonOk"]);
                 VKeyboardZone numbers = kb.Zones.Single(z => z.Name == "Numbers");
                 Assert.Equal(1, numbers.Count);
 
@@ -273,7 +273,7 @@ namespace PRIVOLIA.Tests
                 // Edit > Add a key into the zone picked first: Paste still opens a picker after it.
                 ((ToolStripMenuItem)ed["_editorWindow.addAKeyToolStripMenuItem"]).PerformClick();
                 ((ListBox)ed["_selectAZoneForm.listBox_selectAZone"]).SelectedItem = "Target";
-                Click(ed["_selectAZoneForm.button1"]);
+                Click(ed["_selectAZoneForm.buttonOk"]);
                 Assert.Equal(1, target.Count);
                 Mouse(ed.R(a), "OnMouseDown", MouseButtons.Left, 5, 5);
                 Mouse(ed.R(a), "OnMouseUp", MouseButtons.Left, 5, 5);
@@ -286,7 +286,7 @@ namespace PRIVOLIA.Tests
                 ((ToolStripMenuItem)ed["_editorWindow.pasteToolStripMenuItem"]).PerformClick();
                 Assert.True(((Form)ed["_selectAZoneForm"]).Visible);
                 ((ListBox)ed["_selectAZoneForm.listBox_selectAZone"]).SelectedItem = "Target";
-                Click(ed["_selectAZoneForm.button1"]);
+                Click(ed["_selectAZoneForm.buttonOk"]);
                 Assert.Equal(2, target.Count);
                 VKey pasted = target[1];
                 Assert.Equal(new[] { 110, 120 }, new[] { pasted.X, pasted.Y });

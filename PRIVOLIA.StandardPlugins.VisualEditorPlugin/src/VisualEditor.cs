@@ -369,7 +369,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				_selectAZoneForm = new VisualEditorZoneSelectionForm();
 				_selectAZoneForm.Show();
 				UpdateZoneNamesMenu();
-				_selectAZoneForm.button1.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);			
+				_selectAZoneForm.buttonOk.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);			
 			}
 
 		}
@@ -945,7 +945,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_selectAZoneForm = new VisualEditorZoneSelectionForm();
 			_selectAZoneForm.Show();
 			UpdateZoneNamesMenu();
-			_selectAZoneForm.button1.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);
+			_selectAZoneForm.buttonOk.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);
 		}
 
 
@@ -1449,7 +1449,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_selectAZoneForm = new VisualEditorZoneSelectionForm();
 			_selectAZoneForm.Show();
 			UpdateZoneNamesMenu();
-			_selectAZoneForm.button1.MouseClick += new MouseEventHandler(SelectAZoneAndPasteVKeyBuffer_MouseClick);
+			_selectAZoneForm.buttonOk.MouseClick += new MouseEventHandler(SelectAZoneAndPasteVKeyBuffer_MouseClick);
 			_ctrlSelection = false;
 			UpdateEditMenu();
 		}

@@ -9,7 +9,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 	public class VisualEditorZoneSelectionForm : Form
 	{
 		internal ListBox listBox_selectAZone;
-		internal Button button1;
+		internal Button buttonOk;
 
 		public VisualEditorZoneSelectionForm()
 		{
@@ -19,15 +19,15 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		private void InitializeComponent()
 		{
 			this.listBox_selectAZone = new System.Windows.Forms.ListBox();
-			this.button1 = new System.Windows.Forms.Button();
+			this.buttonOk = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			this.listBox_selectAZone.Location = new System.Drawing.Point(10, 10);
 			this.listBox_selectAZone.Size = new System.Drawing.Size(200, 130);
-			this.button1.Location = new System.Drawing.Point(135, 148);
-			this.button1.Size = new System.Drawing.Size(75, 23);
-			this.button1.Text = "OK";
+			this.buttonOk.Location = new System.Drawing.Point(135, 148);
+			this.buttonOk.Size = new System.Drawing.Size(75, 23);
+			this.buttonOk.Text = "OK";
 			this.Controls.Add(this.listBox_selectAZone);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.buttonOk);
 			this.ClientSize = new System.Drawing.Size(220, 180);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Text = "Select a zone";
