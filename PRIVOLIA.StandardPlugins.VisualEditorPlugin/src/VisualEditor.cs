@@ -369,7 +369,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				_selectAZoneForm = new VisualEditorZoneSelectionForm();
 				_selectAZoneForm.Show();
 				UpdateZoneNamesMenu();
-				_selectAZoneForm.button1.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);			
+				_selectAZoneForm.buttonOk.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);			
 			}
 
 		}
@@ -903,15 +903,15 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 		void squareGeneratorToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			VisualEditorPluginGeneratorForm gotoform = new VisualEditorPluginGeneratorForm();
+			VisualEditorPluginGeneratorForm generatorForm = new VisualEditorPluginGeneratorForm();
 
 			ISquareZoneGeneratorUC squareGeneratorUC = _squareZoneGeneratorService.GetSquareUserControl();
-			gotoform.Width = squareGeneratorUC.Width+50;
-			gotoform.Height = squareGeneratorUC.Height+100;			
-			gotoform.MainPanel.Controls.Add(squareGeneratorUC);
+			generatorForm.Width = squareGeneratorUC.Width+50;
+			generatorForm.Height = squareGeneratorUC.Height+100;			
+			generatorForm.MainPanel.Controls.Add(squareGeneratorUC);
 
 
-			if (gotoform.ShowDialog(_editorWindow) == DialogResult.OK)
+			if (generatorForm.ShowDialog(_editorWindow) == DialogResult.OK)
 			{
 				_squareZoneGeneratorService.BuildSquareZone(squareGeneratorUC.SquareBlocksOfKeys);
 
@@ -945,7 +945,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_selectAZoneForm = new VisualEditorZoneSelectionForm();
 			_selectAZoneForm.Show();
 			UpdateZoneNamesMenu();
-			_selectAZoneForm.button1.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);
+			_selectAZoneForm.buttonOk.MouseClick += new MouseEventHandler(SelectAZoneAndAddAVKey_MouseClick);
 		}
 
 
@@ -1066,9 +1066,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_editorWindow.MiddleZone.Width = newW;
 			_middlePanel.Width = newW;
 
-			int pos = 912 + (_editorWindow.Size.Width - 920);
-			_editorWindow.HeaderLine.Width = pos;
-			_editorWindow.HeaderPanel.Width = pos;
+			int headerWidth = 912 + (_editorWindow.Size.Width - 920);
+			_editorWindow.HeaderLine.Width = headerWidth;
+			_editorWindow.HeaderPanel.Width = headerWidth;
   
 			_editorWindow.Refresh();
 		}
@@ -1291,11 +1291,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// index of the grid line at or below _x. Example: _x = 42 with a grid of 10 gives
 			// nbline = 4 and linePos = 40.
 			double nbline = _x / squareGridSize;
-			double nbline2 = (double)(nbline + 1);
-			double linePos = (double)nbline * squareGridSize;
-			double linePos2 = (double)nbline2 * squareGridSize;
-			double disttoline = (double)_x - linePos;
-			double disttoline2 = (double)_x - linePos2;
+			double nbline2 = nbline + 1;
+			double linePos = nbline * squareGridSize;
+			double linePos2 = nbline2 * squareGridSize;
+			double disttoline = _x - linePos;
+			double disttoline2 = _x - linePos2;
 			// disttoline2 always equals disttoline minus the grid size, so this test always holds
 			// and linePos, the lower line, is returned. Callers add half a grid before calling,
 			// which turns this floor into rounding to the nearest line. Example: x = 37 with a
@@ -1318,11 +1318,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// OnMouseUp, GetClosestLine is always evaluated first as the earlier argument, so its
 			// check runs before this division.
 			double nbColumn = _y / squareGridSize;
-			double nbColumn2 = (double)(nbColumn + 1);
-			double columnPos = (double)nbColumn * squareGridSize;
-			double columnPos2 = (double)nbColumn2 * squareGridSize;
-			double disttocolumn = (double)_y - columnPos;
-			double disttocolumn2 = (double)_y - columnPos2;
+			double nbColumn2 = nbColumn + 1;
+			double columnPos = nbColumn * squareGridSize;
+			double columnPos2 = nbColumn2 * squareGridSize;
+			double disttocolumn = _y - columnPos;
+			double disttocolumn2 = _y - columnPos2;
 			if (disttocolumn >= disttocolumn2)
 			{
 				return (int)columnPos;
@@ -1449,7 +1449,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_selectAZoneForm = new VisualEditorZoneSelectionForm();
 			_selectAZoneForm.Show();
 			UpdateZoneNamesMenu();
-			_selectAZoneForm.button1.MouseClick += new MouseEventHandler(SelectAZoneAndPasteVKeyBuffer_MouseClick);
+			_selectAZoneForm.buttonOk.MouseClick += new MouseEventHandler(SelectAZoneAndPasteVKeyBuffer_MouseClick);
 			_ctrlSelection = false;
 			UpdateEditMenu();
 		}
@@ -1696,8 +1696,8 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 					if (!_dragAndDrop && !_resize)
 					{
-						Point cursorpos = ((KeyRenderer)sender).Location;
-						Point newLabelEditionLocalisation = new Point(cursorpos.X + (((KeyRenderer)sender).Width / 2) - 10, ((KeyRenderer)sender).Location.Y + (((KeyRenderer)sender).Height / 2) + 130);
+						Point keyLocation = ((KeyRenderer)sender).Location;
+						Point newLabelEditionLocalisation = new Point(keyLocation.X + (((KeyRenderer)sender).Width / 2) - 10, ((KeyRenderer)sender).Location.Y + (((KeyRenderer)sender).Height / 2) + 130);
 
 						//On place le panel d'édition du label au niveau de la touche.
 						if (_lastPanelLocation != newLabelEditionLocalisation)
