@@ -36,13 +36,13 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
     {
         CommandParser cp = new CommandParser(e.Command);
         string fadingObjectName;
-        double deviceIdentified;
+        double duration;
         double initialOpacity;
         double targetOpacity;
 
         if (cp.MatchIdentifier(FadingCMD)&&!e.Canceled)
         {
-                if (cp.Match(CommandParser.Token.OpenParenthesis) && cp.IsString(out fadingObjectName) && cp.MatchIsolatedChar(',') && cp.IsNumber(out deviceIdentified) && cp.MatchIsolatedChar(',')
+                if (cp.Match(CommandParser.Token.OpenParenthesis) && cp.IsString(out fadingObjectName) && cp.MatchIsolatedChar(',') && cp.IsNumber(out duration) && cp.MatchIsolatedChar(',')
                                 && cp.IsNumber(out initialOpacity) && cp.MatchIsolatedChar(',') && cp.IsNumber(out targetOpacity) && cp.Match(CommandParser.Token.CloseParenthesis))
                 {
                     // The command gives opacities in percent; GoFade expects 0..1. Example: 50
@@ -50,7 +50,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                     initialOpacity = initialOpacity / 100 ; 
                     targetOpacity = targetOpacity / 100 ; 
                     // The second number is passed as the duration and truncated to an int.
-                    GoFade(fadingObjectName, (int)deviceIdentified, (float)initialOpacity, (float)targetOpacity);
+                    GoFade(fadingObjectName, (int)duration, (float)initialOpacity, (float)targetOpacity);
                 }
                 else
                 {
