@@ -41,7 +41,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         private IFadingCommandHandlerService _fadingService;
         private IChangeFormStateCommandHandlerService _minimizeService;
         private Point _minimizePanelMouseDownLocation;
-        private bool _minimizePanelResizing;
+        private bool _minimizePanelMoving;
         private Point _mouseStartOnPanel;
         private Point _mouseStartOnScreen;
         private bool _externMouseDown;
@@ -668,7 +668,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         /// <param name="e">Les arguments de l'évènement.</param>
         private void FinishMovingMinimizePanel(object sender, MouseEventArgs e)
         {
-            _minimizePanelResizing = false;
+            _minimizePanelMoving = false;
         }
 
         /// <summary>
@@ -678,7 +678,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         /// <param name="e">Les arguments de l'évènement.</param>
         private void BeginMovingMinimizePanel(object sender, MouseEventArgs e)
         {
-            _minimizePanelResizing = true;
+            _minimizePanelMoving = true;
             _minimizePanelMouseDownLocation = e.Location;
         }
 
@@ -694,7 +694,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             // cursor.
             int differenceX = e.X - _minimizePanelMouseDownLocation.X;
             int differenceY = e.Y - _minimizePanelMouseDownLocation.Y;
-            if (_minimizePanelResizing)
+            if (_minimizePanelMoving)
             {
                 _wsForm.Location = new System.Drawing.Point(_wsForm.Location.X + differenceX, _wsForm.Location.Y + differenceY);
             }
