@@ -24,7 +24,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
             UpImagePictureBox.Click += UpImagePictureBoxClick;
             OpenFDButton.Click += OpenFDButtonClick;
             ImageTransparencyCheckBox.CheckedChanged += VKeyLayoutTransparencyChecked;
-            ShowLabelCheckbox.CheckedChanged += checkBox1_CheckedChanged;
+            ShowLabelCheckbox.CheckedChanged += ShowLabelCheckbox_CheckedChanged;
         }
 
         #endregion
@@ -118,7 +118,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin {
             TypeFont.ReadOnly = true;
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void ShowLabelCheckbox_CheckedChanged(object sender, EventArgs e)
         {
             TypeFont.Enabled = ShowLabelCheckbox.Checked;
             OpenFDButton.Enabled = ShowLabelCheckbox.Checked;
