@@ -1065,9 +1065,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
         }
 
-        public void SetTransparency(bool p)
+        public void SetTransparency(bool isTransparent)
         {
-            _wsPanel.SetTransparency(p);
+            _wsPanel.SetTransparency(isTransparent);
             _wsForm.Invalidate();
         }
 
@@ -1076,9 +1076,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             _wsPanel.SetKeysTransparent();
         }
 
-        public void SetThisKeyTransparent(bool p, VKeyLayout editedVKeyLayout)
+        public void SetThisKeyTransparent(bool isTransparent, VKeyLayout editedVKeyLayout)
         {
-            _wsPanel.SetThisKeyTransparent(p, editedVKeyLayout);
+            _wsPanel.SetThisKeyTransparent(isTransparent, editedVKeyLayout);
         }
 
         public void SetFadingDuration(int duration)
