@@ -209,7 +209,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             PbIncludedClick(sender, e);
         }
 
-        private void CustomResize(Point e, Point deltaPos, PictureBox currentPictureBoxSelected)
+        private void CustomResize(Point location, Point deltaPos, PictureBox currentPictureBoxSelected)
         {
             // Corners are tested before single edges. The else-if chain applies exactly one branch
             // per move.
