@@ -66,26 +66,26 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         private PictureBox BuildPictureToSetInDictionnaries()
         {
-            PictureBox temp = new PictureBox();
-            temp.Image = pbIncluded.Image;
+            PictureBox picture = new PictureBox();
+            picture.Image = pbIncluded.Image;
             // The preview panel is twice the key size, so halving maps back to key units. Integer
             // division drops odd pixels: a 93x67 box is stored as 46x33 and reloads as 92x66.
-            temp.Location = new Point(pbIncluded.Location.X / 2, pbIncluded.Location.Y / 2);
-            temp.Size = new Size(pbIncluded.Size.Width / 2, pbIncluded.Size.Height / 2);
-            return temp;
+            picture.Location = new Point(pbIncluded.Location.X / 2, pbIncluded.Location.Y / 2);
+            picture.Size = new Size(pbIncluded.Size.Width / 2, pbIncluded.Size.Height / 2);
+            return picture;
         }
 
         private void UpdateIncludedPicture()
         {
-            PictureBox temp = BuildPictureToSetInDictionnaries();
-            _editedProxy.Config[_editedActualKeyLayout]["PbIncludedImage"] = temp.Image;
-            _editedProxy.Config[_editedActualKeyLayout]["PbIncludedSize"] = temp.Size;
-            _editedProxy.Config[_editedActualKeyLayout]["PbIncludedLocation"] = temp.Location;
+            PictureBox picture = BuildPictureToSetInDictionnaries();
+            _editedProxy.Config[_editedActualKeyLayout]["PbIncludedImage"] = picture.Image;
+            _editedProxy.Config[_editedActualKeyLayout]["PbIncludedSize"] = picture.Size;
+            _editedProxy.Config[_editedActualKeyLayout]["PbIncludedLocation"] = picture.Location;
             // The running plugin is updated only when the edited layout is the one currently
             // displayed. Otherwise only the config changes.
             if (IsCurrentLayout && _editedProxy.IsRunning)
             {
-                EditedPlugin.SetIncludedPicture(temp, _editedActualKeyLayout);
+                EditedPlugin.SetIncludedPicture(picture, _editedActualKeyLayout);
             }
         }
 
