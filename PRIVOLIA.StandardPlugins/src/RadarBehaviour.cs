@@ -632,8 +632,8 @@ namespace PRIVOLIA.StandardPlugins
                     _radarForm.Refresh();
                     // GetIconFromContext picks the image and also moves the end point to the
                     // matching screen edge, so the direction shown is the one mode 2 follows.
-                    System.Drawing.Image _img = GetIconFromContext();
-                    _graphicsObj.DrawImage(_img, _pointerPositionX - (_img.Width / 2), _pointerPositionY - (_img.Height / 2));
+                    System.Drawing.Image img = GetIconFromContext();
+                    _graphicsObj.DrawImage(img, _pointerPositionX - (img.Width / 2), _pointerPositionY - (img.Height / 2));
                     _config.Interval = 0;
                 }
             }
