@@ -343,8 +343,7 @@ namespace PRIVOLIA.StandardPlugins
                     break;
                 // None puts the cursor at the centre of the primary screen instead of moving it.
                 case PointerDeviceDirections.None:
-                    int screenCenterWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-                    System.Windows.Forms.Cursor.Position = new System.Drawing.Point(screenCenterWidth / 2, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height / 2);
+                    System.Windows.Forms.Cursor.Position = new System.Drawing.Point(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height / 2);
                     break;
             }
         }
