@@ -83,9 +83,9 @@ namespace PRIVOLIA.StandardPlugins
         private int _numberClick;
 
         /// <summary>
-        /// Longeur d'une ligne.
+        /// Indice du point courant de la ligne.
         /// </summary>
-        private int _onePoint;
+        private int _pointIndex;
 
         /// <summary>
         /// Position du pointeur.
@@ -416,7 +416,7 @@ namespace PRIVOLIA.StandardPlugins
         private void InitRadarAction()
         {
             _changingIcon = 0;
-            _onePoint = 0;
+            _pointIndex = 0;
             // The cursor position is converted to form client coordinates because all drawing goes
             // through the form's Graphics.
             _pointerPosition = _radarForm.PointToClient(System.Windows.Forms.Cursor.Position);
@@ -645,29 +645,29 @@ namespace PRIVOLIA.StandardPlugins
                 if (_oneTime == 0)
                 {
                     _droitePoints = GetLinePoints(_endPositionX, _endPositionY, _pointerPositionX, _pointerPositionY);
-                    _onePoint = _droitePoints.Length - 1;
+                    _pointIndex = _droitePoints.Length - 1;
                     _oneTime++;
                 }
                 _radarForm.Cursor = System.Windows.Forms.Cursor.Current;
                 // Walking the index downward moves the cursor outward from the pointer toward the
                 // edge, skipping MouseSpeed points per tick. With MouseSpeed 3 it visits indexes
                 // n-1, n-4, n-7 and so on.
-                if (_onePoint >= 0)
+                if (_pointIndex >= 0)
                 {
                     // Line points are in form client coordinates, as taken in InitRadarAction, so
                     // they are turned back into screen coordinates before the cursor moves.
-                    _movingPoint = _radarForm.PointToScreen(_droitePoints[_onePoint]);
+                    _movingPoint = _radarForm.PointToScreen(_droitePoints[_pointIndex]);
                 }
                 // A point on or past any primary-screen border, or a used-up index, sends the walk
                 // back to the point next to the pointer, so the cursor sweeps the line again. When
                 // the index is already negative, _movingPoint keeps its previous value for that
                 // tick.
-                if (_movingPoint.X <= 0 || _movingPoint.X >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width || _movingPoint.Y >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height || _movingPoint.Y <= 0 || _onePoint < 0)
+                if (_movingPoint.X <= 0 || _movingPoint.X >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width || _movingPoint.Y >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height || _movingPoint.Y <= 0 || _pointIndex < 0)
                 {
-                    _onePoint = _droitePoints.Length - 1;
+                    _pointIndex = _droitePoints.Length - 1;
                 }
                 System.Windows.Forms.Cursor.Position = new System.Drawing.Point(_movingPoint.X, _movingPoint.Y);
-                _onePoint -= _config.MouseSpeed;
+                _pointIndex -= _config.MouseSpeed;
             }
         }
  
