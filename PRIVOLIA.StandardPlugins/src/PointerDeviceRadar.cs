@@ -145,7 +145,7 @@ namespace PRIVOLIA.StandardPlugins
 
         /// <summary>Removes the mouse keyboard.</summary>
         /// <param name="sender">The sender.</param>
-        /// <param name="e">The <see cref="CVK.Kernel.VKeyboardEventArgs" /> instance containing the event data.</param>
+        /// <param name="e">The <see cref="PRIVOLIA.Kernel.VKeyboardEventArgs" /> instance containing the event data.</param>
         private void CVKContext_KeyboardRemoved(object sender, VKeyboardEventArgs e)
         {
             // Removing the Mouse keyboard while running stops the plugin. Removing other
@@ -265,7 +265,7 @@ namespace PRIVOLIA.StandardPlugins
 
         /// <summary>Current Keyboard Changed</summary>
         /// <param name="sender">The sender.</param>
-        /// <param name="e">The <see cref="CVK.Kernel.CurrentKeyboardChangedEventArgs" /> instance containing the event data.</param>
+        /// <param name="e">The <see cref="PRIVOLIA.Kernel.CurrentKeyboardChangedEventArgs" /> instance containing the event data.</param>
         private void CVKContext_CurrentKeyboardChanged(object sender, CurrentKeyboardChangedEventArgs e)
         {
             if (e.CurrentKeyboard != null && e.CurrentKeyboard.Name == ZoneAndKeyboardName)
