@@ -15,7 +15,7 @@ namespace PRIVOLIA.StandardPlugins
         /// <summary>
         /// Objet <see cref="PointerDeviceRadar"/>
         /// </summary>
-        private readonly PointerDeviceRadar _p;
+        private readonly PointerDeviceRadar _plugin;
 
         /// <summary>
         /// Objet <see cref="PointerDeviceRadarConfig"/>.
@@ -164,22 +164,22 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private bool Idle
         {
-            get { return _p.Scroller != null ? _p.Scroller.Enabled : !IsMoving && _radarMode == -1; }
+            get { return _plugin.Scroller != null ? _plugin.Scroller.Enabled : !IsMoving && _radarMode == -1; }
         }
 
 		/// <summary>
 		/// Initialise une nouvelle instance de la classe <see cref="PRIVOLIA.StandardPlugins.RadarBehaviour"/>.
 		/// </summary>
-		/// <param name="p"><see cref="PointerDeviceRadar"/> Le plugin associé</param>
+		/// <param name="plugin"><see cref="PointerDeviceRadar"/> Le plugin associé</param>
 		/// <param name="config">La configuration pour ce mode</param>
 		/// <param name="f">La forme principale de l'application</param>
-		public RadarBehaviour(PointerDeviceRadar p, PointerDeviceRadarConfig config, System.Windows.Forms.Form f)
+		public RadarBehaviour(PointerDeviceRadar plugin, PointerDeviceRadarConfig config, System.Windows.Forms.Form f)
 		{
-			_p = p;
+			_plugin = plugin;
 			_config = config;
             // Convert.ToInt32 throws if the stored value cannot be read as a number, and a null
             // value gives 0. At 0, stepwise moves leave the cursor in place.
-            _arrowMove = System.Convert.ToInt32(_p.Proxy.Config.User["arrowMove"]);
+            _arrowMove = System.Convert.ToInt32(_plugin.Proxy.Config.User["arrowMove"]);
             _mouseTimer = new System.Windows.Forms.Timer();
             // MouseSpeed is both this timer's interval in milliseconds and, in mode 2, the number
             // of line points skipped per tick.
@@ -195,8 +195,8 @@ namespace PRIVOLIA.StandardPlugins
             _radarForm = f;
             // These handlers stay attached for the object's lifetime and act only while a radar
             // session runs.
-            _p.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnUserAction);
-            _p.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnUserAction);
+            _plugin.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnUserAction);
+            _plugin.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnUserAction);
 		}
 
 		#region IPointerMoveBehaviour Membres
@@ -247,12 +247,12 @@ namespace PRIVOLIA.StandardPlugins
                 _dir = dir;
                 _mouseTimer.Tick += new EventHandler(MoveCursor);
                 _mouseTimer.Start();
-                if (_p.Scroller != null)
+                if (_plugin.Scroller != null)
                 {
-                    _p.Scroller.Enabled = false;
+                    _plugin.Scroller.Enabled = false;
                 }
-                _p.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnPointerDown);
-                _p.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnKeyDown);
+                _plugin.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnPointerDown);
+                _plugin.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnKeyDown);
 			}
 		}
 
@@ -294,12 +294,12 @@ namespace PRIVOLIA.StandardPlugins
                 IsMoving = false;
                 _mouseTimer.Stop();
                 _mouseTimer.Tick -= new EventHandler(MoveCursor);
-                _p.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnPointerDown);
-                _p.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnKeyDown);
-                if (_p.Scroller != null)
+                _plugin.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnPointerDown);
+                _plugin.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnKeyDown);
+                if (_plugin.Scroller != null)
                 {
-                    _p.Scroller.Enabled = true;
-                    _p.Scroller.Resume();
+                    _plugin.Scroller.Enabled = true;
+                    _plugin.Scroller.Resume();
                 }
             }
         }
@@ -433,9 +433,9 @@ namespace PRIVOLIA.StandardPlugins
             _radarForm.Visible = true;
             // A disabled scroller lets OnUserAction pass presses to Process and keeps PointerMove
             // from starting a move during the session.
-            if (_p.Scroller != null)
+            if (_plugin.Scroller != null)
             {
-                _p.Scroller.Enabled = false;
+                _plugin.Scroller.Enabled = false;
             }
         }
 
@@ -456,9 +456,9 @@ namespace PRIVOLIA.StandardPlugins
             // Cache la forme du radar
             _radarForm.Visible = false;
             // on réactive le scroller
-            if (_p.Scroller != null)
+            if (_plugin.Scroller != null)
             {
-                _p.Scroller.Enabled = true;
+                _plugin.Scroller.Enabled = true;
             }
         }
 
@@ -490,7 +490,7 @@ namespace PRIVOLIA.StandardPlugins
             // the press that ends a move could also advance the radar. A key code of 0 means no
             // key is defined and never matches. The cast throws InvalidCastException if Proxy does
             // not implement ICVKLivePlugin.
-            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.DefineKey != 0 && e.KeyCode == Config.DefinedContacter.DefineKey && _radarMode != -1)
+            if (((ICVKLivePlugin)_plugin.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.DefineKey != 0 && e.KeyCode == Config.DefinedContacter.DefineKey && _radarMode != -1)
             {
                 Process();
             }
@@ -505,7 +505,7 @@ namespace PRIVOLIA.StandardPlugins
         {
             // Same rule for the pointer switch: button and extra info must both match, and
             // ButtonInfo.None means no button is defined.
-            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.Button != ButtonInfo.None && e.ButtonInfo == Config.DefinedContacter.Button && e.ExtraInfo == Config.DefinedContacter.ExtraInfo && _radarMode != -1)
+            if (((ICVKLivePlugin)_plugin.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.Button != ButtonInfo.None && e.ButtonInfo == Config.DefinedContacter.Button && e.ExtraInfo == Config.DefinedContacter.ExtraInfo && _radarMode != -1)
             {
                 Process();
             }
@@ -528,25 +528,25 @@ namespace PRIVOLIA.StandardPlugins
         private void DragClick()
         {
             // Verifie si la case drag est active dans le fichier config et fait des clics sur les boutons davantages.
-            if (System.Windows.Forms.CheckState.Unchecked.Equals((System.Windows.Forms.CheckState)_p.Proxy.Config.User["dragAndDropCheck"]))
+            if (System.Windows.Forms.CheckState.Unchecked.Equals((System.Windows.Forms.CheckState)_plugin.Proxy.Config.User["dragAndDropCheck"]))
             {
                 if (_isDraging)
                 {
-                    _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+                    _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
                     _isDraging = false;
                 }
                 else
                 {
-                    _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+                    _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
                     _isDraging = true;
                 }
             }
             else
             {
                 // With the drag option checked, the button goes down now and DragAndDrop_Tick
-                // releases it after DragDropInterval ticks of _p.Timer.
-                _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-                _p.Timer.Tick += new EventHandler(DragAndDrop_Tick);
+                // releases it after DragDropInterval ticks of _plugin.Timer.
+                _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+                _plugin.Timer.Tick += new EventHandler(DragAndDrop_Tick);
             }
         }
         /// <summary>
@@ -561,8 +561,8 @@ namespace PRIVOLIA.StandardPlugins
             {
                 // The counter is reset before the release so the next drag counts from zero.
                 _dragAndDropInterval = 0;
-                _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
-                _p.Timer.Tick -= new EventHandler(DragAndDrop_Tick);
+                _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+                _plugin.Timer.Tick -= new EventHandler(DragAndDrop_Tick);
             }
         }
 
@@ -571,8 +571,8 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private void Click()
         {
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
         }
         /// <summary>
         /// Gestion de double clique souris.
@@ -581,10 +581,10 @@ namespace PRIVOLIA.StandardPlugins
         {
             // Two press–release pairs are sent back to back. Whether the target sees a
             // double-click depends on the system double-click time.
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
         }
 
         /// <summary>
@@ -592,8 +592,8 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private void RightClick()
         {
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Right, "Right");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Right, "Right");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Right, "Right");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Right, "Right");
         }
 
         /// <summary>
@@ -867,8 +867,8 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         public void Dispose()
         {
-            _p.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnUserAction);
-            _p.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnUserAction);
+            _plugin.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnUserAction);
+            _plugin.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnUserAction);
             _graphicsObj.Dispose();
             // Timers are stopped before they are disposed, so no Tick handler runs during
             // teardown.
