@@ -14,7 +14,7 @@ namespace PRIVOLIA.StandardPlugins
 	/// </summary>
 	class SimpleScroller
 	{
-		ICVKLivePluginProxy _p;
+		ICVKLivePluginProxy _proxy;
 		/// <summary>
 		/// True while scanning zones, false while scanning keys of _cur.
 		/// </summary>
@@ -30,11 +30,11 @@ namespace PRIVOLIA.StandardPlugins
 		/// <summary>
 		/// Starts with _index -1 so the first Next lands on index 0.
 		/// </summary>
-		internal SimpleScroller(ICVKLivePluginProxy p)
+		internal SimpleScroller(ICVKLivePluginProxy proxy)
 		{
-			_p = p;
+			_proxy = proxy;
 			_index = -1;
-			_ctx = p.PRIVOLIAContext;
+			_ctx = proxy.PRIVOLIAContext;
 			_ctx.CurrentKeyboardChanged += KeyboardChanged;
 			if (_ctx.CurrentKeyboard != null)
 				_ctx.CurrentKeyboard.CurrentModeChanged += ModeChanged;
@@ -48,8 +48,8 @@ namespace PRIVOLIA.StandardPlugins
 		{
 			// Unlike the editor getter, this cast has no default and throws if the setting was
 			// never stored.
-			get { return (int)_p.Config.User["LoopTimesNumber"]; }
-			set { _p.Config.User["LoopTimesNumber"] = value; }
+			get { return (int)_proxy.Config.User["LoopTimesNumber"]; }
+			set { _proxy.Config.User["LoopTimesNumber"] = value; }
 		}
 
 		void Reset()
@@ -267,7 +267,7 @@ namespace PRIVOLIA.StandardPlugins
         public bool IsCaptureZone(VKeyboardZone z)
         {
             // Zones without the stored flag are not capture zones.
-            object o = this._p.Config[z]["ScrollCaptureZone"];
+            object o = this._proxy.Config[z]["ScrollCaptureZone"];
             return o != null ? (bool)o : false;
         }
     }
