@@ -221,11 +221,11 @@ namespace PRIVOLIA.StandardPlugins
 				return;
 			foreach (var z in _ctx.CurrentKeyboard.Zones)
 			{
-				bool bOK = false;
+				bool hasScrollableKey = false;
 				foreach (var k in z.Keys)
 					if (IsScrollable(k))
-					{ bOK = true; break; }
-				if (bOK)
+					{ hasScrollableKey = true; break; }
+				if (hasScrollableKey)
 					_zones.Add(z);
 			}
 		}
