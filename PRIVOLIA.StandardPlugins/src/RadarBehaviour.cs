@@ -15,7 +15,7 @@ namespace PRIVOLIA.StandardPlugins
         /// <summary>
         /// Objet <see cref="PointerDeviceRadar"/>
         /// </summary>
-        private readonly PointerDeviceRadar _p;
+        private readonly PointerDeviceRadar _plugin;
 
         /// <summary>
         /// Objet <see cref="PointerDeviceRadarConfig"/>.
@@ -83,9 +83,9 @@ namespace PRIVOLIA.StandardPlugins
         private int _numberClick;
 
         /// <summary>
-        /// Longeur d'une ligne.
+        /// Indice du point courant de la ligne.
         /// </summary>
-        private int _onePoint;
+        private int _pointIndex;
 
         /// <summary>
         /// Position du pointeur.
@@ -164,22 +164,22 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private bool Idle
         {
-            get { return _p.Scroller != null ? _p.Scroller.Enabled : !IsMoving && _radarMode == -1; }
+            get { return _plugin.Scroller != null ? _plugin.Scroller.Enabled : !IsMoving && _radarMode == -1; }
         }
 
 		/// <summary>
 		/// Initialise une nouvelle instance de la classe <see cref="PRIVOLIA.StandardPlugins.RadarBehaviour"/>.
 		/// </summary>
-		/// <param name="p"><see cref="PointerDeviceRadar"/> Le plugin associé</param>
+		/// <param name="plugin"><see cref="PointerDeviceRadar"/> Le plugin associé</param>
 		/// <param name="config">La configuration pour ce mode</param>
 		/// <param name="f">La forme principale de l'application</param>
-		public RadarBehaviour(PointerDeviceRadar p, PointerDeviceRadarConfig config, System.Windows.Forms.Form f)
+		public RadarBehaviour(PointerDeviceRadar plugin, PointerDeviceRadarConfig config, System.Windows.Forms.Form f)
 		{
-			_p = p;
+			_plugin = plugin;
 			_config = config;
             // Convert.ToInt32 throws if the stored value cannot be read as a number, and a null
             // value gives 0. At 0, stepwise moves leave the cursor in place.
-            _arrowMove = System.Convert.ToInt32(_p.Proxy.Config.User["arrowMove"]);
+            _arrowMove = System.Convert.ToInt32(_plugin.Proxy.Config.User["arrowMove"]);
             _mouseTimer = new System.Windows.Forms.Timer();
             // MouseSpeed is both this timer's interval in milliseconds and, in mode 2, the number
             // of line points skipped per tick.
@@ -195,8 +195,8 @@ namespace PRIVOLIA.StandardPlugins
             _radarForm = f;
             // These handlers stay attached for the object's lifetime and act only while a radar
             // session runs.
-            _p.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnUserAction);
-            _p.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnUserAction);
+            _plugin.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnUserAction);
+            _plugin.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnUserAction);
 		}
 
 		#region IPointerMoveBehaviour Membres
@@ -247,12 +247,12 @@ namespace PRIVOLIA.StandardPlugins
                 _dir = dir;
                 _mouseTimer.Tick += new EventHandler(MoveCursor);
                 _mouseTimer.Start();
-                if (_p.Scroller != null)
+                if (_plugin.Scroller != null)
                 {
-                    _p.Scroller.Enabled = false;
+                    _plugin.Scroller.Enabled = false;
                 }
-                _p.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnPointerDown);
-                _p.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnKeyDown);
+                _plugin.PointerDeviceDriver.PointerButtonDown += new PointerDeviceEventHandler(OnPointerDown);
+                _plugin.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnKeyDown);
 			}
 		}
 
@@ -294,12 +294,12 @@ namespace PRIVOLIA.StandardPlugins
                 IsMoving = false;
                 _mouseTimer.Stop();
                 _mouseTimer.Tick -= new EventHandler(MoveCursor);
-                _p.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnPointerDown);
-                _p.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnKeyDown);
-                if (_p.Scroller != null)
+                _plugin.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnPointerDown);
+                _plugin.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnKeyDown);
+                if (_plugin.Scroller != null)
                 {
-                    _p.Scroller.Enabled = true;
-                    _p.Scroller.Resume();
+                    _plugin.Scroller.Enabled = true;
+                    _plugin.Scroller.Resume();
                 }
             }
         }
@@ -343,8 +343,7 @@ namespace PRIVOLIA.StandardPlugins
                     break;
                 // None puts the cursor at the centre of the primary screen instead of moving it.
                 case PointerDeviceDirections.None:
-                    int screenCenterWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-                    System.Windows.Forms.Cursor.Position = new System.Drawing.Point(screenCenterWidth / 2, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height / 2);
+                    System.Windows.Forms.Cursor.Position = new System.Drawing.Point(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height / 2);
                     break;
             }
         }
@@ -417,7 +416,7 @@ namespace PRIVOLIA.StandardPlugins
         private void InitRadarAction()
         {
             _changingIcon = 0;
-            _onePoint = 0;
+            _pointIndex = 0;
             // The cursor position is converted to form client coordinates because all drawing goes
             // through the form's Graphics.
             _pointerPosition = _radarForm.PointToClient(System.Windows.Forms.Cursor.Position);
@@ -434,9 +433,9 @@ namespace PRIVOLIA.StandardPlugins
             _radarForm.Visible = true;
             // A disabled scroller lets OnUserAction pass presses to Process and keeps PointerMove
             // from starting a move during the session.
-            if (_p.Scroller != null)
+            if (_plugin.Scroller != null)
             {
-                _p.Scroller.Enabled = false;
+                _plugin.Scroller.Enabled = false;
             }
         }
 
@@ -457,9 +456,9 @@ namespace PRIVOLIA.StandardPlugins
             // Cache la forme du radar
             _radarForm.Visible = false;
             // on réactive le scroller
-            if (_p.Scroller != null)
+            if (_plugin.Scroller != null)
             {
-                _p.Scroller.Enabled = true;
+                _plugin.Scroller.Enabled = true;
             }
         }
 
@@ -491,7 +490,7 @@ namespace PRIVOLIA.StandardPlugins
             // the press that ends a move could also advance the radar. A key code of 0 means no
             // key is defined and never matches. The cast throws InvalidCastException if Proxy does
             // not implement ICVKLivePlugin.
-            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.DefineKey != 0 && e.KeyCode == Config.DefinedContacter.DefineKey && _radarMode != -1)
+            if (((ICVKLivePlugin)_plugin.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.DefineKey != 0 && e.KeyCode == Config.DefinedContacter.DefineKey && _radarMode != -1)
             {
                 Process();
             }
@@ -506,7 +505,7 @@ namespace PRIVOLIA.StandardPlugins
         {
             // Same rule for the pointer switch: button and extra info must both match, and
             // ButtonInfo.None means no button is defined.
-            if (((ICVKLivePlugin)_p.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.Button != ButtonInfo.None && e.ButtonInfo == Config.DefinedContacter.Button && e.ExtraInfo == Config.DefinedContacter.ExtraInfo && _radarMode != -1)
+            if (((ICVKLivePlugin)_plugin.Proxy).IsRunning && !Idle && !IsMoving && Config.DefinedContacter.Button != ButtonInfo.None && e.ButtonInfo == Config.DefinedContacter.Button && e.ExtraInfo == Config.DefinedContacter.ExtraInfo && _radarMode != -1)
             {
                 Process();
             }
@@ -529,25 +528,25 @@ namespace PRIVOLIA.StandardPlugins
         private void DragClick()
         {
             // Verifie si la case drag est active dans le fichier config et fait des clics sur les boutons davantages.
-            if (System.Windows.Forms.CheckState.Unchecked.Equals((System.Windows.Forms.CheckState)_p.Proxy.Config.User["dragAndDropCheck"]))
+            if (System.Windows.Forms.CheckState.Unchecked.Equals((System.Windows.Forms.CheckState)_plugin.Proxy.Config.User["dragAndDropCheck"]))
             {
                 if (_isDraging)
                 {
-                    _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+                    _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
                     _isDraging = false;
                 }
                 else
                 {
-                    _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+                    _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
                     _isDraging = true;
                 }
             }
             else
             {
                 // With the drag option checked, the button goes down now and DragAndDrop_Tick
-                // releases it after DragDropInterval ticks of _p.Timer.
-                _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-                _p.Timer.Tick += new EventHandler(DragAndDrop_Tick);
+                // releases it after DragDropInterval ticks of _plugin.Timer.
+                _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+                _plugin.Timer.Tick += new EventHandler(DragAndDrop_Tick);
             }
         }
         /// <summary>
@@ -562,8 +561,8 @@ namespace PRIVOLIA.StandardPlugins
             {
                 // The counter is reset before the release so the next drag counts from zero.
                 _dragAndDropInterval = 0;
-                _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
-                _p.Timer.Tick -= new EventHandler(DragAndDrop_Tick);
+                _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+                _plugin.Timer.Tick -= new EventHandler(DragAndDrop_Tick);
             }
         }
 
@@ -572,8 +571,8 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private void Click()
         {
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
         }
         /// <summary>
         /// Gestion de double clique souris.
@@ -582,10 +581,10 @@ namespace PRIVOLIA.StandardPlugins
         {
             // Two press–release pairs are sent back to back. Whether the target sees a
             // double-click depends on the system double-click time.
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Left, "");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Left, "");
         }
 
         /// <summary>
@@ -593,8 +592,8 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         private void RightClick()
         {
-            _p.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Right, "Right");
-            _p.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Right, "Right");
+            _plugin.PointerDeviceDriver.SimulateButtonDown(ButtonInfo.Right, "Right");
+            _plugin.PointerDeviceDriver.SimulateButtonUp(ButtonInfo.Right, "Right");
         }
 
         /// <summary>
@@ -632,8 +631,8 @@ namespace PRIVOLIA.StandardPlugins
                     _radarForm.Refresh();
                     // GetIconFromContext picks the image and also moves the end point to the
                     // matching screen edge, so the direction shown is the one mode 2 follows.
-                    System.Drawing.Image _img = GetIconFromContext();
-                    _graphicsObj.DrawImage(_img, _pointerPositionX - (_img.Width / 2), _pointerPositionY - (_img.Height / 2));
+                    System.Drawing.Image img = GetIconFromContext();
+                    _graphicsObj.DrawImage(img, _pointerPositionX - (img.Width / 2), _pointerPositionY - (img.Height / 2));
                     _config.Interval = 0;
                 }
             }
@@ -646,29 +645,29 @@ namespace PRIVOLIA.StandardPlugins
                 if (_oneTime == 0)
                 {
                     _droitePoints = GetLinePoints(_endPositionX, _endPositionY, _pointerPositionX, _pointerPositionY);
-                    _onePoint = _droitePoints.Length - 1;
+                    _pointIndex = _droitePoints.Length - 1;
                     _oneTime++;
                 }
                 _radarForm.Cursor = System.Windows.Forms.Cursor.Current;
                 // Walking the index downward moves the cursor outward from the pointer toward the
                 // edge, skipping MouseSpeed points per tick. With MouseSpeed 3 it visits indexes
                 // n-1, n-4, n-7 and so on.
-                if (_onePoint >= 0)
+                if (_pointIndex >= 0)
                 {
                     // Line points are in form client coordinates, as taken in InitRadarAction, so
                     // they are turned back into screen coordinates before the cursor moves.
-                    _movingPoint = _radarForm.PointToScreen(_droitePoints[_onePoint]);
+                    _movingPoint = _radarForm.PointToScreen(_droitePoints[_pointIndex]);
                 }
                 // A point on or past any primary-screen border, or a used-up index, sends the walk
                 // back to the point next to the pointer, so the cursor sweeps the line again. When
                 // the index is already negative, _movingPoint keeps its previous value for that
                 // tick.
-                if (_movingPoint.X <= 0 || _movingPoint.X >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width || _movingPoint.Y >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height || _movingPoint.Y <= 0 || _onePoint < 0)
+                if (_movingPoint.X <= 0 || _movingPoint.X >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width || _movingPoint.Y >= System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height || _movingPoint.Y <= 0 || _pointIndex < 0)
                 {
-                    _onePoint = _droitePoints.Length - 1;
+                    _pointIndex = _droitePoints.Length - 1;
                 }
                 System.Windows.Forms.Cursor.Position = new System.Drawing.Point(_movingPoint.X, _movingPoint.Y);
-                _onePoint -= _config.MouseSpeed;
+                _pointIndex -= _config.MouseSpeed;
             }
         }
  
@@ -868,8 +867,8 @@ namespace PRIVOLIA.StandardPlugins
         /// </summary>
         public void Dispose()
         {
-            _p.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnUserAction);
-            _p.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnUserAction);
+            _plugin.KeyboardListener.KeyDown -= new EventHandler<KeyHookEventArgs>(OnUserAction);
+            _plugin.PointerDeviceDriver.PointerButtonDown -= new PointerDeviceEventHandler(OnUserAction);
             _graphicsObj.Dispose();
             // Timers are stopped before they are disposed, so no Tick handler runs during
             // teardown.
