@@ -474,9 +474,8 @@ namespace PRIVOLIA.Kernel.Plugin
                 do 
                 {
                     oneHasBeenRemoved = false;
-                    foreach( PRIVOLIAPluginInfoExtended plugInfo in _runnable.Values )
+                    foreach( PRIVOLIAPluginInfoExtended p in _runnable.Values )
                     {
-                        PRIVOLIAPluginInfoExtended p = plugInfo as PRIVOLIAPluginInfoExtended;
                         PRIVOLIAPluginStatus state = GetPluginStatus( p.Info );
                         // A disabled or failed plugin is marked as not runnable here. It is taken
                         // out of _runnable only after the loop, so the collection is never changed
@@ -574,9 +573,8 @@ namespace PRIVOLIA.Kernel.Plugin
                     List<PRIVOLIAPluginInfoExtended> editors = new List<PRIVOLIAPluginInfoExtended>();
                     PRIVOLIAPluginInfoExtended[] sA;
                     _existingEditors.TryGetValue( kvT, out sA );
-                    foreach( PRIVOLIAPluginInfoExtended cur in sA )
+                    foreach( PRIVOLIAPluginInfoExtended p in sA )
                     {
-                        PRIVOLIAPluginInfoExtended p = cur;
                         // An editor is exposed only when both the editor itself and the plugin it
                         // edits are still runnable.
                         if( _runnable.ContainsKey( p.Info.PluginID ) && _runnable.ContainsKey( p.EditorInfo.EditorOf ) )
@@ -592,14 +590,12 @@ namespace PRIVOLIA.Kernel.Plugin
                 // Builds the reverse of RunningRequired. Each plugin's StopRequired lists the
                 // runnable plugins that require it, with duplicates removed.
                 Dictionary<PRIVOLIAPluginInfoExtended, List<PRIVOLIAPluginInfoExtended>> revDepDic = new Dictionary<PRIVOLIAPluginInfoExtended, List<PRIVOLIAPluginInfoExtended>>();
-                foreach( PRIVOLIAPluginInfoExtended pi in _runnable.Values ) 
+                foreach( PRIVOLIAPluginInfoExtended p in _runnable.Values ) 
                 {
-                    PRIVOLIAPluginInfoExtended p = pi as PRIVOLIAPluginInfoExtended;
                     revDepDic.Add( p, new List<PRIVOLIAPluginInfoExtended>() );
                 }
-                foreach( PRIVOLIAPluginInfoExtended pk in _runnable.Values ) 
+                foreach( PRIVOLIAPluginInfoExtended p in _runnable.Values ) 
                 {
-                    PRIVOLIAPluginInfoExtended p = pk as PRIVOLIAPluginInfoExtended;
                     foreach( PRIVOLIAPluginInfoExtended rev in p.RunningRequired )
                     {
                         List<PRIVOLIAPluginInfoExtended> owners = revDepDic[rev];
