@@ -712,13 +712,13 @@ namespace PRIVOLIA.Kernel.Plugin
             {
                 // Splits the name at the first comma and drops one more character, assuming the
                 // form "Type, Assembly". For example, "N.T, Asm" gives "N.T" and "Asm".
-                int pipe = assemblyQualifiedTypeName.IndexOf( ',' );
-                if( pipe > 0 )
+                int comma = assemblyQualifiedTypeName.IndexOf( ',' );
+                if( comma > 0 )
                 {
                     try
                     {
-                        string assemblyName = assemblyQualifiedTypeName.Substring( pipe + 2 );
-                        string fullTypeName = assemblyQualifiedTypeName.Substring( 0, pipe );
+                        string assemblyName = assemblyQualifiedTypeName.Substring( comma + 2 );
+                        string fullTypeName = assemblyQualifiedTypeName.Substring( 0, comma );
                         t = ResolveType( assemblyName, fullTypeName, throwOnError );
                     }
                     catch( Exception )
