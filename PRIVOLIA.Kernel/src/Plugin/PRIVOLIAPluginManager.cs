@@ -290,9 +290,8 @@ namespace PRIVOLIA.Kernel.Plugin
             }
             // Setup the new Plugins. New Lives are created for appropriate plugins.
             bool error = false;
-            foreach( PRIVOLIAPluginStub s in _plugins.Values )
+            foreach( PRIVOLIAPluginStub p in _plugins.Values )
             {
-                PRIVOLIAPluginStub p = s;
                 if( _pluginInfoLayer.FindRunnable( p.PluginInfo.PluginID ) != null )
                 {
                     // Any failure marks that plugin's status with LoadError and returns false
@@ -310,9 +309,8 @@ namespace PRIVOLIA.Kernel.Plugin
             if( error ) return false;
 
             // Now updates the list of runnable plugins.
-            foreach( PRIVOLIAPluginStub s in _plugins.Values )
+            foreach( PRIVOLIAPluginStub p in _plugins.Values )
             {
-                PRIVOLIAPluginStub p = s;
                 if( p.LiveInternal != null ) _runnablePlugins.Add( p.Info.Info.PluginID, p );
             }
             // Loads the configuration for the plugins...
@@ -322,9 +320,8 @@ namespace PRIVOLIA.Kernel.Plugin
             _ctx.OnRunnablePluginsChanged();
 
             // Last step: calls the initialization step.
-            foreach( PRIVOLIAPluginStub s in _runnablePlugins.Values )
+            foreach( PRIVOLIAPluginStub p in _runnablePlugins.Values )
             {
-                PRIVOLIAPluginStub p = s;
                 System.Diagnostics.Debug.Assert( p.LiveInternal != null );
                 p.LiveInternal.Initialize();
             }
