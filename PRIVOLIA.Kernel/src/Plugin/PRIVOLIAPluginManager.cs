@@ -86,11 +86,11 @@ namespace PRIVOLIA.Kernel.Plugin
             _runnablePlugins = new Dictionary<Guid, PRIVOLIAPluginStub>();
             _pluginInfoLayer.PluginDiscovered += new PluginDiscoveredEventHandler( _pluginInfoLayer_PluginDiscovered );
             _pluginInfoLayer.PluginsDependencyStarted += new EventHandler( _pluginInfoLayer_PluginsDependencyStarted );
-            _pluginInfoLayer.PluginsDependencyEnded += new EventHandler( _pluginInfoLayer_PluginsDepencyEnded );
+            _pluginInfoLayer.PluginsDependencyEnded += new EventHandler( _pluginInfoLayer_PluginsDependencyEnded );
             _categoryManager = new PRIVOLIACategoryManager( this );
         }
 
-        private void _pluginInfoLayer_PluginsDepencyEnded( object sender, EventArgs e )
+        private void _pluginInfoLayer_PluginsDependencyEnded( object sender, EventArgs e )
         {
             if( _dependencyPhasesEnded != null )
             {
