@@ -47,12 +47,12 @@ namespace PRIVOLIA.Kernel.Plugin
             {
                 // Collects the non-null errors of the other plugins, giving an empty array when
                 // there are none.
-                List<string> eLi = new List<string>();
+                List<string> errors = new List<string>();
                 foreach( var otherPlugin in _infoExtended.OtherPlugins )
                 {
-                    if( otherPlugin.Error != null ) eLi.Add( otherPlugin.Error );
+                    if( otherPlugin.Error != null ) errors.Add( otherPlugin.Error );
                 }
-                return eLi.ToArray();
+                return errors.ToArray();
             }
         }
         public ICVKPluginInfo PluginInfo
