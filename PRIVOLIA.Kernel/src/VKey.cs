@@ -620,16 +620,16 @@ namespace PRIVOLIA.Kernel
                 if( mode == String.Empty ) _default.Read( r, dicReader );
                 else if( mode != null )
                 {
-                    bool exict = true;
+                    bool allModesExist = true;
                     string[] arr = mode.Split( '+' );
                     foreach( String s in arr )
                     {
                         if( !modes.Contains( s ) )
                         {
-                            exict = false;
+                            allModesExist = false;
                         }
                     }
-                    if( exict )
+                    if( allModesExist )
                     {
                         VActualKey ak = FindOrCreate( new VKeyboardMode( mode ) );
                         if( !r.IsEmptyElement ) ak.Read( r, dicReader );
