@@ -716,11 +716,11 @@ namespace PRIVOLIA.Kernel
         /// <summary>
         /// VKeyboard is null when the key is not in a zone.
         /// </summary>
-        internal VActualKeyEventArgs( VKey k, VActualKey Ak )
+        internal VActualKeyEventArgs( VKey k, VActualKey ak )
             : base( k.VKeyboard )
         {
             Key = k;
-            ActualKey = Ak;
+            ActualKey = ak;
         }
     }
 
