@@ -158,20 +158,20 @@ namespace PRIVOLIA.Kernel
 
             }
                 
-            VActualKeyLayout pkd;
-            if (!_actuals.TryGetValue(cMode, out pkd))
+            VActualKeyLayout actualLayout;
+            if (!_actuals.TryGetValue(cMode, out actualLayout))
             {
-                pkd = new VActualKeyLayout(this, cMode);
-                _actuals.Add(cMode, pkd);
+                actualLayout = new VActualKeyLayout(this, cMode);
+                _actuals.Add(cMode, actualLayout);
                 // A new mode layout starts from the default's position and size, so the key does
                 // not jump when the mode is first added.
-                pkd.X = _default.X;
-                pkd.Y = _default.Y;
-                pkd.W = _default.W;
-                pkd.H = _default.H;
-                Key.VKeyboard.OnActualKeyLayoutAdded(new VActualKeyLayoutEventArgs(this.VKey, pkd));
+                actualLayout.X = _default.X;
+                actualLayout.Y = _default.Y;
+                actualLayout.W = _default.W;
+                actualLayout.H = _default.H;
+                Key.VKeyboard.OnActualKeyLayoutAdded(new VActualKeyLayoutEventArgs(this.VKey, actualLayout));
             }
-            return pkd;
+            return actualLayout;
         }
 
         /// <summary>
@@ -184,11 +184,11 @@ namespace PRIVOLIA.Kernel
             if (cMode == VKeyboardMode.Empty)
                 throw new ArgumentException("Can not remove default VActualKeyLayout bounds to the default mode");
 
-            VActualKeyLayout pkd;
-            if (_actuals.TryGetValue(cMode, out pkd))
+            VActualKeyLayout actualLayout;
+            if (_actuals.TryGetValue(cMode, out actualLayout))
             {
                 _actuals.Remove(cMode);
-                Key.VKeyboard.OnActualKeyLayoutRemoved(new VActualKeyLayoutEventArgs(this.VKey, pkd));
+                Key.VKeyboard.OnActualKeyLayoutRemoved(new VActualKeyLayoutEventArgs(this.VKey, actualLayout));
                 
             }
         }
@@ -239,11 +239,11 @@ namespace PRIVOLIA.Kernel
 
         internal VActualKeyLayout Find(VKeyboardMode cMode)
         {
-            VActualKeyLayout pkd;
+            VActualKeyLayout actualLayout;
             // Modes without their own layout fall back to the default one.
-            if (!_actuals.TryGetValue(cMode, out pkd))
-                pkd = _default;
-            return pkd;
+            if (!_actuals.TryGetValue(cMode, out actualLayout))
+                actualLayout = _default;
+            return actualLayout;
         }
 
         internal void OnRemove()
