@@ -399,8 +399,8 @@ namespace PRIVOLIA.Kernel
                     _default.Read(r, dicReader);
                 else
                 {
-                    VActualKeyLayout key = FindOrCreate(new VKeyboardMode(modeToken));
-                    key.Read(r, dicReader);
+                    VActualKeyLayout actualLayout = FindOrCreate(new VKeyboardMode(modeToken));
+                    actualLayout.Read(r, dicReader);
                 }
             }
             
@@ -440,8 +440,8 @@ namespace PRIVOLIA.Kernel
                             allModesExist = false;
                     if (allModesExist)
                     {
-                        VActualKeyLayout key = FindOrCreate(new VKeyboardMode(modeToken));
-                        key.Read(r, dicReader);
+                        VActualKeyLayout actualLayout = FindOrCreate(new VKeyboardMode(modeToken));
+                        actualLayout.Read(r, dicReader);
                     }
                     else
                     {
