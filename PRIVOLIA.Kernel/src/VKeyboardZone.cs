@@ -55,7 +55,7 @@ namespace PRIVOLIA.Kernel
 
         public override string ToString() { return Name; }
 
-        public bool IsDefault { get { return _name == ""; } }
+        public bool IsDefault { get { return _name == DefaultName; } }
 
         /// <summary>
         /// Returns null if this <paramref name="name"/> is not valid, otherwise
