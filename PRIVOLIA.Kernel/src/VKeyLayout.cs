@@ -30,7 +30,7 @@ namespace PRIVOLIA.Kernel
         private int _index;
 
         /// <summary>
-        /// Event raised when a Good changed.
+        /// Event raised when a property of the key changed in this layout.
         /// </summary>
         public event VKeyPropertyEventHandler KeyPropertyChanged;
 
@@ -73,7 +73,7 @@ namespace PRIVOLIA.Kernel
         /// </summary>
         public VKeyLayout CopyTo(VKeyboardLayoutZone z)
         {
-            CVKContext ctx = LayoutZone.CVKContext; ;
+            CVKContext ctx = LayoutZone.CVKContext;
             String xml = Copy();
             VKeyLayout newdata = z.InsertAt(Index);
             newdata.Paste(xml, ctx);
