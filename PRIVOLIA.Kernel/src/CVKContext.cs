@@ -401,11 +401,11 @@ namespace PRIVOLIA.Kernel
             // numbering restarts from the base name rather than stacking suffixes.
             string newUN = Regex.Replace(newName, R.KeyboardAutoNumRegex, "");
             string unique = newUN;
-            int num = 1;
+            int number = 1;
             // Tries the base name, then numbers 1, 2, 3 and so on through the resource pattern
             // until a name is free; an empty list returns the stripped name unchanged.
             while (list.Contains(unique))
-                unique = String.Format(R.KeyboardAutoNumPattern, newUN, num++);
+                unique = String.Format(R.KeyboardAutoNumPattern, newUN, number++);
             return unique;
         }
         internal string EnsureUniqueName(string newName)
