@@ -399,13 +399,13 @@ namespace PRIVOLIA.Kernel
         {
             // Any existing auto-number suffix matched by the resource regex is stripped first, so
             // numbering restarts from the base name rather than stacking suffixes.
-            string newUN = Regex.Replace(newName, R.KeyboardAutoNumRegex, "");
-            string unique = newUN;
+            string baseName = Regex.Replace(newName, R.KeyboardAutoNumRegex, "");
+            string unique = baseName;
             int number = 1;
             // Tries the base name, then numbers 1, 2, 3 and so on through the resource pattern
             // until a name is free; an empty list returns the stripped name unchanged.
             while (list.Contains(unique))
-                unique = String.Format(R.KeyboardAutoNumPattern, newUN, number++);
+                unique = String.Format(R.KeyboardAutoNumPattern, baseName, number++);
             return unique;
         }
         internal string EnsureUniqueName(string newName)
