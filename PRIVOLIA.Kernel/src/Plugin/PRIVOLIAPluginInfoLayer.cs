@@ -170,10 +170,10 @@ namespace PRIVOLIA.Kernel.Plugin
             _config.SetPluginStatus( pluginID, newValue );
             // Runnability is read after the new status is stored but before any recompute, so it
             // still reflects the previous state.
-            bool wasIs = IsRunnablePlugin( pluginID );
+            bool wasRunnable = IsRunnablePlugin( pluginID );
             // Only a change across the runnable boundary triggers the full, costly recompute.
-            bool nowIs = newValue == PRIVOLIAPluginStatus.AutomaticStart || newValue == PRIVOLIAPluginStatus.Manual;
-            if( wasIs != nowIs )
+            bool nowEnabled = newValue == PRIVOLIAPluginStatus.AutomaticStart || newValue == PRIVOLIAPluginStatus.Manual;
+            if( wasRunnable != nowEnabled )
             {
                 RecomputeRunnables();
             }
