@@ -493,9 +493,9 @@ namespace PRIVOLIA.Kernel.Plugin
                                 if( (oP.Requirements & PluginRequirements.MustExist) != 0 )
                                 {
                                     // Profits to skip an IndexOf: use the complete type name.
-                                    string fullPluginName = oP.AssemblyQualifiedPropertyTypeName;
+                                    string serviceTypeName = oP.AssemblyQualifiedPropertyTypeName;
                                     // If the service is not available among runnables, we are not Runnable.
-                                    if( !_runnableServices.ContainsKey( fullPluginName ) )
+                                    if( !_runnableServices.ContainsKey( serviceTypeName ) )
                                     {
                                         HandleNotRunnablePlugin( p );
                                         oneHasBeenRemoved = true;
