@@ -504,10 +504,10 @@ namespace PRIVOLIA.Kernel.Plugin
                             }
                             if( p.EditorInfo != null )
                             {
-                                PRIVOLIAPluginInfoExtended editorPlugin;
+                                PRIVOLIAPluginInfoExtended editedPlugin;
                                 // An editor plugin stays runnable only if the plugin it edits is
                                 // runnable too.
-                                if( !_runnable.TryGetValue( p.EditorInfo.EditorOf, out editorPlugin ) )
+                                if( !_runnable.TryGetValue( p.EditorInfo.EditorOf, out editedPlugin ) )
                                 {
                                     HandleNotRunnablePlugin( p );
                                     oneHasBeenRemoved = true;
