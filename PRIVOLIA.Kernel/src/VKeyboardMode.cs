@@ -41,8 +41,8 @@ namespace PRIVOLIA.Kernel
             // Canonicalizing first strips stray '+'; an empty set ("" or only '+') splits to no
             // name at all and removes nothing.
             modes = Canonicalize( modes );
-            string[] a = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
-            foreach( string oneMode in a ) RemoveOne( oneMode );
+            string[] singleModes = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
+            foreach( string oneMode in singleModes ) RemoveOne( oneMode );
             return _m;
         }
 
@@ -91,8 +91,8 @@ namespace PRIVOLIA.Kernel
         public string Add( string modes )
         {
             modes = Canonicalize( modes );
-            string[] a = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
-            foreach( string oneMode in a ) AddOne( oneMode );
+            string[] singleModes = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
+            foreach( string oneMode in singleModes ) AddOne( oneMode );
             return _m;
         }
 
@@ -139,8 +139,8 @@ namespace PRIVOLIA.Kernel
         public string Toggle( string modes )
         {
             modes = Canonicalize( modes );
-            string[] a = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
-            foreach( string oneMode in a )
+            string[] singleModes = modes.Split( new char[] { '+' }, StringSplitOptions.RemoveEmptyEntries );
+            foreach( string oneMode in singleModes )
             {
                 // Each name is tested against the set as it stands, so toggling "A+B" on "A" gives
                 // "B".
