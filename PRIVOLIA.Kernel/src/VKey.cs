@@ -379,8 +379,8 @@ namespace PRIVOLIA.Kernel
             Debug.Assert( _zone != null );
             // The keyboard is notified while _zone is still set. SetIndex(null, 0) then detaches
             // the key; swapping the two would lose the route to the keyboard.
-            VKeyboard t = _zone.VKeyboard;
-            if( t != null ) t.OnKeyRemoved( this );
+            VKeyboard kb = _zone.VKeyboard;
+            if( kb != null ) kb.OnKeyRemoved( this );
             SetIndex( null, 0 );
         }
 
