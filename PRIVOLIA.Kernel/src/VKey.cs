@@ -379,8 +379,8 @@ namespace PRIVOLIA.Kernel
             Debug.Assert( _zone != null );
             // The keyboard is notified while _zone is still set. SetIndex(null, 0) then detaches
             // the key; swapping the two would lose the route to the keyboard.
-            VKeyboard t = _zone.VKeyboard;
-            if( t != null ) t.OnKeyRemoved( this );
+            VKeyboard kb = _zone.VKeyboard;
+            if( kb != null ) kb.OnKeyRemoved( this );
             SetIndex( null, 0 );
         }
 
@@ -620,16 +620,16 @@ namespace PRIVOLIA.Kernel
                 if( mode == String.Empty ) _default.Read( r, dicReader );
                 else if( mode != null )
                 {
-                    bool exict = true;
+                    bool allModesExist = true;
                     string[] arr = mode.Split( '+' );
                     foreach( String s in arr )
                     {
                         if( !modes.Contains( s ) )
                         {
-                            exict = false;
+                            allModesExist = false;
                         }
                     }
-                    if( exict )
+                    if( allModesExist )
                     {
                         VActualKey ak = FindOrCreate( new VKeyboardMode( mode ) );
                         if( !r.IsEmptyElement ) ak.Read( r, dicReader );
@@ -716,11 +716,11 @@ namespace PRIVOLIA.Kernel
         /// <summary>
         /// VKeyboard is null when the key is not in a zone.
         /// </summary>
-        internal VActualKeyEventArgs( VKey k, VActualKey Ak )
+        internal VActualKeyEventArgs( VKey k, VActualKey ak )
             : base( k.VKeyboard )
         {
             Key = k;
-            ActualKey = Ak;
+            ActualKey = ak;
         }
     }
 

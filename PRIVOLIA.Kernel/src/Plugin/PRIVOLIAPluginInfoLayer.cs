@@ -170,10 +170,10 @@ namespace PRIVOLIA.Kernel.Plugin
             _config.SetPluginStatus( pluginID, newValue );
             // Runnability is read after the new status is stored but before any recompute, so it
             // still reflects the previous state.
-            bool wasIs = IsRunnablePlugin( pluginID );
+            bool wasRunnable = IsRunnablePlugin( pluginID );
             // Only a change across the runnable boundary triggers the full, costly recompute.
-            bool nowIs = newValue == PRIVOLIAPluginStatus.AutomaticStart || newValue == PRIVOLIAPluginStatus.Manual;
-            if( wasIs != nowIs )
+            bool nowEnabled = newValue == PRIVOLIAPluginStatus.AutomaticStart || newValue == PRIVOLIAPluginStatus.Manual;
+            if( wasRunnable != nowEnabled )
             {
                 RecomputeRunnables();
             }
@@ -474,9 +474,8 @@ namespace PRIVOLIA.Kernel.Plugin
                 do 
                 {
                     oneHasBeenRemoved = false;
-                    foreach( PRIVOLIAPluginInfoExtended plugInfo in _runnable.Values )
+                    foreach( PRIVOLIAPluginInfoExtended p in _runnable.Values )
                     {
-                        PRIVOLIAPluginInfoExtended p = plugInfo as PRIVOLIAPluginInfoExtended;
                         PRIVOLIAPluginStatus state = GetPluginStatus( p.Info );
                         // A disabled or failed plugin is marked as not runnable here. It is taken
                         // out of _runnable only after the loop, so the collection is never changed
@@ -494,9 +493,9 @@ namespace PRIVOLIA.Kernel.Plugin
                                 if( (oP.Requirements & PluginRequirements.MustExist) != 0 )
                                 {
                                     // Profits to skip an IndexOf: use the complete type name.
-                                    string fullPluginName = oP.AssemblyQualifiedPropertyTypeName;
+                                    string serviceTypeName = oP.AssemblyQualifiedPropertyTypeName;
                                     // If the service is not available among runnables, we are not Runnable.
-                                    if( !_runnableServices.ContainsKey( fullPluginName ) )
+                                    if( !_runnableServices.ContainsKey( serviceTypeName ) )
                                     {
                                         HandleNotRunnablePlugin( p );
                                         oneHasBeenRemoved = true;
@@ -505,10 +504,10 @@ namespace PRIVOLIA.Kernel.Plugin
                             }
                             if( p.EditorInfo != null )
                             {
-                                PRIVOLIAPluginInfoExtended editorPlugin;
+                                PRIVOLIAPluginInfoExtended editedPlugin;
                                 // An editor plugin stays runnable only if the plugin it edits is
                                 // runnable too.
-                                if( !_runnable.TryGetValue( p.EditorInfo.EditorOf, out editorPlugin ) )
+                                if( !_runnable.TryGetValue( p.EditorInfo.EditorOf, out editedPlugin ) )
                                 {
                                     HandleNotRunnablePlugin( p );
                                     oneHasBeenRemoved = true;
@@ -574,9 +573,8 @@ namespace PRIVOLIA.Kernel.Plugin
                     List<PRIVOLIAPluginInfoExtended> editors = new List<PRIVOLIAPluginInfoExtended>();
                     PRIVOLIAPluginInfoExtended[] sA;
                     _existingEditors.TryGetValue( kvT, out sA );
-                    foreach( PRIVOLIAPluginInfoExtended cur in sA )
+                    foreach( PRIVOLIAPluginInfoExtended p in sA )
                     {
-                        PRIVOLIAPluginInfoExtended p = cur;
                         // An editor is exposed only when both the editor itself and the plugin it
                         // edits are still runnable.
                         if( _runnable.ContainsKey( p.Info.PluginID ) && _runnable.ContainsKey( p.EditorInfo.EditorOf ) )
@@ -592,14 +590,12 @@ namespace PRIVOLIA.Kernel.Plugin
                 // Builds the reverse of RunningRequired. Each plugin's StopRequired lists the
                 // runnable plugins that require it, with duplicates removed.
                 Dictionary<PRIVOLIAPluginInfoExtended, List<PRIVOLIAPluginInfoExtended>> revDepDic = new Dictionary<PRIVOLIAPluginInfoExtended, List<PRIVOLIAPluginInfoExtended>>();
-                foreach( PRIVOLIAPluginInfoExtended pi in _runnable.Values ) 
+                foreach( PRIVOLIAPluginInfoExtended p in _runnable.Values ) 
                 {
-                    PRIVOLIAPluginInfoExtended p = pi as PRIVOLIAPluginInfoExtended;
                     revDepDic.Add( p, new List<PRIVOLIAPluginInfoExtended>() );
                 }
-                foreach( PRIVOLIAPluginInfoExtended pk in _runnable.Values ) 
+                foreach( PRIVOLIAPluginInfoExtended p in _runnable.Values ) 
                 {
-                    PRIVOLIAPluginInfoExtended p = pk as PRIVOLIAPluginInfoExtended;
                     foreach( PRIVOLIAPluginInfoExtended rev in p.RunningRequired )
                     {
                         List<PRIVOLIAPluginInfoExtended> owners = revDepDic[rev];
@@ -716,13 +712,13 @@ namespace PRIVOLIA.Kernel.Plugin
             {
                 // Splits the name at the first comma and drops one more character, assuming the
                 // form "Type, Assembly". For example, "N.T, Asm" gives "N.T" and "Asm".
-                int pipe = assemblyQualifiedTypeName.IndexOf( ',' );
-                if( pipe > 0 )
+                int comma = assemblyQualifiedTypeName.IndexOf( ',' );
+                if( comma > 0 )
                 {
                     try
                     {
-                        string assemblyName = assemblyQualifiedTypeName.Substring( pipe + 2 );
-                        string fullTypeName = assemblyQualifiedTypeName.Substring( 0, pipe );
+                        string assemblyName = assemblyQualifiedTypeName.Substring( comma + 2 );
+                        string fullTypeName = assemblyQualifiedTypeName.Substring( 0, comma );
                         t = ResolveType( assemblyName, fullTypeName, throwOnError );
                     }
                     catch( Exception )
