@@ -332,16 +332,16 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 		/// </summary>
 		private void LoadValues()
 		{
-			_uc.CB_NuberOfFiles.Checked = (Boolean)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearOnNuberOfFiles];
-			_uc.CB_older.Checked = (Boolean)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearOnDate];
-			_uc.CB_showlog.Checked = (Boolean)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_FormDisplay];
-			_uc.CB_size.Checked = (Boolean)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearOnSize];
+			_uc.CB_NuberOfFiles.Checked = (Boolean)EditedProxy.Config.User[LogPlugin.CONF_clearOnNuberOfFiles];
+			_uc.CB_older.Checked = (Boolean)EditedProxy.Config.User[LogPlugin.CONF_clearOnDate];
+			_uc.CB_showlog.Checked = (Boolean)EditedProxy.Config.User[LogPlugin.CONF_FormDisplay];
+			_uc.CB_size.Checked = (Boolean)EditedProxy.Config.User[LogPlugin.CONF_clearOnSize];
 			// Setting these values before SubscribToEvents keeps the initial load from writing
 			// back to the config. A stored value outside the control's Minimum or Maximum makes
 			// the assignment throw.
-			_uc.nud_NuberOfFiles.Value = Convert.ToDecimal((Int32)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearNuberOfFiles]);
-			_uc.NUD_older.Value = Convert.ToDecimal((Int32)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearDate]);
-			_uc.NUD_size.Value = Convert.ToDecimal((Int32)((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearSize]);
+			_uc.nud_NuberOfFiles.Value = Convert.ToDecimal((Int32)EditedProxy.Config.User[LogPlugin.CONF_clearNuberOfFiles]);
+			_uc.NUD_older.Value = Convert.ToDecimal((Int32)EditedProxy.Config.User[LogPlugin.CONF_clearDate]);
+			_uc.NUD_size.Value = Convert.ToDecimal((Int32)EditedProxy.Config.User[LogPlugin.CONF_clearSize]);
 		}
 
 		/// <summary>
@@ -370,37 +370,37 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 		
 		void NUD_size_ValueChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearSize] = Convert.ToInt32(_uc.NUD_size.Value);
+			EditedProxy.Config.User[LogPlugin.CONF_clearSize] = Convert.ToInt32(_uc.NUD_size.Value);
 		}
 
 		void NUD_older_ValueChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearDate] = Convert.ToInt32(_uc.NUD_older.Value);
+			EditedProxy.Config.User[LogPlugin.CONF_clearDate] = Convert.ToInt32(_uc.NUD_older.Value);
 		}
 
 		void nud_NuberOfFiles_ValueChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearNuberOfFiles] = Convert.ToInt32(_uc.nud_NuberOfFiles.Value);
+			EditedProxy.Config.User[LogPlugin.CONF_clearNuberOfFiles] = Convert.ToInt32(_uc.nud_NuberOfFiles.Value);
 		}
 
 		void CB_size_CheckedChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearOnSize] =  _uc.CB_size.Checked;
+			EditedProxy.Config.User[LogPlugin.CONF_clearOnSize] =  _uc.CB_size.Checked;
 		}
 
 		void CB_older_CheckedChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearOnDate] =  _uc.CB_older.Checked;
+			EditedProxy.Config.User[LogPlugin.CONF_clearOnDate] =  _uc.CB_older.Checked;
 		}
 
 		void CB_NuberOfFiles_CheckedChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_clearOnNuberOfFiles] = _uc.CB_NuberOfFiles.Checked;
+			EditedProxy.Config.User[LogPlugin.CONF_clearOnNuberOfFiles] = _uc.CB_NuberOfFiles.Checked;
 		}
 
 		void CB_showlog_CheckedChanged(object sender, EventArgs e)
 		{
-			((ICVKLivePluginProxy)EditedProxy).Config.User[LogPlugin.CONF_FormDisplay] = _uc.CB_showlog.Checked;
+			EditedProxy.Config.User[LogPlugin.CONF_FormDisplay] = _uc.CB_showlog.Checked;
 			//if the plugin is running , show or hide the window
 			if (((ICVKLivePlugin)_instance.Proxy).IsRunning)
 			{
