@@ -87,7 +87,7 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 		internal void initConfig()
 		{
 			//save path (used in editor)
-			_filePath = ((ICVKLivePlugin)Proxy).StoragePath + "log" + System.IO.Path.DirectorySeparatorChar;
+			_filePath = Proxy.StoragePath + "log" + System.IO.Path.DirectorySeparatorChar;
 			System.IO.Directory.CreateDirectory(_filePath);
 
 			//set default config
@@ -402,7 +402,7 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 		{
 			EditedProxy.Config.User[LogPlugin.CONF_FormDisplay] = _uc.CB_showlog.Checked;
 			//if the plugin is running , show or hide the window
-			if (((ICVKLivePlugin)_instance.Proxy).IsRunning)
+			if (_instance.Proxy.IsRunning)
 			{
 				if (_uc.CB_showlog.Checked) _instance.ShowForm();
 				else _instance.HideForm();
