@@ -242,7 +242,7 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 				{
 					System.IO.FileInfo fi = new System.IO.FileInfo(item);
 					if (fi.Exists)
-						dirSize += (double)fi.Length;
+						dirSize += fi.Length;
 				}
 
 				//delete older file until the size of the folder is under the limit
