@@ -553,8 +553,8 @@ namespace PRIVOLIA.GraphicBasic
                 // to Height/4; a height of 60 tries 30 down to 15.
                 KeyLabelFont = GetAdjustedFont(_ownGraphic, _keyLabel.Text,
                                         _keyLabelFont, this.Width - 5,
-                                        Convert.ToInt32(this.Height / 2),
-                                        Convert.ToInt32(this.Height / 4),
+                                        this.Height / 2,
+                                        this.Height / 4,
                                         false);
             }
         }
