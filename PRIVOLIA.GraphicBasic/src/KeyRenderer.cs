@@ -365,9 +365,8 @@ namespace PRIVOLIA.GraphicBasic
         {
             get
             {
-                Point pt = this.Location;
                 // Location is in parent coordinates, while the size is the client size.
-                return new Rectangle(pt.X, this.Location.Y, ClientSize.Width, ClientSize.Height);
+                return new Rectangle(this.Location.X, this.Location.Y, ClientSize.Width, ClientSize.Height);
             }
         }
 
