@@ -435,17 +435,10 @@ namespace PRIVOLIA.GraphicBasic
         /// </summary>
         private void SafeSetLabel(Boolean isUpLabel, String mode)
         {
-            MethodInvoker invoker = null;
-
             // Marshals onto the control's thread. Invoke blocks until the delegate has run.
             if (InvokeRequired)
             {
-                if (invoker == null)
-                {
-                    invoker = delegate() { SafeSetLabel(isUpLabel, mode); };
-                }
-
-                Invoke(invoker);
+                Invoke((MethodInvoker)delegate() { SafeSetLabel(isUpLabel, mode); });
                 return;
             }
 
@@ -466,16 +459,9 @@ namespace PRIVOLIA.GraphicBasic
 
         private void SetImageOut()
         {
-            MethodInvoker invoker = null;
-
             if (InvokeRequired)
             {
-                if (invoker == null)
-                {
-                    invoker = delegate() { SetImageOut(); };
-                }
-
-                Invoke(invoker);
+                Invoke((MethodInvoker)delegate() { SetImageOut(); });
                 return;
             }
 
@@ -493,16 +479,9 @@ namespace PRIVOLIA.GraphicBasic
 
         private void SetImageOver()
         {
-            MethodInvoker invoker = null;
-
             if (InvokeRequired)
             {
-                if (invoker == null)
-                {
-                    invoker = delegate() { SetImageOver(); };
-                }
-
-                Invoke(invoker);
+                Invoke((MethodInvoker)delegate() { SetImageOver(); });
                 return;
             }
 
