@@ -658,9 +658,9 @@ namespace PRIVOLIA.GraphicBasic
         {
             // Font equality compares family, size, style and unit. Equal fonts therefore share one
             // cached instance, which serves as both key and value.
-            object obj = _fonts[f];
+            object cachedFont = _fonts[f];
 
-            if (obj == null)
+            if (cachedFont == null)
             {
                 Font f2 = (Font)f.Clone();
                 _fonts[f2] = f2;
@@ -669,7 +669,7 @@ namespace PRIVOLIA.GraphicBasic
             }
             else
             {
-                return (Font)obj;
+                return (Font)cachedFont;
             }
         }
 
