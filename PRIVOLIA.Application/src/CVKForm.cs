@@ -288,7 +288,7 @@ namespace PRIVOLIA.Application
             }
 
         }
-        private void CVKBootStrapForm_Load(object sender, EventArgs e)
+        private void CVKForm_Load(object sender, EventArgs e)
         {
             // The form stays hidden so that only the tray icon is visible. It is also minimized
             // and kept out of the taskbar.
@@ -478,7 +478,7 @@ namespace PRIVOLIA.Application
             this.Name = "CVKForm";
             this.ShowInTaskbar = false;
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-            this.Load += new System.EventHandler(this.CVKBootStrapForm_Load);
+            this.Load += new System.EventHandler(this.CVKForm_Load);
             this.menu.ResumeLayout(false);
             this.ResumeLayout(false);
 
