@@ -236,8 +236,8 @@ namespace PRIVOLIA.Application
                     if (Directory.Exists(pathfolderPlugins))
                     {
                         // Duplicates are detected by exact file name only, not by content.
-                        bool searchFile = IfExist(Path.GetFileName(openPluginDlg.FileName));
-                        if (searchFile == false)
+                        bool alreadyInPlugins = IfExist(Path.GetFileName(openPluginDlg.FileName));
+                        if (alreadyInPlugins == false)
                         {
                             File.Copy(openPluginDlg.FileName, Path.Combine(pathfolderPlugins, Path.GetFileName(openPluginDlg.FileName)));
                             // Only the copied file is scanned, yet the user is still asked to
