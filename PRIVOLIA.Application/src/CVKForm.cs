@@ -309,8 +309,8 @@ namespace PRIVOLIA.Application
 
         private void OnThanksItemClick(object sender, EventArgs e)
         {
-            ThanksPage TP = new ThanksPage();
-            TP.Show();
+            ThanksPage thanks = new ThanksPage();
+            thanks.Show();
         }
 
         protected override void Dispose(bool disposing)
