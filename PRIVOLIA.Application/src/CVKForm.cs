@@ -236,8 +236,8 @@ namespace PRIVOLIA.Application
                     if (Directory.Exists(pathfolderPlugins))
                     {
                         // Duplicates are detected by exact file name only, not by content.
-                        bool searchFile = IfExist(Path.GetFileName(openPluginDlg.FileName));
-                        if (searchFile == false)
+                        bool alreadyInPlugins = IfExist(Path.GetFileName(openPluginDlg.FileName));
+                        if (alreadyInPlugins == false)
                         {
                             File.Copy(openPluginDlg.FileName, Path.Combine(pathfolderPlugins, Path.GetFileName(openPluginDlg.FileName)));
                             // Only the copied file is scanned, yet the user is still asked to
@@ -288,7 +288,7 @@ namespace PRIVOLIA.Application
             }
 
         }
-        private void CVKBootStrapForm_Load(object sender, EventArgs e)
+        private void CVKForm_Load(object sender, EventArgs e)
         {
             // The form stays hidden so that only the tray icon is visible. It is also minimized
             // and kept out of the taskbar.
@@ -309,8 +309,8 @@ namespace PRIVOLIA.Application
 
         private void OnThanksItemClick(object sender, EventArgs e)
         {
-            ThanksPage TP = new ThanksPage();
-            TP.Show();
+            ThanksPage thanks = new ThanksPage();
+            thanks.Show();
         }
 
         protected override void Dispose(bool disposing)
@@ -478,7 +478,7 @@ namespace PRIVOLIA.Application
             this.Name = "CVKForm";
             this.ShowInTaskbar = false;
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-            this.Load += new System.EventHandler(this.CVKBootStrapForm_Load);
+            this.Load += new System.EventHandler(this.CVKForm_Load);
             this.menu.ResumeLayout(false);
             this.ResumeLayout(false);
 

@@ -365,9 +365,8 @@ namespace PRIVOLIA.GraphicBasic
         {
             get
             {
-                Point pt = this.Location;
                 // Location is in parent coordinates, while the size is the client size.
-                return new Rectangle(pt.X, this.Location.Y, ClientSize.Width, ClientSize.Height);
+                return new Rectangle(this.Location.X, this.Location.Y, ClientSize.Width, ClientSize.Height);
             }
         }
 
@@ -436,17 +435,10 @@ namespace PRIVOLIA.GraphicBasic
         /// </summary>
         private void SafeSetLabel(Boolean isUpLabel, String mode)
         {
-            MethodInvoker invoker = null;
-
             // Marshals onto the control's thread. Invoke blocks until the delegate has run.
             if (InvokeRequired)
             {
-                if (invoker == null)
-                {
-                    invoker = delegate() { SafeSetLabel(isUpLabel, mode); };
-                }
-
-                Invoke(invoker);
+                Invoke((MethodInvoker)delegate() { SafeSetLabel(isUpLabel, mode); });
                 return;
             }
 
@@ -467,16 +459,9 @@ namespace PRIVOLIA.GraphicBasic
 
         private void SetImageOut()
         {
-            MethodInvoker invoker = null;
-
             if (InvokeRequired)
             {
-                if (invoker == null)
-                {
-                    invoker = delegate() { SetImageOut(); };
-                }
-
-                Invoke(invoker);
+                Invoke((MethodInvoker)delegate() { SetImageOut(); });
                 return;
             }
 
@@ -494,16 +479,9 @@ namespace PRIVOLIA.GraphicBasic
 
         private void SetImageOver()
         {
-            MethodInvoker invoker = null;
-
             if (InvokeRequired)
             {
-                if (invoker == null)
-                {
-                    invoker = delegate() { SetImageOver(); };
-                }
-
-                Invoke(invoker);
+                Invoke((MethodInvoker)delegate() { SetImageOver(); });
                 return;
             }
 
@@ -553,8 +531,8 @@ namespace PRIVOLIA.GraphicBasic
                 // to Height/4; a height of 60 tries 30 down to 15.
                 KeyLabelFont = GetAdjustedFont(_ownGraphic, _keyLabel.Text,
                                         _keyLabelFont, this.Width - 5,
-                                        Convert.ToInt32(this.Height / 2),
-                                        Convert.ToInt32(this.Height / 4),
+                                        this.Height / 2,
+                                        this.Height / 4,
                                         false);
             }
         }
@@ -680,9 +658,9 @@ namespace PRIVOLIA.GraphicBasic
         {
             // Font equality compares family, size, style and unit. Equal fonts therefore share one
             // cached instance, which serves as both key and value.
-            object obj = _fonts[f];
+            object cachedFont = _fonts[f];
 
-            if (obj == null)
+            if (cachedFont == null)
             {
                 Font f2 = (Font)f.Clone();
                 _fonts[f2] = f2;
@@ -691,7 +669,7 @@ namespace PRIVOLIA.GraphicBasic
             }
             else
             {
-                return (Font)obj;
+                return (Font)cachedFont;
             }
         }
 
