@@ -36,7 +36,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
         {
             this.bCreateGroupName.Click += new EventHandler(this.bCreateGroupName_Click);
             // The text box is emptied each time it gains focus, not on each text change.
-            this.tbCreateGroupName.GotFocus += new EventHandler(this.tbCreateGroupName_TextChanged);
+            this.tbCreateGroupName.GotFocus += new EventHandler(this.tbCreateGroupName_GotFocus);
             this.ListGroupsName.MouseClick += new MouseEventHandler(OnClickListGroupsName);
             this.bResetAll.Click += new EventHandler(this.bResetAll_Click);
             this.bSupprGNSelected.Click += new EventHandler(this.bSupprGNSelected_Click);
@@ -124,7 +124,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             }
         }
 
-        void tbCreateGroupName_TextChanged(object sender, EventArgs e)
+        void tbCreateGroupName_GotFocus(object sender, EventArgs e)
         {
             this.tbCreateGroupName.Text = "";
         }
