@@ -132,8 +132,8 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
         void OnClickListGroupsName(object sender, MouseEventArgs e)
         {
-            List<VKey> vkeyMA = new List<VKey>();
-            List<VKey> vkeyD = new List<VKey>();
+            List<VKey> selectedGroupKeys = new List<VKey>();
+            List<VKey> otherGroupKeys = new List<VKey>();
             // The key list is cleared on every click, even when nothing is selected.
             this.ListKeysByGroupsName.Items.Clear();
 
@@ -146,17 +146,17 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 {
                     foreach (VKey k in zone)
                     {
-                        // Keys of the selected group go to vkeyMA. Keys of any other group go to
-                        // vkeyD. Keys with no group go to neither list, so they stay visible and
+                        // Keys of the selected group go to selectedGroupKeys. Keys of any other group go to
+                        // otherGroupKeys. Keys with no group go to neither list, so they stay visible and
                         // unhighlighted.
                         if ((string)_editedProxy.Config[k]["GroupName"] == selectedGroupName)
                         {
-                            vkeyMA.Add(k);
+                            selectedGroupKeys.Add(k);
                         }
 
                         else if ((string)_editedProxy.Config[k]["GroupName"] != null)
                         {
-                            vkeyD.Add(k);
+                            otherGroupKeys.Add(k);
                         }
                     }
                 }
@@ -167,12 +167,12 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     editedKey.Show();
                     editedKey.MouseOut();
 
-                    if (vkeyMA.Contains(editedKey.Key))
+                    if (selectedGroupKeys.Contains(editedKey.Key))
                     {
                         editedKey.MouseOver();
                         this.ListKeysByGroupsName.Items.Add(editedKey.Key.DisplayLabel);
                     }
-                    if (vkeyD.Contains(editedKey.Key))
+                    if (otherGroupKeys.Contains(editedKey.Key))
                     {
                         editedKey.Hide();
                     }
