@@ -160,21 +160,21 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                         }
                     }
                 }
-                foreach (var editedKey in this._keyRenderers)
+                foreach (var renderer in this._keyRenderers)
                 {
                     // Every renderer is first made visible and unhighlighted, so that the previous
                     // selection's highlight and hidden state do not carry over.
-                    editedKey.Show();
-                    editedKey.MouseOut();
+                    renderer.Show();
+                    renderer.MouseOut();
 
-                    if (selectedGroupKeys.Contains(editedKey.Key))
+                    if (selectedGroupKeys.Contains(renderer.Key))
                     {
-                        editedKey.MouseOver();
-                        this.ListKeysByGroupsName.Items.Add(editedKey.Key.DisplayLabel);
+                        renderer.MouseOver();
+                        this.ListKeysByGroupsName.Items.Add(renderer.Key.DisplayLabel);
                     }
-                    if (otherGroupKeys.Contains(editedKey.Key))
+                    if (otherGroupKeys.Contains(renderer.Key))
                     {
-                        editedKey.Hide();
+                        renderer.Hide();
                     }
                 }
             }
