@@ -50,18 +50,18 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             trackBar1.Value = (int)(_ratio * 10);
             this.CurrentContextDisplayOnPanel();
 
-            string preferedGroupName;
+            string groupName;
             foreach (VKeyboardZone zone in _editedKeyboard.Zones)
             {
                 foreach (VKey k in zone)
                 {
                     // The group list is rebuilt only from the GroupName stored on each key. A name
                     // with no key assigned at load time does not appear.
-                    if ((preferedGroupName = _editedProxy.Config[k]["GroupName"] as string) != null)
+                    if ((groupName = _editedProxy.Config[k]["GroupName"] as string) != null)
                     {
-                        if(!ListGroupsName.Items.Contains(preferedGroupName))
+                        if(!ListGroupsName.Items.Contains(groupName))
                         {
-                            this.ListGroupsName.Items.Add(preferedGroupName);
+                            this.ListGroupsName.Items.Add(groupName);
                         }
                     }
 
