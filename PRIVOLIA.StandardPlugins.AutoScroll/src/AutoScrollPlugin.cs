@@ -259,22 +259,22 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     // A long click can push _currentZone below zero, so it is clamped here.
                     if (_currentZone < 0) { _currentZone =0; }
 
-                    List<VKey> keysInZone2 = (List<VKey>)_table[_zones[_currentZone]];
+                    List<VKey> keysInChosenZone = (List<VKey>)_table[_zones[_currentZone]];
 
                     // This skips listed groups that have no keys, wrapping from the last group to
                     // the first. When no listed group has keys, the scan stays at group level.
                     int skipped = 0;
-                    while (keysInZone2 == null)
+                    while (keysInChosenZone == null)
                     {
                         if (skipped++ == _zones.Count) { _level = 0; return; }
-                        keysInZone2 = (List<VKey>)_table[_zones[_currentZone = (_currentZone + 1) % _zones.Count]];
+                        keysInChosenZone = (List<VKey>)_table[_zones[_currentZone = (_currentZone + 1) % _zones.Count]];
                     }
 
                     if (_keyEnumerator == null)
                     {
                         // The enumerator lives across ticks so each tick moves one key forward
                         // within the chosen group.
-                        _keyEnumerator = keysInZone2.GetEnumerator();
+                        _keyEnumerator = keysInChosenZone.GetEnumerator();
                     }
 
                     if (!_keyEnumerator.MoveNext())
@@ -290,7 +290,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     
                     // Reaching the last key counts one pass; after NbrScrollLigne passes (2 by
                     // default) the scan returns to group level.
-                    if (keysInZone2[keysInZone2.Count-1] == keys[0])
+                    if (keysInChosenZone[keysInChosenZone.Count-1] == keys[0])
                     {
                         if (_currentNbrScrollLigne < NbrScrollLigne-1)
                         {
@@ -305,7 +305,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                     }
                     // The first key stays lit for FirstKeyDuration (1500 ms by default) so the
                     // user has time to react after choosing a group.
-                    if (_keyEnumerator!=null && _keyEnumerator.Current == keysInZone2[0])
+                    if (_keyEnumerator!=null && _keyEnumerator.Current == keysInChosenZone[0])
                     {
                         _timer.Interval = FirstKeyDuration;
                     }
