@@ -103,14 +103,14 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
 
                 // on enregistre les modifs (affectation des nouvelles valeurs
-                _userPanel.FirstKeyDurationNumericUpDown.LostFocus += new EventHandler(this.FirstKeyDurationTextBox_LostFocus);
+                _userPanel.FirstKeyDurationNumericUpDown.LostFocus += new EventHandler(this.FirstKeyDurationNumericUpDown_LostFocus);
                 // Saving happens only on LostFocus, so a value typed and left without moving focus
                 // away is not written.
-                _userPanel.durationLongClickNumericUpDown.LostFocus += new EventHandler(this.durationLongClickTextBox_LostFocus);
-                _userPanel.intervalNumericUpDown.LostFocus += new EventHandler(this.intervalTextBox_LostFocus);
+                _userPanel.durationLongClickNumericUpDown.LostFocus += new EventHandler(this.durationLongClickNumericUpDown_LostFocus);
+                _userPanel.intervalNumericUpDown.LostFocus += new EventHandler(this.intervalNumericUpDown_LostFocus);
                 _userPanel.keySimulateClickComboBox.LostFocus += new EventHandler(this.keySimulateClickComboBox_LostFocus);
                 _userPanel.ListenMouseDownComboBox.LostFocus += new EventHandler(this.ListenMouseDownComboBox_LostFocus);
-                _userPanel.numberOfScrollInZoneNumericUpDown.LostFocus += new EventHandler(this.numberOfScrollInZoneTextBox_LostFocus);
+                _userPanel.numberOfScrollInZoneNumericUpDown.LostFocus += new EventHandler(this.numberOfScrollInZoneNumericUpDown_LostFocus);
 
                 Panel p = new Panel();
                 p.Controls.Add(_userPanel);
@@ -124,7 +124,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
         /// <summary>
         /// The decimal value is truncated to int before storing, e.g. 2.7 is saved as 2.
         /// </summary>
-        private void numberOfScrollInZoneTextBox_LostFocus(object sender, EventArgs e)
+        private void numberOfScrollInZoneNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
             (this.EditedProxy as ICVKLivePluginProxy).Config.User["NbrScrollLigne"] = (int)t.Value;
@@ -166,19 +166,19 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
         }
 
-        private void intervalTextBox_LostFocus(object sender, EventArgs e)
+        private void intervalNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
             (this.EditedProxy as ICVKLivePluginProxy).Config.User["AutoScrollInterval"] = (int)t.Value;
         }
 
-        private void durationLongClickTextBox_LostFocus(object sender, EventArgs e)
+        private void durationLongClickNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
             (this.EditedProxy as ICVKLivePluginProxy).Config.User["DurationLongClick"] = (int)t.Value;
         }
 
-        private void FirstKeyDurationTextBox_LostFocus(object sender, EventArgs e)
+        private void FirstKeyDurationNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
             (this.EditedProxy as ICVKLivePluginProxy).Config.User["FirstKeyDuration"] = (int)t.Value;
