@@ -43,34 +43,34 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
                 // Setting Text rather than Value lets the NumericUpDown parse and clamp the stored
                 // number to its own Minimum and Maximum.
-                if ((this.EditedProxy as ICVKLivePluginProxy).Config.User["AutoScrollInterval"] != null)
+                if (this.EditedProxy.Config.User["AutoScrollInterval"] != null)
                 {
-                    _userPanel.intervalNumericUpDown.Text = ((this.EditedProxy as ICVKLivePluginProxy).Config.User["AutoScrollInterval"]).ToString();
+                    _userPanel.intervalNumericUpDown.Text = this.EditedProxy.Config.User["AutoScrollInterval"].ToString();
                 }
-                if ((this.EditedProxy as ICVKLivePluginProxy).Config.User["NbrScrollLigne"] != null)
+                if (this.EditedProxy.Config.User["NbrScrollLigne"] != null)
                 {
-                    _userPanel.numberOfScrollInZoneNumericUpDown.Text = ((this.EditedProxy as ICVKLivePluginProxy).Config.User["NbrScrollLigne"]).ToString();
+                    _userPanel.numberOfScrollInZoneNumericUpDown.Text = this.EditedProxy.Config.User["NbrScrollLigne"].ToString();
                 }
-                if ((this.EditedProxy as ICVKLivePluginProxy).Config.User["FirstKeyDuration"] != null)
+                if (this.EditedProxy.Config.User["FirstKeyDuration"] != null)
                 {
-                    _userPanel.FirstKeyDurationNumericUpDown.Text = ((this.EditedProxy as ICVKLivePluginProxy).Config.User["FirstKeyDuration"]).ToString();
+                    _userPanel.FirstKeyDurationNumericUpDown.Text = this.EditedProxy.Config.User["FirstKeyDuration"].ToString();
                 }
-                if ((this.EditedProxy as ICVKLivePluginProxy).Config.User["DurationLongClick"] != null)
+                if (this.EditedProxy.Config.User["DurationLongClick"] != null)
                 {
-                    _userPanel.durationLongClickNumericUpDown.Text = ((this.EditedProxy as ICVKLivePluginProxy).Config.User["DurationLongClick"]).ToString();
+                    _userPanel.durationLongClickNumericUpDown.Text = this.EditedProxy.Config.User["DurationLongClick"].ToString();
                 }
 
-                if ((this.EditedProxy as ICVKLivePluginProxy).Config.User["ListenMouseDown"] != null)
+                if (this.EditedProxy.Config.User["ListenMouseDown"] != null)
                 {
                     // Stored value 0 and 1 map to the same combo index; any other stored integer
                     // shows as index 2, so an unknown mode is saved back as 2 on the next focus
                     // loss.
-                    if ((int)(this.EditedProxy as ICVKLivePluginProxy).Config.User["ListenMouseDown"] == 0)
+                    if ((int)this.EditedProxy.Config.User["ListenMouseDown"] == 0)
                     {
 
                         _userPanel.ListenMouseDownComboBox.SelectedIndex = 0;
                     }
-                    else if ((int)(this.EditedProxy as ICVKLivePluginProxy).Config.User["ListenMouseDown"] == 1)
+                    else if ((int)this.EditedProxy.Config.User["ListenMouseDown"] == 1)
                     {
                         _userPanel.ListenMouseDownComboBox.SelectedIndex = 1;
 
@@ -90,11 +90,11 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 // once the user picks one.
                 _userPanel.ListenMouseDownComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
 
-                if ((this.EditedProxy as ICVKLivePluginProxy).Config.User["KeyContacter"] != null)
+                if (this.EditedProxy.Config.User["KeyContacter"] != null)
                 {
                     // SelectedItem only takes effect if the combo already holds this Keys value as
                     // an item; otherwise the selection stays unchanged.
-                    _userPanel.keySimulateClickComboBox.SelectedItem = (Keys)(this.EditedProxy as ICVKLivePluginProxy).Config.User["KeyContacter"];
+                    _userPanel.keySimulateClickComboBox.SelectedItem = (Keys)this.EditedProxy.Config.User["KeyContacter"];
                 }
                 else
                 {
@@ -127,24 +127,24 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
         private void numberOfScrollInZoneNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
-            (this.EditedProxy as ICVKLivePluginProxy).Config.User["NbrScrollLigne"] = (int)t.Value;
+            this.EditedProxy.Config.User["NbrScrollLigne"] = (int)t.Value;
         }
 
         private void ListenMouseDownComboBox_LostFocus(object sender, EventArgs e)
         {
             if (_userPanel.ListenMouseDownComboBox.SelectedIndex == 0)
             {
-                (this.EditedProxy as ICVKLivePluginProxy).Config.User["ListenMouseDown"] = 0;
+                this.EditedProxy.Config.User["ListenMouseDown"] = 0;
 
             }
             else if (_userPanel.ListenMouseDownComboBox.SelectedIndex == 1)
             {
-                (this.EditedProxy as ICVKLivePluginProxy).Config.User["ListenMouseDown"] = 1;
+                this.EditedProxy.Config.User["ListenMouseDown"] = 1;
 
             }
             else
             {
-                (this.EditedProxy as ICVKLivePluginProxy).Config.User["ListenMouseDown"] = 2;
+                this.EditedProxy.Config.User["ListenMouseDown"] = 2;
             }
         }
         /// <summary>
@@ -155,7 +155,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
         {
             try
             {
-                (this.EditedProxy as ICVKLivePluginProxy).Config.User["KeyContacter"] = (Keys)_userPanel.keySimulateClickComboBox.SelectedItem;
+                this.EditedProxy.Config.User["KeyContacter"] = (Keys)_userPanel.keySimulateClickComboBox.SelectedItem;
             }
             catch
             {
@@ -169,19 +169,19 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
         private void intervalNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
-            (this.EditedProxy as ICVKLivePluginProxy).Config.User["AutoScrollInterval"] = (int)t.Value;
+            this.EditedProxy.Config.User["AutoScrollInterval"] = (int)t.Value;
         }
 
         private void durationLongClickNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
-            (this.EditedProxy as ICVKLivePluginProxy).Config.User["DurationLongClick"] = (int)t.Value;
+            this.EditedProxy.Config.User["DurationLongClick"] = (int)t.Value;
         }
 
         private void FirstKeyDurationNumericUpDown_LostFocus(object sender, EventArgs e)
         {
             NumericUpDown t = (NumericUpDown)sender;
-            (this.EditedProxy as ICVKLivePluginProxy).Config.User["FirstKeyDuration"] = (int)t.Value;
+            this.EditedProxy.Config.User["FirstKeyDuration"] = (int)t.Value;
         }
     }
 }
