@@ -234,23 +234,23 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
         {
             if (_directionRight)
             {
-                List<VKey> key = new List<VKey>();
+                List<VKey> keys = new List<VKey>();
                 // The key is pre-incremented and then taken modulo Count, so the scan wraps. With
                 // 5 keys, index 4 goes to 5, which reads key 0. The index itself keeps growing
                 // without bound.
-                key.Add(_table[++_currentIndex % _table.Count]);
-                _highLighter.SetKeysToHighlight(key);
+                keys.Add(_table[++_currentIndex % _table.Count]);
+                _highLighter.SetKeysToHighlight(keys);
             }
             else
             {
-                List<VKey> key = new List<VKey>();
+                List<VKey> keys = new List<VKey>();
                 // Before stepping left, an index of zero or below is lifted by Count, so the
                 // decrement never gives a negative modulo. With 5 keys, 0 becomes 5, then 4, which
                 // reads the last key.
                 _currentIndex = _currentIndex <= 0 ? _currentIndex + _table.Count : _currentIndex;
-                key.Add(_table[--_currentIndex % _table.Count]);
+                keys.Add(_table[--_currentIndex % _table.Count]);
 
-                _highLighter.SetKeysToHighlight(key);
+                _highLighter.SetKeysToHighlight(keys);
             }
         }
 
