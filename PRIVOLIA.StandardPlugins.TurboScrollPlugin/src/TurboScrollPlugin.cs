@@ -358,9 +358,9 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
         {
             // Each log line is prefixed with the plugin's public name and a tab. Nothing is
             // written when no log service was injected.
-            string launcher = ((ICVKLivePlugin)Proxy).PluginInfo.PublicName + "\t";
+            string prefix = ((ICVKLivePlugin)Proxy).PluginInfo.PublicName + "\t";
             if (_logger != null)
-                _logger.AddLogLine(launcher + str);
+                _logger.AddLogLine(prefix + str);
         }
         #endregion
     }
