@@ -97,7 +97,7 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
                 // This is the Windows Forms Timer from System.Windows.Forms, so Tick runs on the
                 // UI thread.
                 _timer = new Timer();
-                _timer.Tick += new EventHandler(t_Tick);
+                _timer.Tick += new EventHandler(_timer_Tick);
                 // The timer re-applies the highlight at the highlighter's TimeLimit, so recorded
                 // keys stay highlighted.
                 _timer.Interval = _highLighter.TimeLimit;
@@ -108,7 +108,7 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
             {
 
                 _timer.Stop();
-                _timer.Tick -= new EventHandler(t_Tick);
+                _timer.Tick -= new EventHandler(_timer_Tick);
                 _timer.Dispose();
 
                 _userControl.recordButton.Text = Resources.recordButtonBefore;
@@ -148,7 +148,7 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        void t_Tick(object sender, EventArgs e)
+        void _timer_Tick(object sender, EventArgs e)
         {
             // Highlights are re-sent only when fewer keys are lit than the recorded count plus
             // one.
