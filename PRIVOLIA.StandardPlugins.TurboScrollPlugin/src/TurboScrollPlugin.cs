@@ -358,7 +358,7 @@ namespace PRIVOLIA.StandardPlugins.TurboScrollPlugin
         {
             // Each log line is prefixed with the plugin's public name and a tab. Nothing is
             // written when no log service was injected.
-            string prefix = ((ICVKLivePlugin)Proxy).PluginInfo.PublicName + "\t";
+            string prefix = Proxy.PluginInfo.PublicName + "\t";
             if (_logger != null)
                 _logger.AddLogLine(prefix + str);
         }
