@@ -75,7 +75,7 @@ namespace PRIVOLIA.StandardPlugins.RepeaterPlugin
         // press.
         private void OnRadioKeyDownCheckedChanged( object sender, EventArgs e )
         {
-                _config[ "OnKeyDownRepeating" ] = (Boolean)_uc.keyDownRadioButton.Checked;
+                _config[ "OnKeyDownRepeating" ] = _uc.keyDownRadioButton.Checked;
         }
     }
 }
