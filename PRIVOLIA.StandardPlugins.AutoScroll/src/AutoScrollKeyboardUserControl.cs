@@ -278,17 +278,17 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
 
                 //ajouter les boutons au keyboard graphique
-                foreach (var k in _keyRenderers)
+                foreach (var renderer in _keyRenderers)
                 {
-                    k.EditMode = true;
-                    k.Click += OnClick;
-                    k.KeyLabelColor = System.Drawing.Color.Purple;
-                    k.KeyDownImage = Properties.Resources.Key_Down_CVK_3;
-                    k.KeyUpImage = Properties.Resources.Key_Up_CVK_3;
+                    renderer.EditMode = true;
+                    renderer.Click += OnClick;
+                    renderer.KeyLabelColor = System.Drawing.Color.Purple;
+                    renderer.KeyDownImage = Properties.Resources.Key_Down_CVK_3;
+                    renderer.KeyUpImage = Properties.Resources.Key_Up_CVK_3;
                     // Each key is scaled by the same ratio in both directions, so the keys stay in
                     // proportion with the panel size set above.
-                    k.ResizeKey(_ratio, _ratio);
-                    this.panelPrincipal.Controls.Add(k);
+                    renderer.ResizeKey(_ratio, _ratio);
+                    this.panelPrincipal.Controls.Add(renderer);
                 }
             }
         }
