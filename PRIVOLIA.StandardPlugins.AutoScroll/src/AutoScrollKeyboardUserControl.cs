@@ -36,7 +36,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
         {
             this.bCreateGroupName.Click += new EventHandler(this.bCreateGroupName_Click);
             // The text box is emptied each time it gains focus, not on each text change.
-            this.tbCreateGroupName.GotFocus += new EventHandler(this.tbCreateGroupName_TextChanged);
+            this.tbCreateGroupName.GotFocus += new EventHandler(this.tbCreateGroupName_GotFocus);
             this.ListGroupsName.MouseClick += new MouseEventHandler(OnClickListGroupsName);
             this.bResetAll.Click += new EventHandler(this.bResetAll_Click);
             this.bSupprGNSelected.Click += new EventHandler(this.bSupprGNSelected_Click);
@@ -50,18 +50,18 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             trackBar1.Value = (int)(_ratio * 10);
             this.CurrentContextDisplayOnPanel();
 
-            string preferedGroupName;
+            string groupName;
             foreach (VKeyboardZone zone in _editedKeyboard.Zones)
             {
                 foreach (VKey k in zone)
                 {
                     // The group list is rebuilt only from the GroupName stored on each key. A name
                     // with no key assigned at load time does not appear.
-                    if ((preferedGroupName = _editedProxy.Config[k]["GroupName"] as string) != null)
+                    if ((groupName = _editedProxy.Config[k]["GroupName"] as string) != null)
                     {
-                        if(!ListGroupsName.Items.Contains(preferedGroupName))
+                        if(!ListGroupsName.Items.Contains(groupName))
                         {
-                            this.ListGroupsName.Items.Add(preferedGroupName);
+                            this.ListGroupsName.Items.Add(groupName);
                         }
                     }
 
@@ -124,7 +124,7 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
             }
         }
 
-        void tbCreateGroupName_TextChanged(object sender, EventArgs e)
+        void tbCreateGroupName_GotFocus(object sender, EventArgs e)
         {
             this.tbCreateGroupName.Text = "";
         }
@@ -132,8 +132,8 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
         void OnClickListGroupsName(object sender, MouseEventArgs e)
         {
-            List<VKey> vkeyMA = new List<VKey>();
-            List<VKey> vkeyD = new List<VKey>();
+            List<VKey> selectedGroupKeys = new List<VKey>();
+            List<VKey> otherGroupKeys = new List<VKey>();
             // The key list is cleared on every click, even when nothing is selected.
             this.ListKeysByGroupsName.Items.Clear();
 
@@ -146,35 +146,35 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
                 {
                     foreach (VKey k in zone)
                     {
-                        // Keys of the selected group go to vkeyMA. Keys of any other group go to
-                        // vkeyD. Keys with no group go to neither list, so they stay visible and
+                        // Keys of the selected group go to selectedGroupKeys. Keys of any other group go to
+                        // otherGroupKeys. Keys with no group go to neither list, so they stay visible and
                         // unhighlighted.
                         if ((string)_editedProxy.Config[k]["GroupName"] == selectedGroupName)
                         {
-                            vkeyMA.Add(k);
+                            selectedGroupKeys.Add(k);
                         }
 
                         else if ((string)_editedProxy.Config[k]["GroupName"] != null)
                         {
-                            vkeyD.Add(k);
+                            otherGroupKeys.Add(k);
                         }
                     }
                 }
-                foreach (var editedKey in this._keyRenderers)
+                foreach (var renderer in this._keyRenderers)
                 {
                     // Every renderer is first made visible and unhighlighted, so that the previous
                     // selection's highlight and hidden state do not carry over.
-                    editedKey.Show();
-                    editedKey.MouseOut();
+                    renderer.Show();
+                    renderer.MouseOut();
 
-                    if (vkeyMA.Contains(editedKey.Key))
+                    if (selectedGroupKeys.Contains(renderer.Key))
                     {
-                        editedKey.MouseOver();
-                        this.ListKeysByGroupsName.Items.Add(editedKey.Key.DisplayLabel);
+                        renderer.MouseOver();
+                        this.ListKeysByGroupsName.Items.Add(renderer.Key.DisplayLabel);
                     }
-                    if (vkeyD.Contains(editedKey.Key))
+                    if (otherGroupKeys.Contains(renderer.Key))
                     {
-                        editedKey.Hide();
+                        renderer.Hide();
                     }
                 }
             }
@@ -278,17 +278,17 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
 
                 //ajouter les boutons au keyboard graphique
-                foreach (var k in _keyRenderers)
+                foreach (var renderer in _keyRenderers)
                 {
-                    k.EditMode = true;
-                    k.Click += OnClick;
-                    k.KeyLabelColor = System.Drawing.Color.Purple;
-                    k.KeyDownImage = Properties.Resources.Key_Down_CVK_3;
-                    k.KeyUpImage = Properties.Resources.Key_Up_CVK_3;
+                    renderer.EditMode = true;
+                    renderer.Click += OnClick;
+                    renderer.KeyLabelColor = System.Drawing.Color.Purple;
+                    renderer.KeyDownImage = Properties.Resources.Key_Down_CVK_3;
+                    renderer.KeyUpImage = Properties.Resources.Key_Up_CVK_3;
                     // Each key is scaled by the same ratio in both directions, so the keys stay in
                     // proportion with the panel size set above.
-                    k.ResizeKey(_ratio, _ratio);
-                    this.panelPrincipal.Controls.Add(k);
+                    renderer.ResizeKey(_ratio, _ratio);
+                    this.panelPrincipal.Controls.Add(renderer);
                 }
             }
         }
