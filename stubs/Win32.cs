@@ -1,4 +1,4 @@
-// Stand-in for user32's ReleaseCapture and SendMessage, which the windows skin (018) calls to drag
+// Stand-in for user32's ReleaseCapture and SendMessage, which the windows skin calls to drag
 // its window: a press on the keyboard's background sends WM_NCLBUTTONDOWN with HT_CAPTION, so that
 // Windows moves the window as if its title bar were held. Linux has no user32, so this class moves
 // the window with managed code while the left button is held.

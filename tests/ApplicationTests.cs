@@ -18,7 +18,7 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The tray application (005, issue 4): the program is run as Program.Main runs it, the jobs
+    /// The tray application: the program is run as Program.Main runs it, the jobs
     /// go through the tray menu's items, and each run ends through the menu's Exit.
     /// </summary>
     public class ApplicationTests

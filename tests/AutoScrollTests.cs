@@ -13,8 +13,8 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// Switch scanning by groups of keys (AutoScroll, 001) and its editor, discovered from
-    /// bin/Plugins (issue 7). Clicks and the switch key reach the scanner through the message
+    /// Switch scanning by groups of keys (AutoScroll) and its editor, discovered from
+    /// bin/Plugins. Clicks and the switch key reach the scanner through the message
     /// filters of the pointer driver and the keyboard listener.
     /// </summary>
     public class AutoScrollTests

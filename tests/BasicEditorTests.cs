@@ -11,7 +11,7 @@ using Xunit;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The basic editor (002), started as the configuration window starts a plugin, driven through
+    /// The basic editor, started as the configuration window starts a plugin, driven through
     /// its tree and the menu items of its window.
     /// </summary>
     public class BasicEditorTests

@@ -15,7 +15,7 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// What a key press does (issue 3): the command manager, the send-key and keyboard-change
+    /// What a key press does: the command manager, the send-key and keyboard-change
     /// handlers and the command blackboard of the StandardPlugins project, discovered from bin/Plugins
     /// and started on the default context; then the command parser's error paths.
     /// </summary>

@@ -16,9 +16,9 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The shared input services of the StandardPlugins project (issue 6), discovered from
-    /// bin/Plugins: the key highlighter (drawn by the windows skin, 018), the pointer device driver, the keyboard listener, and the
-    /// common timer as the common timer window (004) shows it. Clicks and keys reach this
+    /// The shared input services of the StandardPlugins project, discovered from
+    /// bin/Plugins: the key highlighter (drawn by the windows skin), the pointer device driver, the keyboard listener, and the
+    /// common timer as the common timer window shows it. Clicks and keys reach this
     /// program's windows through the X server, as a user's do.
     /// </summary>
     public class InputServicesTests : IDisposable

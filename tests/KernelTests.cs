@@ -14,7 +14,7 @@ using Xunit;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The kernel as the program joins it (issue 2): the default context, its persistence, the
+    /// The kernel as the program joins it: the default context, its persistence, the
     /// keyboards of a context, and plugin discovery, start, status and exit.
     /// </summary>
     public class KernelTests

@@ -14,8 +14,8 @@ using Xunit;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The logger (008) with its editor panel and the application launcher (009), discovered from
-    /// bin/Plugins (issue 13).
+    /// The logger with its editor panel and the application launcher, discovered from
+    /// bin/Plugins.
     /// </summary>
     public class LogAndLaunchTests
     {

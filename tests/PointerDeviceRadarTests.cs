@@ -13,7 +13,7 @@ using Xunit;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// Pointer control from the keyboard (issue 10): the radar plugin of the StandardPlugins
+    /// Pointer control from the keyboard: the radar plugin of the StandardPlugins
     /// project, discovered from bin/Plugins with the radar command service, the pointer driver,
     /// the keyboard listener, the scroller and the windows skin it runs on. Its keys are pressed
     /// on the "Mouse" keyboard; the switch reaches the listener as a key message of this
@@ -103,7 +103,7 @@ namespace PRIVOLIA.Tests
             Assert.All(mouse.Zones.SelectMany(z => z.Cast<VKey>()), k => Assert.IsAssignableFrom<Image>(skin[k.Current.CurrentLayout]["UpImage"]));
             Assert.IsAssignableFrom<Image>(skin[mouse.CurrentLayout]["BackgroundImage"]);
 
-            // Shown the first time at zoom 1 (issue 24): 210 x 300, the Back key inside it.
+            // Shown the first time at zoom 1: 210 x 300, the Back key inside it.
             VKey back = Assert.Single(mouse.DefaultZone.Cast<VKey>());
             Form window = TestEnv.Field<Form>(Service<object>(SkinId), "_wsForm");
             Assert.Equal(new Size(210, 300), window.ClientSize);

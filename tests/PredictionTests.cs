@@ -11,8 +11,8 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The word predictor (019) with its editor, and the letter predictor view (010) with its
-    /// editor, discovered from bin/Plugins (issue 14).
+    /// The word predictor with its editor, and the letter predictor view with its
+    /// editor, discovered from bin/Plugins.
     /// </summary>
     public class PredictionTests : IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// Switch scanning by zones (issue 8): the scroller plugin of the StandardPlugins project,
+    /// Switch scanning by zones: the scroller plugin of the StandardPlugins project,
     /// discovered from bin/Plugins with the highlighter, common timer, keyboard listener and
     /// pointer driver it runs on, and its editor's panels. The switch reaches the listener and the
     /// driver as the messages of this program's windows do.

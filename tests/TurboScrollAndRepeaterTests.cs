@@ -15,8 +15,8 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// One-key scanning (TurboScroll, 016) and key repeat (Repeater, 012) with their editors,
-    /// discovered from bin/Plugins (issue 9). The switch key and the clicks reach the scanner
+    /// One-key scanning (TurboScroll) and key repeat (Repeater) with their editors,
+    /// discovered from bin/Plugins. The switch key and the clicks reach the scanner
     /// through the message filters of the keyboard listener and the pointer driver.
     /// </summary>
     public class TurboScrollAndRepeaterTests

@@ -12,7 +12,7 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The visual editor (017) and the square zone generator (015), started as the configuration
+    /// The visual editor and the square zone generator, started as the configuration
     /// window starts a plugin, driven through the events of its own windows.
     /// </summary>
     public class VisualEditorTests

@@ -14,7 +14,7 @@ using static PRIVOLIA.Tests.TestEnv;
 namespace PRIVOLIA.Tests
 {
     /// <summary>
-    /// The keyboard window (issue 5): the windows skin (018) and its command handlers, started on the
+    /// The keyboard window: the windows skin and its command handlers, started on the
     /// default context with the plugins of bin/Plugins, driven through its window's controls.
     /// </summary>
     public class WindowsSkinTests
