@@ -193,7 +193,7 @@ namespace PRIVOLIA.Tests
             {
                 VKey a = ed.Ctx.CurrentKeyboard.FindOrCreateZone("")[0];
                 a.CurrentLayout.Default.SetProperties(100, 100, 50, 50);
-                Control panel = (Control)ed["_editorWindow.panel1"];
+                Control panel = (Control)ed["_editorWindow.labelEditionPanel"];
 
                 // After a resize by the right border, a right-click shows the label panel.
                 Mouse(ed.R(a), "OnMouseMove", MouseButtons.None, 48, 20);

@@ -1356,7 +1356,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// The position is rewritten from the renderer location after a label change, which
 			// also refreshes the position label.
 			SetKeyRendererPosition(_keyRendThatWillBeEdited, _keyRendThatWillBeEdited.Location.X, _keyRendThatWillBeEdited.Location.Y);
-			_editorWindow.panel1.Hide();
+			_editorWindow.labelEditionPanel.Hide();
 			_lastPanelLocation = new Point();
 		}
 
@@ -1366,7 +1366,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			_keyRendThatWillBeEdited.Key.Default.UpLabel = newLabel;
 			_keyRendThatWillBeEdited.Key.Default.UpLabel = newLabel;
 			SetKeyRendererPosition(_keyRendThatWillBeEdited, _keyRendThatWillBeEdited.Location.X, _keyRendThatWillBeEdited.Location.Y);
-			_editorWindow.panel1.Hide();
+			_editorWindow.labelEditionPanel.Hide();
 			_lastPanelLocation = new Point();
 		}
 
@@ -1641,7 +1641,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 
 					UpdateCursor((KeyRenderer)sender, e);
 
-					_editorWindow.panel1.Hide();
+					_editorWindow.labelEditionPanel.Hide();
 					_lastPanelLocation = new Point();
 
 					//Gestion des redimensionnements
@@ -1706,7 +1706,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 							// The label edit panel is placed at the horizontal centre of the key
 							// minus 10, and 130 pixels below the key's vertical centre, in editor
 							// window coordinates.
-							_lastPanelLocation = _editorWindow.panel1.Location = newLabelEditionLocalisation;
+							_lastPanelLocation = _editorWindow.labelEditionPanel.Location = newLabelEditionLocalisation;
 							_editorWindow._editDownlabel.Show();
 							_editorWindow._editUplabel.Show();
 							_editorWindow.HideConfigurationItems();

@@ -40,7 +40,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		internal Label HeaderLine;
 		internal Panel MiddleZone;
 		internal Label LabelPosition;
-		internal Panel panel1;
+		internal Panel labelEditionPanel;
 		internal Button _editUplabel;
 		internal Button _editDownlabel;
 		internal TextBox _upLabelTextBox;
@@ -69,8 +69,8 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		/// </summary>
 		public void ShowConfigurationItems()
 		{
-			panel1.Show();
-			panel1.BringToFront();
+			labelEditionPanel.Show();
+			labelEditionPanel.BringToFront();
 		}
 
 		/// <summary>
@@ -127,7 +127,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			this.HeaderLine = new System.Windows.Forms.Label();
 			this.MiddleZone = new System.Windows.Forms.Panel();
 			this.LabelPosition = new System.Windows.Forms.Label();
-			this.panel1 = new System.Windows.Forms.Panel();
+			this.labelEditionPanel = new System.Windows.Forms.Panel();
 			this._editUplabel = new System.Windows.Forms.Button();
 			this._editDownlabel = new System.Windows.Forms.Button();
 			this._upLabelTextBox = new System.Windows.Forms.TextBox();
@@ -224,7 +224,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			this.LabelPosition.Location = new System.Drawing.Point(7, 345);
 			this.LabelPosition.Size = new System.Drawing.Size(400, 15);
 			// 
-			// panel1
+			// labelEditionPanel
 			// 
 			this._editUplabel.Location = new System.Drawing.Point(3, 3);
 			this._editUplabel.Size = new System.Drawing.Size(90, 23);
@@ -242,19 +242,19 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			this._buttonValidateDownEditionLabel.Location = new System.Drawing.Point(182, 29);
 			this._buttonValidateDownEditionLabel.Size = new System.Drawing.Size(35, 23);
 			this._buttonValidateDownEditionLabel.Text = "OK";
-			this.panel1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.panel1.Controls.Add(this._editUplabel);
-			this.panel1.Controls.Add(this._editDownlabel);
-			this.panel1.Controls.Add(this._upLabelTextBox);
-			this.panel1.Controls.Add(this._downLabelTextBox);
-			this.panel1.Controls.Add(this._buttonValidateUpEditionLabel);
-			this.panel1.Controls.Add(this._buttonValidateDownEditionLabel);
-			this.panel1.Size = new System.Drawing.Size(222, 56);
-			this.panel1.Visible = false;
+			this.labelEditionPanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.labelEditionPanel.Controls.Add(this._editUplabel);
+			this.labelEditionPanel.Controls.Add(this._editDownlabel);
+			this.labelEditionPanel.Controls.Add(this._upLabelTextBox);
+			this.labelEditionPanel.Controls.Add(this._downLabelTextBox);
+			this.labelEditionPanel.Controls.Add(this._buttonValidateUpEditionLabel);
+			this.labelEditionPanel.Controls.Add(this._buttonValidateDownEditionLabel);
+			this.labelEditionPanel.Size = new System.Drawing.Size(222, 56);
+			this.labelEditionPanel.Visible = false;
 			// 
 			// VisualEditorMainWindow
 			// 
-			this.Controls.Add(this.panel1);
+			this.Controls.Add(this.labelEditionPanel);
 			this.Controls.Add(this.MiddleZone);
 			this.Controls.Add(this.LabelPosition);
 			this.Controls.Add(this.HeaderLine);
