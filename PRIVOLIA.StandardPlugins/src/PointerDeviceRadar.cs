@@ -313,116 +313,116 @@ namespace PRIVOLIA.StandardPlugins
 
         /// <summary>Sets the resource to actual key by index.</summary>
         /// <param name="i">The i.</param>
-        /// <param name="a">a.</param>
+        /// <param name="actualKey">The actual key.</param>
         /// <param name="skin">The skin.</param>
-        private static void SetResourceToActualKeyByIndex(int i, VActualKey a, IStdSkinService skin)
+        private static void SetResourceToActualKeyByIndex(int i, VActualKey actualKey, IStdSkinService skin)
         {
             // Index order: 0 Radar, 1 Cross, 2 Drag, 3 Click, 4 DoubleClick, 5 RightClick, then 6
             // to 14 the move directions row by row from top left to bottom right. An index outside
             // 0 to 14 gets no image and no command.
             if (i == 0)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgRadar);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgRadar_Hover);
-                a.OnKeyPressedCommands = new[] { @"Action""Radar""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgRadar);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgRadar_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Action""Radar""" };
             }
 
             if (i == 1)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgCross);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgCross_Hover);
-                a.OnKeyPressedCommands = new[] { @"Action""Cross""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgCross);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgCross_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Action""Cross""" };
             }
 
             if (i == 2)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClicDrag);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClicDrag_Hover);
-                a.OnKeyPressedCommands = new[] { @"Action""Drag""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClicDrag);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClicDrag_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Action""Drag""" };
             }
 
             if (i == 3)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClic);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClic_Hover);
-                a.OnKeyPressedCommands = new[] { @"Action""Click""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClic);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseClic_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Action""Click""" };
             }
 
             if (i == 4)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseDoubleClic);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseDoubleClic_Hover);
-                a.OnKeyPressedCommands = new[] { @"Action""DoubleClick""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseDoubleClic);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseDoubleClic_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Action""DoubleClick""" };
             }
 
             if (i == 5)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseRightClic);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseRightClic_Hover);
-                a.OnKeyPressedCommands = new[] { @"Action""RightClick""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseRightClic);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgMouseRightClic_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Action""RightClick""" };
             }
 
             if (i == 6)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpLeft);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpLeft_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""TL""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpLeft);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpLeft_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""TL""" };
             }
 
             if (i == 7)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpMiddle);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpMiddle_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""T""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpMiddle);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpMiddle_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""T""" };
             }
 
             if (i == 8)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpRight);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpRight_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""TR""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpRight);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerUpRight_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""TR""" };
             }
 
             if (i == 9)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleLeft);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleLeft_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""L""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleLeft);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleLeft_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""L""" };
             }
 
             if (i == 10)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleMiddle);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleMiddle_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""C""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleMiddle);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleMiddle_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""C""" };
             }
 
             if (i == 11)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleRight);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleRight_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""R""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleRight);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerMiddleRight_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""R""" };
             }
 
             if (i == 12)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownLeft);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownLeft_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""BL""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownLeft);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownLeft_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""BL""" };
             }
 
             if (i == 13)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownMiddle);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownMiddle_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""B""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownMiddle);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownMiddle_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""B""" };
             }
 
             if (i == 14)
             {
-                skin.SetUpImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownRight);
-                skin.SetDownImage(a.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownRight_Hover);
-                a.OnKeyPressedCommands = new[] { @"Move""BR""" };
+                skin.SetUpImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownRight);
+                skin.SetDownImage(actualKey.CurrentLayout, PointerDeviceRadarResource.PointerDeviceRadarImgPointerDownRight_Hover);
+                actualKey.OnKeyPressedCommands = new[] { @"Move""BR""" };
             }
         }
 
