@@ -340,13 +340,13 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         internal void OnFontChanged(Font font, Color color)
         {
-            foreach (KeyRenderer keys in _keys.Values)
+            foreach (KeyRenderer keyRenderer in _keys.Values)
             {
                 // Only keys without a layout-specific Font follow the new global font and color.
-                if (_proxy.Config[keys.KeyLayout]["Font"] == null)
+                if (_proxy.Config[keyRenderer.KeyLayout]["Font"] == null)
                 {
-                    keys.KeyLabelFont = font;
-                    keys.KeyLabelColor = color;
+                    keyRenderer.KeyLabelFont = font;
+                    keyRenderer.KeyLabelColor = color;
                 }
 
             }
@@ -354,11 +354,11 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         internal void OnUpImageChanged(Image im)
         {
-            foreach (KeyRenderer keys in _keys.Values)
+            foreach (KeyRenderer keyRenderer in _keys.Values)
             {
-                if (_proxy.Config[keys.KeyLayout]["UpImage"] == null)
+                if (_proxy.Config[keyRenderer.KeyLayout]["UpImage"] == null)
                 {
-                    keys.KeyUpImage = im;
+                    keyRenderer.KeyUpImage = im;
                 }
 
             }
@@ -366,11 +366,11 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         internal void OnDownImageChanged(Image im)
         {
-            foreach (KeyRenderer keys in _keys.Values)
+            foreach (KeyRenderer keyRenderer in _keys.Values)
             {
-                if (_proxy.Config[keys.KeyLayout]["DownImage"] == null)
+                if (_proxy.Config[keyRenderer.KeyLayout]["DownImage"] == null)
                 {
-                    keys.KeyDownImage = im;
+                    keyRenderer.KeyDownImage = im;
                 }
 
             }
@@ -398,29 +398,29 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         {
             if (show)
             {
-                foreach (KeyRenderer keys in _keys.Values)
+                foreach (KeyRenderer keyRenderer in _keys.Values)
                 {
-                    keys.KeyLabel.Show();
+                    keyRenderer.KeyLabel.Show();
                 }
             }
             else
             {
-                foreach (KeyRenderer keys in _keys.Values)
+                foreach (KeyRenderer keyRenderer in _keys.Values)
                 {
-                    keys.KeyLabel.Hide();
+                    keyRenderer.KeyLabel.Hide();
                 }
             }
         }
 
         internal void OnFontChanged(Font font, Color color, VKeyLayout vKeyLayout)
         {
-            foreach (KeyRenderer keys in _keys.Values)
+            foreach (KeyRenderer keyRenderer in _keys.Values)
             {
                 // Stops at the first matching renderer, so only one key is updated per call.
-                if (keys.KeyLayout == vKeyLayout)
+                if (keyRenderer.KeyLayout == vKeyLayout)
                 {
-                    keys.KeyLabelColor = color;
-                    keys.KeyLabelFont =  font;
+                    keyRenderer.KeyLabelColor = color;
+                    keyRenderer.KeyLabelFont =  font;
                     break;
                 }
 
@@ -429,11 +429,11 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         internal void OnUpImageChanged(Image im, VKeyLayout vKeyLayout)
         {
-            foreach (KeyRenderer keys in _keys.Values)
+            foreach (KeyRenderer keyRenderer in _keys.Values)
             {
-                if (keys.KeyLayout == vKeyLayout)
+                if (keyRenderer.KeyLayout == vKeyLayout)
                 {
-                    keys.KeyUpImage = im;
+                    keyRenderer.KeyUpImage = im;
                     break;
                 }
 
@@ -442,11 +442,11 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         internal void OnDownImageChanged(Image im, VKeyLayout vKeyLayout)
         {
-            foreach (KeyRenderer keys in _keys.Values)
+            foreach (KeyRenderer keyRenderer in _keys.Values)
             {
-                if (keys.KeyLayout == vKeyLayout)
+                if (keyRenderer.KeyLayout == vKeyLayout)
                 {
-                    keys.KeyDownImage = im;
+                    keyRenderer.KeyDownImage = im;
                     break;
                 }
 
