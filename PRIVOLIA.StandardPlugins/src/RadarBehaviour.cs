@@ -172,8 +172,8 @@ namespace PRIVOLIA.StandardPlugins
 		/// </summary>
 		/// <param name="plugin"><see cref="PointerDeviceRadar"/> Le plugin associé</param>
 		/// <param name="config">La configuration pour ce mode</param>
-		/// <param name="f">La forme principale de l'application</param>
-		public RadarBehaviour(PointerDeviceRadar plugin, PointerDeviceRadarConfig config, System.Windows.Forms.Form f)
+		/// <param name="radarForm">La forme du radar, sur laquelle la ligne et la croix sont dessinées</param>
+		public RadarBehaviour(PointerDeviceRadar plugin, PointerDeviceRadarConfig config, System.Windows.Forms.Form radarForm)
 		{
 			_plugin = plugin;
 			_config = config;
@@ -191,8 +191,8 @@ namespace PRIVOLIA.StandardPlugins
             _radarMode = -1;
             // Drawing through this Graphics goes straight onto the form and is lost on the next
             // repaint. It is disposed in Dispose.
-            _graphicsObj = f.CreateGraphics();
-            _radarForm = f;
+            _graphicsObj = radarForm.CreateGraphics();
+            _radarForm = radarForm;
             // These handlers stay attached for the object's lifetime and act only while a radar
             // session runs.
             _plugin.KeyboardListener.KeyDown += new EventHandler<KeyHookEventArgs>(OnUserAction);
