@@ -231,7 +231,6 @@ namespace PRIVOLIA.StandardPlugins
 		}
 
 
-		// Réalise les opérations de déplacement du pointeur				
 		/// <summary>
 		/// Réalise les opérations de déplacement du pointeur.
 		/// </summary>
