@@ -326,10 +326,10 @@ namespace PRIVOLIA.StandardPlugins.AutoScroll
 
         private void trackBar1_Scroll(object sender, EventArgs e)
         {
-            float x = trackBar1.Value;
-            // x is a float, so this is float division. A slider value of 5 gives 0.5, and the
+            float sliderValue = trackBar1.Value;
+            // sliderValue is a float, so this is float division. A slider value of 5 gives 0.5, and the
             // minimum of 1 gives 0.1.
-            _ratio = x / 10;
+            _ratio = sliderValue / 10;
             Console.WriteLine(_ratio);
             _baseClientSize.Height = (int)(_editedKeyboard.CurrentLayout.Height * _ratio);
             _baseClientSize.Width = (int)(_editedKeyboard.CurrentLayout.Width * _ratio);
