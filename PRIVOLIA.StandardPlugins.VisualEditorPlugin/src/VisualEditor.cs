@@ -521,9 +521,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
             
             // Width and height are parsed with Convert.ToInt32, so non-numeric text throws a
             // FormatException here.
-            AddAKeyboard(_addKbForm.textBox_keyboardName.Text.ToString(),
-                Convert.ToInt32(_addKbForm.textBox_width.Text.ToString()),
-                Convert.ToInt32(_addKbForm.textBox_height.Text.ToString()));
+            AddAKeyboard(_addKbForm.textBox_keyboardName.Text,
+                Convert.ToInt32(_addKbForm.textBox_width.Text),
+                Convert.ToInt32(_addKbForm.textBox_height.Text));
             _addKbForm.buttonOk.Click -= new EventHandler(addKbForm_buttonOk_Click);
             _addKbForm.Close();
 
@@ -604,9 +604,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
             // Removal happens before the replacement is added, so the context holds zero keyboards
             // briefly. The new one is then made current explicitly.
             CVKContext.Remove(_currentKeyboard.Name.ToString());
-			VKeyboard kb = AddAKeyboard(_addKbForm.textBox_keyboardName.Text.ToString(),
-				Convert.ToInt32(_addKbForm.textBox_width.Text.ToString()),
-				Convert.ToInt32(_addKbForm.textBox_height.Text.ToString()));
+			VKeyboard kb = AddAKeyboard(_addKbForm.textBox_keyboardName.Text,
+				Convert.ToInt32(_addKbForm.textBox_width.Text),
+				Convert.ToInt32(_addKbForm.textBox_height.Text));
             _addKbForm.buttonOk.Click -= new EventHandler(deleteKbForm_buttonOk_Click);
 			_addKbForm.Close();
             
