@@ -571,7 +571,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			}
 			else if (CVKContext.Count.ToString() != "0")
 			{
-                CVKContext.Remove(_currentKeyboard.Name.ToString());
+                CVKContext.Remove(_currentKeyboard.Name);
                 // Removing the current keyboard leaves none current: the first one left takes its place.
                 CVKContext.CurrentKeyboard = new List<VKeyboard>(CVKContext)[0];
 
@@ -603,7 +603,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		{
             // Removal happens before the replacement is added, so the context holds zero keyboards
             // briefly. The new one is then made current explicitly.
-            CVKContext.Remove(_currentKeyboard.Name.ToString());
+            CVKContext.Remove(_currentKeyboard.Name);
 			VKeyboard kb = AddAKeyboard(_addKbForm.textBox_keyboardName.Text,
 				Convert.ToInt32(_addKbForm.textBox_width.Text),
 				Convert.ToInt32(_addKbForm.textBox_height.Text));
@@ -641,7 +641,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
             foreach (VKeyboard kb in _currentContext)
             {
 				newItem = new ToolStripMenuItem();
-				newItem.Text = kb.Name.ToString();
+				newItem.Text = kb.Name;
 			    _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { newItem });
             }
         }
@@ -651,7 +651,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
         {
 			foreach (ToolStripMenuItem i in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
 			{
-				if (i.Text == _currentKeyboard.Name.ToString())
+				if (i.Text == _currentKeyboard.Name)
 				{
 					i.Checked = true;
 				}
@@ -667,7 +667,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				{
 					foreach (VKeyboard kb in _currentContext) //On parcoure le context pour obtenir le clavier
 					{
-						if (kb.Name.ToString() == i.Text)
+						if (kb.Name == i.Text)
 						{
 							_currentKeyboard = kb;
 						}                 
@@ -715,7 +715,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			{	
 				foreach (VKeyboardZone zone in _currentKeyboard.Zones)
 				{
-					if (zone.Name.ToString() == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
+					if (zone.Name == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
 					{
 						_zoneToEdit = zone;
 					}	
@@ -740,7 +740,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			{
 				foreach (VKeyboardZone zone in _currentKeyboard.Zones)
 				{
-					if (zone.Name.ToString() == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
+					if (zone.Name == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
 					{
 						_zoneToEdit = zone;
 					}
