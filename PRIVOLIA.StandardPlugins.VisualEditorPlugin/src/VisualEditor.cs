@@ -561,7 +561,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// The last keyboard is never just removed. A new-keyboard form opens, and
 			// deleteKbForm_buttonOk_Click removes the old one only when the replacement is
 			// created.
-			if (count.ToString() == "1")
+			if (count == 1)
 			{
 				_addKbForm = new VisualEditorAddAKbForm();
 				_addKbForm.Show();
@@ -569,7 +569,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				_addKbForm.textBox_height.Text = "400";
                 _addKbForm.buttonOk.Click += new EventHandler(deleteKbForm_buttonOk_Click);
 			}
-			else if (CVKContext.Count.ToString() != "0")
+			else if (CVKContext.Count != 0)
 			{
                 CVKContext.Remove(_currentKeyboard.Name);
                 // Removing the current keyboard leaves none current: the first one left takes its place.
