@@ -1245,19 +1245,19 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		void ResizeKeyRenderer(KeyRenderer keyRend, int width, int height, int posX, int posY)
 		{
 			//Redimensionnement du KeyRenderer.
-			if (_rightResize == true)
+			if (_rightResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(keyRend.KeyLayout.X, keyRend.KeyLayout.Y, width, keyRend.KeyLayout.H);
 			}
-			if (_leftResize == true)
+			if (_leftResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(posX, keyRend.KeyLayout.Y, width, keyRend.KeyLayout.H);
 			}
-			if (_topResize == true)
+			if (_topResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(keyRend.KeyLayout.X, posY, keyRend.KeyLayout.W, height);
 			}
-			if (_bottomResize == true)
+			if (_bottomResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(keyRend.KeyLayout.X, keyRend.KeyLayout.Y, keyRend.KeyLayout.W, height);
 			}
