@@ -649,11 +649,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
         //Mise a jour de la coche lorsqu'on change de clavier.
         void MakeCheckedCurrentKeyboard()
         {
-			foreach (ToolStripMenuItem i in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
+			foreach (ToolStripMenuItem item in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
 			{
-				if (i.Text == _currentKeyboard.Name)
+				if (item.Text == _currentKeyboard.Name)
 				{
-					i.Checked = true;
+					item.Checked = true;
 				}
 			}
         }
@@ -661,13 +661,13 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		//Changement de clavier lorsque l'on clique sur la liste.
         void OnMouseClick_ChangeCurrentKeyboard(object sender, ToolStripItemClickedEventArgs e)
 		{
-			foreach (ToolStripMenuItem i in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
+			foreach (ToolStripMenuItem item in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
 			{
-				if (i.Selected)
+				if (item.Selected)
 				{
 					foreach (VKeyboard kb in _currentContext) //On parcoure le context pour obtenir le clavier
 					{
-						if (kb.Name == i.Text)
+						if (kb.Name == item.Text)
 						{
 							_currentKeyboard = kb;
 						}                 
