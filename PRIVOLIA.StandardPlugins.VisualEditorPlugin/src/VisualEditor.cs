@@ -842,9 +842,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// Changing the zone selects exactly the keys of that zone, dropping any earlier
 			// selection.
 			_selectedKeyRenderers.Clear();
-			foreach (KeyRenderer key in _keyboardkeyRenderers)
+			foreach (KeyRenderer keyRenderer in _keyboardkeyRenderers)
 			{
-				UnHighLightKeyRenderer(key);
+				UnHighLightKeyRenderer(keyRenderer);
 			}	
 
 			if (_editorWindow.BoxZones.SelectedItem != null)
