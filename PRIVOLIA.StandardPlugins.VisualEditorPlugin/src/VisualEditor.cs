@@ -1419,14 +1419,14 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		}
 
         //Copy/Cut/Paste
-        void PasteVKeysInZone(VKeyboardZone z)
+        void PasteVKeysInZone(VKeyboardZone zone)
 		{
 		    VKey pasteKey;
-		    foreach (string key in XMLBuffer)
+		    foreach (string keyCopy in XMLBuffer)
 			{
 			    // Each buffered string is one key's serialized copy. The pasted key is shifted by
 			    // 100 keyboard units on X and Y so it does not sit exactly on the original.
-			    pasteKey = VKey.PasteAndGetVKey(key, z);
+			    pasteKey = VKey.PasteAndGetVKey(keyCopy, zone);
 
 				//Décalage pour que la touche collée ne recouvre pas l'ancienne.
 				pasteKey.CurrentLayout.Default.SetProperties(pasteKey.X + 100, pasteKey.Y + 100, pasteKey.W, pasteKey.H);
