@@ -2018,8 +2018,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			}
 			else
 			{
-				VisualEditorPluginOnlyLabel plabel = new VisualEditorPluginOnlyLabel("No extension");
-				UShow = plabel;
+				UShow = new VisualEditorPluginOnlyLabel("No extension");
 			}
 			return UShow;
 		}
