@@ -521,9 +521,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
             
             // Width and height are parsed with Convert.ToInt32, so non-numeric text throws a
             // FormatException here.
-            AddAKeyboard(_addKbForm.textBox_keyboardName.Text.ToString(),
-                Convert.ToInt32(_addKbForm.textBox_width.Text.ToString()),
-                Convert.ToInt32(_addKbForm.textBox_height.Text.ToString()));
+            AddAKeyboard(_addKbForm.textBox_keyboardName.Text,
+                Convert.ToInt32(_addKbForm.textBox_width.Text),
+                Convert.ToInt32(_addKbForm.textBox_height.Text));
             _addKbForm.buttonOk.Click -= new EventHandler(addKbForm_buttonOk_Click);
             _addKbForm.Close();
 
@@ -561,7 +561,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// The last keyboard is never just removed. A new-keyboard form opens, and
 			// deleteKbForm_buttonOk_Click removes the old one only when the replacement is
 			// created.
-			if (count.ToString() == "1")
+			if (count == 1)
 			{
 				_addKbForm = new VisualEditorAddAKbForm();
 				_addKbForm.Show();
@@ -569,9 +569,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 				_addKbForm.textBox_height.Text = "400";
                 _addKbForm.buttonOk.Click += new EventHandler(deleteKbForm_buttonOk_Click);
 			}
-			else if (CVKContext.Count.ToString() != "0")
+			else if (CVKContext.Count != 0)
 			{
-                CVKContext.Remove(_currentKeyboard.Name.ToString());
+                CVKContext.Remove(_currentKeyboard.Name);
                 // Removing the current keyboard leaves none current: the first one left takes its place.
                 CVKContext.CurrentKeyboard = new List<VKeyboard>(CVKContext)[0];
 
@@ -603,10 +603,10 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		{
             // Removal happens before the replacement is added, so the context holds zero keyboards
             // briefly. The new one is then made current explicitly.
-            CVKContext.Remove(_currentKeyboard.Name.ToString());
-			VKeyboard kb = AddAKeyboard(_addKbForm.textBox_keyboardName.Text.ToString(),
-				Convert.ToInt32(_addKbForm.textBox_width.Text.ToString()),
-				Convert.ToInt32(_addKbForm.textBox_height.Text.ToString()));
+            CVKContext.Remove(_currentKeyboard.Name);
+			VKeyboard kb = AddAKeyboard(_addKbForm.textBox_keyboardName.Text,
+				Convert.ToInt32(_addKbForm.textBox_width.Text),
+				Convert.ToInt32(_addKbForm.textBox_height.Text));
             _addKbForm.buttonOk.Click -= new EventHandler(deleteKbForm_buttonOk_Click);
 			_addKbForm.Close();
             
@@ -641,7 +641,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
             foreach (VKeyboard kb in _currentContext)
             {
 				newItem = new ToolStripMenuItem();
-				newItem.Text = kb.Name.ToString();
+				newItem.Text = kb.Name;
 			    _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { newItem });
             }
         }
@@ -649,11 +649,11 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
         //Mise a jour de la coche lorsqu'on change de clavier.
         void MakeCheckedCurrentKeyboard()
         {
-			foreach (ToolStripMenuItem i in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
+			foreach (ToolStripMenuItem item in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
 			{
-				if (i.Text == _currentKeyboard.Name.ToString())
+				if (item.Text == _currentKeyboard.Name)
 				{
-					i.Checked = true;
+					item.Checked = true;
 				}
 			}
         }
@@ -661,13 +661,13 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		//Changement de clavier lorsque l'on clique sur la liste.
         void OnMouseClick_ChangeCurrentKeyboard(object sender, ToolStripItemClickedEventArgs e)
 		{
-			foreach (ToolStripMenuItem i in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
+			foreach (ToolStripMenuItem item in _editorWindow.ListOfKeyboardsToolStripMenuItem.DropDownItems)
 			{
-				if (i.Selected)
+				if (item.Selected)
 				{
 					foreach (VKeyboard kb in _currentContext) //On parcoure le context pour obtenir le clavier
 					{
-						if (kb.Name.ToString() == i.Text)
+						if (kb.Name == item.Text)
 						{
 							_currentKeyboard = kb;
 						}                 
@@ -715,7 +715,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			{	
 				foreach (VKeyboardZone zone in _currentKeyboard.Zones)
 				{
-					if (zone.Name.ToString() == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
+					if (zone.Name == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
 					{
 						_zoneToEdit = zone;
 					}	
@@ -740,7 +740,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			{
 				foreach (VKeyboardZone zone in _currentKeyboard.Zones)
 				{
-					if (zone.Name.ToString() == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
+					if (zone.Name == _selectAZoneForm.listBox_selectAZone.SelectedItem.ToString())
 					{
 						_zoneToEdit = zone;
 					}
@@ -842,9 +842,9 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			// Changing the zone selects exactly the keys of that zone, dropping any earlier
 			// selection.
 			_selectedKeyRenderers.Clear();
-			foreach (KeyRenderer key in _keyboardkeyRenderers)
+			foreach (KeyRenderer keyRenderer in _keyboardkeyRenderers)
 			{
-				UnHighLightKeyRenderer(key);
+				UnHighLightKeyRenderer(keyRenderer);
 			}	
 
 			if (_editorWindow.BoxZones.SelectedItem != null)
@@ -1245,19 +1245,19 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		void ResizeKeyRenderer(KeyRenderer keyRend, int width, int height, int posX, int posY)
 		{
 			//Redimensionnement du KeyRenderer.
-			if (_rightResize == true)
+			if (_rightResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(keyRend.KeyLayout.X, keyRend.KeyLayout.Y, width, keyRend.KeyLayout.H);
 			}
-			if (_leftResize == true)
+			if (_leftResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(posX, keyRend.KeyLayout.Y, width, keyRend.KeyLayout.H);
 			}
-			if (_topResize == true)
+			if (_topResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(keyRend.KeyLayout.X, posY, keyRend.KeyLayout.W, height);
 			}
-			if (_bottomResize == true)
+			if (_bottomResize)
 			{
 				keyRend.KeyLayout.Default.SetProperties(keyRend.KeyLayout.X, keyRend.KeyLayout.Y, keyRend.KeyLayout.W, height);
 			}
@@ -1419,14 +1419,14 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 		}
 
         //Copy/Cut/Paste
-        void PasteVKeysInZone(VKeyboardZone z)
+        void PasteVKeysInZone(VKeyboardZone zone)
 		{
 		    VKey pasteKey;
-		    foreach (string key in XMLBuffer)
+		    foreach (string keyCopy in XMLBuffer)
 			{
 			    // Each buffered string is one key's serialized copy. The pasted key is shifted by
 			    // 100 keyboard units on X and Y so it does not sit exactly on the original.
-			    pasteKey = VKey.PasteAndGetVKey(key, z);
+			    pasteKey = VKey.PasteAndGetVKey(keyCopy, zone);
 
 				//Décalage pour que la touche collée ne recouvre pas l'ancienne.
 				pasteKey.CurrentLayout.Default.SetProperties(pasteKey.X + 100, pasteKey.Y + 100, pasteKey.W, pasteKey.H);
@@ -2018,8 +2018,7 @@ namespace PRIVOLIA.StandardPlugins.VisualEditorPlugin
 			}
 			else
 			{
-				VisualEditorPluginOnlyLabel plabel = new VisualEditorPluginOnlyLabel("No extension");
-				UShow = plabel;
+				UShow = new VisualEditorPluginOnlyLabel("No extension");
 			}
 			return UShow;
 		}
