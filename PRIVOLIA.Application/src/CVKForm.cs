@@ -195,7 +195,7 @@ namespace PRIVOLIA.Application
                 _configForm.Show();
             }
             // An existing visible form is brought to the front instead of opening a second one.
-            if (_configForm.Visible == true)
+            if (_configForm.Visible)
             {
                 _configForm.Activate();
             }
@@ -237,7 +237,7 @@ namespace PRIVOLIA.Application
                     {
                         // Duplicates are detected by exact file name only, not by content.
                         bool alreadyInPlugins = IfExist(Path.GetFileName(openPluginDlg.FileName));
-                        if (alreadyInPlugins == false)
+                        if (!alreadyInPlugins)
                         {
                             File.Copy(openPluginDlg.FileName, Path.Combine(pathfolderPlugins, Path.GetFileName(openPluginDlg.FileName)));
                             // Only the copied file is scanned, yet the user is still asked to
