@@ -419,7 +419,7 @@ namespace PRIVOLIA.GraphicBasic
         {
             // The key's visibility follows its layout, and the label is refreshed only while the
             // key is visible.
-            if (Key.Current.CurrentLayout.Visible == true)
+            if (Key.Current.CurrentLayout.Visible)
             {
                 Visible = true;
                 UpdateLabel(true, mode);
