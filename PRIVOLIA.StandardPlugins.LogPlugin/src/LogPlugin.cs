@@ -212,19 +212,19 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 		void Clear()
 		{
 			//load the file
-			string[] file = System.IO.Directory.GetFiles(_filePath);
+			string[] files = System.IO.Directory.GetFiles(_filePath);
 
 			// sort them if theyy are not in the good order (older first, newer last
-			Array.Sort(file);
+			Array.Sort(files);
 
 			#region limit by number of file 
 			if ((Boolean)Proxy.Config.User[CONF_clearOnNuberOfFiles])
 			{
 				Int32 maxFile = (Int32)Proxy.Config.User[CONF_clearNuberOfFiles];
 				//if the number of file is higher than the limit, delet the older
-				for (Int32 i = 0; i < file.Length - maxFile; i++)
+				for (Int32 i = 0; i < files.Length - maxFile; i++)
 				{
-					System.IO.File.Delete(file[i]);
+					System.IO.File.Delete(files[i]);
 				}
 			}
 			#endregion
@@ -238,7 +238,7 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 				double dirSize = 0;
 
 				//calculate the size of the file
-				foreach (string item in file)
+				foreach (string item in files)
 				{
 					System.IO.FileInfo fi = new System.IO.FileInfo(item);
 					if (fi.Exists)
@@ -253,11 +253,11 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 				// advance the index.
 				while (dirSize > maxSizeInByte)
 				{
-					System.IO.FileInfo fi = new System.IO.FileInfo(file[i]);
+					System.IO.FileInfo fi = new System.IO.FileInfo(files[i]);
 					if (fi.Exists)
 					{
 						dirSize -= fi.Length;
-						System.IO.File.Delete(file[i]);
+						System.IO.File.Delete(files[i]);
 					}
 					i++;
 				}
@@ -274,7 +274,7 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 
 				// Uses the same array as the rules above, so entries they already deleted are
 				// still visited here.
-				foreach (string item in file)
+				foreach (string item in files)
 				{
 					System.IO.FileInfo fi = new System.IO.FileInfo(item);
 					//if the file has been created before the maximum date , delete it 
