@@ -60,7 +60,7 @@ namespace PRIVOLIA.Plugins
 
         #endregion
 
-        #region ILaunchAppService Members
+        #region ILaunchAppCommandHandlerService Members
 
         public event CVKS.LaunchAppEventHandler ApplicationLaunched;
         
