@@ -492,9 +492,9 @@ namespace PRIVOLIA.StandardPlugins.WordPredictorBasic
             {
                 List<string> result = new List<string>();
                 // Every file in the storage folder is offered as a dictionary, whatever its type.
-                foreach (var entry in Directory.GetFiles(this.Proxy.StoragePath))
+                foreach (var path in Directory.GetFiles(this.Proxy.StoragePath))
                 {
-                    result.Add(Path.GetFileName(entry));
+                    result.Add(Path.GetFileName(path));
                 }
 
                 return result.ToArray();
