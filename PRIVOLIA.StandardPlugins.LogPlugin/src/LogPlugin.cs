@@ -317,14 +317,14 @@ namespace PRIVOLIA.StandardPlugins.LogPlugin
 			SubscribToEvents();
 
 			//create a panel for handling it size
-			Panel p = new Panel();
-			p.Controls.Add(_uc);
+			Panel panel = new Panel();
+			panel.Controls.Add(_uc);
 			// The panel takes the control's designed size before docking, so the host sees a
 			// sensible preferred size.
-			p.Size = _uc.Size;
+			panel.Size = _uc.Size;
 			_uc.Dock = DockStyle.Fill;
 
-			return p;
+			return panel;
 		}
 
 		/// <summary>
