@@ -193,14 +193,14 @@ namespace PRIVOLIA.Kernel.Plugin
 
         private void ExpandMustRun( PRIVOLIAPluginInfoExtended p, List<PRIVOLIAPluginInfoExtended> list )
         {
-            foreach( OtherPluginInfo i in p.OtherPlugins )
+            foreach( OtherPluginInfo other in p.OtherPlugins )
             {
-                if( i.Requirements == PluginRequirements.MustExistAndRun )
+                if( other.Requirements == PluginRequirements.MustExistAndRun )
                 {
                     // The result is not checked for null here, unlike ExpandTryStart: only runnable
                     // plugins are walked, and a service they must run always has a runnable
                     // provider.
-                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( i.AssemblyQualifiedPropertyTypeName );
+                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
                     if( list.IndexOf( e ) < 0 )
                     {
                         list.Add( e );
@@ -232,11 +232,11 @@ namespace PRIVOLIA.Kernel.Plugin
 
         private void ExpandTryStart( PRIVOLIAPluginInfoExtended p, List<PRIVOLIAPluginInfoExtended> list )
         {
-            foreach( OtherPluginInfo i in p.OtherPlugins )
+            foreach( OtherPluginInfo other in p.OtherPlugins )
             {
-                if( (i.Requirements & PluginRequirements.OptionalTryStart) != 0 && i.Error == null )
+                if( (other.Requirements & PluginRequirements.OptionalTryStart) != 0 && other.Error == null )
                 {
-                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( i.AssemblyQualifiedPropertyTypeName );
+                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
                     if( e != null && list.IndexOf( e ) < 0 && System.Array.IndexOf( RunningOptional, e ) < 0 )
                     {
                         list.Add( e );
