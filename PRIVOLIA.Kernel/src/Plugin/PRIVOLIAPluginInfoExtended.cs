@@ -200,16 +200,16 @@ namespace PRIVOLIA.Kernel.Plugin
                     // The result is not checked for null here, unlike ExpandTryStart: only runnable
                     // plugins are walked, and a service they must run always has a runnable
                     // provider.
-                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
-                    if( list.IndexOf( e ) < 0 )
+                    PRIVOLIAPluginInfoExtended provider = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
+                    if( list.IndexOf( provider ) < 0 )
                     {
-                        list.Add( e );
-                        if( e.RunningRequired != null )
+                        list.Add( provider );
+                        if( provider.RunningRequired != null )
                         {
-                            System.Array.ForEach( e.RunningRequired, delegate( PRIVOLIAPluginInfoExtended x ) 
+                            System.Array.ForEach( provider.RunningRequired, delegate( PRIVOLIAPluginInfoExtended x ) 
                                                              { if( list.IndexOf( x ) < 0 ) list.Add( x ); } );
                         }
-                        else ExpandMustRun( e, list );
+                        else ExpandMustRun( provider, list );
                     }
                 }
             }
@@ -236,16 +236,16 @@ namespace PRIVOLIA.Kernel.Plugin
             {
                 if( (other.Requirements & PluginRequirements.OptionalTryStart) != 0 && other.Error == null )
                 {
-                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
-                    if( e != null && list.IndexOf( e ) < 0 && System.Array.IndexOf( RunningOptional, e ) < 0 )
+                    PRIVOLIAPluginInfoExtended provider = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
+                    if( provider != null && list.IndexOf( provider ) < 0 && System.Array.IndexOf( RunningOptional, provider ) < 0 )
                     {
-                        list.Add( e );
-                        if( e.RunningOptional != null )
+                        list.Add( provider );
+                        if( provider.RunningOptional != null )
                         {
-                            System.Array.ForEach( e.RunningOptional, delegate( PRIVOLIAPluginInfoExtended x ) 
+                            System.Array.ForEach( provider.RunningOptional, delegate( PRIVOLIAPluginInfoExtended x ) 
                                                               { if( list.IndexOf( x ) < 0 ) list.Add( x ); } );
                         }
-                        else ExpandTryStart( e, list );
+                        else ExpandTryStart( provider, list );
                     }
                 }
             }
