@@ -69,22 +69,22 @@ namespace PRIVOLIA.Kernel.Plugin
 
         private ServiceInfo[] ReadServices( System.Type t )
         {
-            System.Collections.Generic.List<ServiceInfo> a = new System.Collections.Generic.List<ServiceInfo>();
+            System.Collections.Generic.List<ServiceInfo> services = new System.Collections.Generic.List<ServiceInfo>();
             foreach( System.Type iType in t.GetInterfaces() )
             {
                 // Every interface derived from ICVKService counts as a service this plugin
                 // provides. The base marker interface itself is left out.
                 if( typeof( ICVKService ) != iType && typeof( ICVKService ).IsAssignableFrom( iType ) )
                 {
-                    a.Add( new ServiceInfo( this, iType ) );
+                    services.Add( new ServiceInfo( this, iType ) );
                 }
             }
-            return a.ToArray();
+            return services.ToArray();
         }
 
         private OtherPluginInfo[] ReadOtherPluginsInfo( System.Type t )
         {
-            System.Collections.Generic.List<OtherPluginInfo> a = new System.Collections.Generic.List<OtherPluginInfo>();
+            System.Collections.Generic.List<OtherPluginInfo> otherPlugins = new System.Collections.Generic.List<OtherPluginInfo>();
             foreach( System.Reflection.PropertyInfo p in t.GetProperties() )
             {
                 // A property marked with ServiceAttribute declares a dependency on whatever
@@ -93,10 +93,10 @@ namespace PRIVOLIA.Kernel.Plugin
                 if( otherPluginAttributes.Length > 0 )
                 {
                     ServiceAttribute attr = (ServiceAttribute)otherPluginAttributes[0];
-                    a.Add( new OtherPluginInfo( this, p, attr ) );
+                    otherPlugins.Add( new OtherPluginInfo( this, p, attr ) );
                 }
             }
-            return a.ToArray();
+            return otherPlugins.ToArray();
         }
 
         internal void ReadResources( System.Type t, CVKPluginInfo pInfo )
@@ -280,7 +280,7 @@ namespace PRIVOLIA.Kernel.Plugin
         {
             get 
             {
-                List<string> a = new List<string>();
+                List<string> mustExist = new List<string>();
                 foreach( OtherPluginInfo other in OtherPlugins )
                 {
                     // Exact comparisons: a Requirements value combining other flags is not listed
@@ -288,9 +288,9 @@ namespace PRIVOLIA.Kernel.Plugin
                     if( other.Requirements == PluginRequirements.MustExistAndRun 
                         || other.Requirements == PluginRequirements.MustExist 
                         || other.Requirements == PluginRequirements.MustExistTryStart )
-                        a.Add( other.AssemblyQualifiedPropertyTypeName );
+                        mustExist.Add( other.AssemblyQualifiedPropertyTypeName );
                 }
-                return a.ToArray();
+                return mustExist.ToArray();
             }
         }
 
