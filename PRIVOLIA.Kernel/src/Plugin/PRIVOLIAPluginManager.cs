@@ -248,12 +248,12 @@ namespace PRIVOLIA.Kernel.Plugin
         /// </summary>
         internal bool PluginsInfoLayerChanged()
         {
-            foreach( PRIVOLIAPluginInfoExtended i in _pluginInfoLayer.Existing )
+            foreach( PRIVOLIAPluginInfoExtended info in _pluginInfoLayer.Existing )
             {
                 PRIVOLIAPluginStub s;
-                if( !_plugins.TryGetValue( i.Info.PluginID, out s ) )
+                if( !_plugins.TryGetValue( info.Info.PluginID, out s ) )
                 {
-                    _plugins.Add( i.Info.PluginID, new PRIVOLIAPluginStub( this, i ) );
+                    _plugins.Add( info.Info.PluginID, new PRIVOLIAPluginStub( this, info ) );
                 }
             }
             if( _runnablePlugins.Count > 0 )
