@@ -568,11 +568,11 @@ namespace PRIVOLIA.Kernel.Plugin
 
                 #region Cleans _runnable from NotRunnable. Editors map definitive map
                 _editorMap.Clear();
-                foreach( PRIVOLIATypeDescriptor kvT in _existingEditors.Keys )
+                foreach( PRIVOLIATypeDescriptor typeDescriptor in _existingEditors.Keys )
                 {
                     List<PRIVOLIAPluginInfoExtended> editors = new List<PRIVOLIAPluginInfoExtended>();
                     PRIVOLIAPluginInfoExtended[] sA;
-                    _existingEditors.TryGetValue( kvT, out sA );
+                    _existingEditors.TryGetValue( typeDescriptor, out sA );
                     foreach( PRIVOLIAPluginInfoExtended p in sA )
                     {
                         // An editor is exposed only when both the editor itself and the plugin it
@@ -582,7 +582,7 @@ namespace PRIVOLIA.Kernel.Plugin
                             editors.Add( p );
                         }
                     }
-                    _editorMap.Add( kvT, editors.ToArray() );
+                    _editorMap.Add( typeDescriptor, editors.ToArray() );
                 }
                 #endregion
 
