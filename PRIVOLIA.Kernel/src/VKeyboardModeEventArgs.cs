@@ -41,13 +41,13 @@ namespace PRIVOLIA.Kernel
         /// <summary>
         /// Constructor
         /// </summary>
-        internal VKeyboardModeEventArgs(VKeyboard kb, VKeyboardMode p, VKeyboardMode n)
+        internal VKeyboardModeEventArgs(VKeyboard kb, VKeyboardMode previousMode, VKeyboardMode newMode)
             : base(kb)
         {
             // Both modes are kept so handlers can compare what was active with what will become
             // active.
-            this.PreviousMode = p;
-            this.NewMode = n;
+            this.PreviousMode = previousMode;
+            this.NewMode = newMode;
         }
     }
     /// <summary>
