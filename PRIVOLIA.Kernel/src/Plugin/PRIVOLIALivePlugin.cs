@@ -56,8 +56,8 @@ namespace PRIVOLIA.Kernel.Plugin
             PRIVOLIAPluginManager m = _stub.Manager;
             CVKPluginBase b = _plugin as CVKPluginBase;
             if( b != null && b.Proxy != this ) b.Proxy = this;
-            CVKPluginEditorBase e = _plugin as CVKPluginEditorBase;
-            if( e != null ) e.EditedProxy = m.FindLivePlugin( _stub.Info.EditorInfo.EditorOf );
+            CVKPluginEditorBase editor = _plugin as CVKPluginEditorBase;
+            if( editor != null ) editor.EditedProxy = m.FindLivePlugin( _stub.Info.EditorInfo.EditorOf );
             foreach( PRIVOLIAPluginInfoExtended.OtherPluginInfo o in _stub.InfoExtended.OtherPlugins )
             {
                 PRIVOLIALivePlugin service = m.GetService( o.AssemblyQualifiedPropertyTypeName );
