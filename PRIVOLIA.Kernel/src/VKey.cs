@@ -89,9 +89,9 @@ namespace PRIVOLIA.Kernel
             VActualKey ak;
             if( !_actuals.TryGetValue( m, out ak ) )
             {
-                foreach( string k in m.ToString().Split( '+' ) )
+                foreach( string mode in m.ToString().Split( '+' ) )
                 {
-                    if( _actuals.TryGetValue( new VKeyboardMode( k ), out ak ) ) return ak;
+                    if( _actuals.TryGetValue( new VKeyboardMode( mode ), out ak ) ) return ak;
                 }
                 ak = _default;
             }
