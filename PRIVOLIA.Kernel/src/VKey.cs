@@ -139,10 +139,9 @@ namespace PRIVOLIA.Kernel
         public void Push()
         {
             _isDown = true;
-            VKeyboard k = _zone.VKeyboard;
             // Post-increment: the first Push after a Release reports 0, and pushes repeated
             // without a Release report 1, 2 and so on. Push needs the key to be in a zone.
-            OnKeyDown( new VKeyInteractionEventArgs( k, this, Current.OnKeyDownCommands, _repeatCount++ ) );
+            OnKeyDown( new VKeyInteractionEventArgs( _zone.VKeyboard, this, Current.OnKeyDownCommands, _repeatCount++ ) );
         }
 
         /// <summary>
