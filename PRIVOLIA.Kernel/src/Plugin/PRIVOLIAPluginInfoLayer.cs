@@ -426,14 +426,14 @@ namespace PRIVOLIA.Kernel.Plugin
             //0 We eliminate all plugins whose there is a DependencyError in the discovery state.
             //================================================================================================
             // (This is a None attribute or we cannot load the type of the plugin.)
-            foreach( KeyValuePair<Guid,PRIVOLIAPluginInfoExtended> c in _existing )
+            foreach( KeyValuePair<Guid,PRIVOLIAPluginInfoExtended> kv in _existing )
             {
                 bool allOthersAreOk = true;
                 // Checks Load error & Dll reference errors.
-                foreach( PRIVOLIAPluginInfoExtended.OtherPluginInfo oP in c.Value.OtherPlugins ) if( oP.Error != null ) allOthersAreOk = false;
+                foreach( PRIVOLIAPluginInfoExtended.OtherPluginInfo oP in kv.Value.OtherPlugins ) if( oP.Error != null ) allOthersAreOk = false;
                 if( allOthersAreOk )
 	            {
-                    _runnable.Add( c.Key, c.Value );
+                    _runnable.Add( kv.Key, kv.Value );
 	            }
             }
             // 1) Load configuration files. we are sure that the user dictionary is up to date 
@@ -451,9 +451,9 @@ namespace PRIVOLIA.Kernel.Plugin
             }
             // The plugins eliminated at step 0 provide no service either, so that no runnable
             // plugin relies on them.
-            foreach( KeyValuePair<Guid, PRIVOLIAPluginInfoExtended> c in _existing )
+            foreach( KeyValuePair<Guid, PRIVOLIAPluginInfoExtended> kv in _existing )
             {
-                if( !_runnable.ContainsKey( c.Key ) ) HandleNotRunnablePlugin( c.Value );
+                if( !_runnable.ContainsKey( kv.Key ) ) HandleNotRunnablePlugin( kv.Value );
             }
             #region Main iteration
             // Must iterate until stability!
