@@ -167,7 +167,7 @@ namespace PRIVOLIA.Kernel
             if( key.VKeyboardZone != this ) throw new ApplicationException( "Attempt to remove a key that does not belong to this Zone" );
 
             // Layouts of the current layout lose their link to this key before it leaves the list.
-            foreach( VActualKeyLayout ak in key.CurrentLayout.ActualKeyLayouts ) ak.VKeyLayout = null;
+            foreach( VActualKeyLayout actualLayout in key.CurrentLayout.ActualKeyLayouts ) actualLayout.VKeyLayout = null;
 
             int index = key.Index;
             _keys.RemoveAt( index );
