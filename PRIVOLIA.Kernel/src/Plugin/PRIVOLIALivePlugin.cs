@@ -54,8 +54,8 @@ namespace PRIVOLIA.Kernel.Plugin
         internal void Initialize()
         {
             PRIVOLIAPluginManager m = _stub.Manager;
-            CVKPluginBase b = _plugin as CVKPluginBase;
-            if( b != null && b.Proxy != this ) b.Proxy = this;
+            CVKPluginBase pluginBase = _plugin as CVKPluginBase;
+            if( pluginBase != null && pluginBase.Proxy != this ) pluginBase.Proxy = this;
             CVKPluginEditorBase editor = _plugin as CVKPluginEditorBase;
             if( editor != null ) editor.EditedProxy = m.FindLivePlugin( _stub.Info.EditorInfo.EditorOf );
             foreach( PRIVOLIAPluginInfoExtended.OtherPluginInfo o in _stub.InfoExtended.OtherPlugins )
