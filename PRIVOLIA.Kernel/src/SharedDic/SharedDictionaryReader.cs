@@ -81,20 +81,20 @@ namespace PRIVOLIA.SharedDic
         /// </summary>
         public void UpdateFromSkippedFragments()
         {
-            foreach( KeyValuePair<object, Dictionary<Guid, string>> o in _fragments.Fragments )
+            foreach( KeyValuePair<object, Dictionary<Guid, string>> objectFragments in _fragments.Fragments )
             {
                 List<Guid> done = new List<Guid>();
-                foreach( KeyValuePair<Guid, string> f in o.Value )
+                foreach( KeyValuePair<Guid, string> f in objectFragments.Value )
                 {
                     if( _ctx.SkipPluginConfig( f.Key ) ) continue;
                     using( XmlReader r = XmlReader.Create( new StringReader( f.Value ), StandardReaderSettings ) )
                     {
                         r.MoveToContent();
-                        ReadPlugin( r, o.Key, f.Key );
+                        ReadPlugin( r, objectFragments.Key, f.Key );
                     }
                     done.Add( f.Key );
                 }
-                foreach( Guid g in done ) o.Value.Remove( g );
+                foreach( Guid g in done ) objectFragments.Value.Remove( g );
             }
         }
 
