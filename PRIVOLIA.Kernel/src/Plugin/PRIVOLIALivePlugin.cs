@@ -54,10 +54,10 @@ namespace PRIVOLIA.Kernel.Plugin
         internal void Initialize()
         {
             PRIVOLIAPluginManager m = _stub.Manager;
-            CVKPluginBase b = _plugin as CVKPluginBase;
-            if( b != null && b.Proxy != this ) b.Proxy = this;
-            CVKPluginEditorBase e = _plugin as CVKPluginEditorBase;
-            if( e != null ) e.EditedProxy = m.FindLivePlugin( _stub.Info.EditorInfo.EditorOf );
+            CVKPluginBase pluginBase = _plugin as CVKPluginBase;
+            if( pluginBase != null && pluginBase.Proxy != this ) pluginBase.Proxy = this;
+            CVKPluginEditorBase editor = _plugin as CVKPluginEditorBase;
+            if( editor != null ) editor.EditedProxy = m.FindLivePlugin( _stub.Info.EditorInfo.EditorOf );
             foreach( PRIVOLIAPluginInfoExtended.OtherPluginInfo o in _stub.InfoExtended.OtherPlugins )
             {
                 PRIVOLIALivePlugin service = m.GetService( o.AssemblyQualifiedPropertyTypeName );

@@ -69,22 +69,22 @@ namespace PRIVOLIA.Kernel.Plugin
 
         private ServiceInfo[] ReadServices( System.Type t )
         {
-            System.Collections.Generic.List<ServiceInfo> a = new System.Collections.Generic.List<ServiceInfo>();
+            System.Collections.Generic.List<ServiceInfo> services = new System.Collections.Generic.List<ServiceInfo>();
             foreach( System.Type iType in t.GetInterfaces() )
             {
                 // Every interface derived from ICVKService counts as a service this plugin
                 // provides. The base marker interface itself is left out.
                 if( typeof( ICVKService ) != iType && typeof( ICVKService ).IsAssignableFrom( iType ) )
                 {
-                    a.Add( new ServiceInfo( this, iType ) );
+                    services.Add( new ServiceInfo( this, iType ) );
                 }
             }
-            return a.ToArray();
+            return services.ToArray();
         }
 
         private OtherPluginInfo[] ReadOtherPluginsInfo( System.Type t )
         {
-            System.Collections.Generic.List<OtherPluginInfo> a = new System.Collections.Generic.List<OtherPluginInfo>();
+            System.Collections.Generic.List<OtherPluginInfo> otherPlugins = new System.Collections.Generic.List<OtherPluginInfo>();
             foreach( System.Reflection.PropertyInfo p in t.GetProperties() )
             {
                 // A property marked with ServiceAttribute declares a dependency on whatever
@@ -93,10 +93,10 @@ namespace PRIVOLIA.Kernel.Plugin
                 if( otherPluginAttributes.Length > 0 )
                 {
                     ServiceAttribute attr = (ServiceAttribute)otherPluginAttributes[0];
-                    a.Add( new OtherPluginInfo( this, p, attr ) );
+                    otherPlugins.Add( new OtherPluginInfo( this, p, attr ) );
                 }
             }
-            return a.ToArray();
+            return otherPlugins.ToArray();
         }
 
         internal void ReadResources( System.Type t, CVKPluginInfo pInfo )
@@ -193,23 +193,23 @@ namespace PRIVOLIA.Kernel.Plugin
 
         private void ExpandMustRun( PRIVOLIAPluginInfoExtended p, List<PRIVOLIAPluginInfoExtended> list )
         {
-            foreach( OtherPluginInfo i in p.OtherPlugins )
+            foreach( OtherPluginInfo other in p.OtherPlugins )
             {
-                if( i.Requirements == PluginRequirements.MustExistAndRun )
+                if( other.Requirements == PluginRequirements.MustExistAndRun )
                 {
                     // The result is not checked for null here, unlike ExpandTryStart: only runnable
                     // plugins are walked, and a service they must run always has a runnable
                     // provider.
-                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( i.AssemblyQualifiedPropertyTypeName );
-                    if( list.IndexOf( e ) < 0 )
+                    PRIVOLIAPluginInfoExtended provider = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
+                    if( list.IndexOf( provider ) < 0 )
                     {
-                        list.Add( e );
-                        if( e.RunningRequired != null )
+                        list.Add( provider );
+                        if( provider.RunningRequired != null )
                         {
-                            System.Array.ForEach( e.RunningRequired, delegate( PRIVOLIAPluginInfoExtended x ) 
+                            System.Array.ForEach( provider.RunningRequired, delegate( PRIVOLIAPluginInfoExtended x ) 
                                                              { if( list.IndexOf( x ) < 0 ) list.Add( x ); } );
                         }
-                        else ExpandMustRun( e, list );
+                        else ExpandMustRun( provider, list );
                     }
                 }
             }
@@ -232,20 +232,20 @@ namespace PRIVOLIA.Kernel.Plugin
 
         private void ExpandTryStart( PRIVOLIAPluginInfoExtended p, List<PRIVOLIAPluginInfoExtended> list )
         {
-            foreach( OtherPluginInfo i in p.OtherPlugins )
+            foreach( OtherPluginInfo other in p.OtherPlugins )
             {
-                if( (i.Requirements & PluginRequirements.OptionalTryStart) != 0 && i.Error == null )
+                if( (other.Requirements & PluginRequirements.OptionalTryStart) != 0 && other.Error == null )
                 {
-                    PRIVOLIAPluginInfoExtended e = Owner.Manager.GetServiceImplementation( i.AssemblyQualifiedPropertyTypeName );
-                    if( e != null && list.IndexOf( e ) < 0 && System.Array.IndexOf( RunningOptional, e ) < 0 )
+                    PRIVOLIAPluginInfoExtended provider = Owner.Manager.GetServiceImplementation( other.AssemblyQualifiedPropertyTypeName );
+                    if( provider != null && list.IndexOf( provider ) < 0 && System.Array.IndexOf( RunningOptional, provider ) < 0 )
                     {
-                        list.Add( e );
-                        if( e.RunningOptional != null )
+                        list.Add( provider );
+                        if( provider.RunningOptional != null )
                         {
-                            System.Array.ForEach( e.RunningOptional, delegate( PRIVOLIAPluginInfoExtended x ) 
+                            System.Array.ForEach( provider.RunningOptional, delegate( PRIVOLIAPluginInfoExtended x ) 
                                                               { if( list.IndexOf( x ) < 0 ) list.Add( x ); } );
                         }
-                        else ExpandTryStart( e, list );
+                        else ExpandTryStart( provider, list );
                     }
                 }
             }
@@ -280,7 +280,7 @@ namespace PRIVOLIA.Kernel.Plugin
         {
             get 
             {
-                List<string> a = new List<string>();
+                List<string> mustExist = new List<string>();
                 foreach( OtherPluginInfo other in OtherPlugins )
                 {
                     // Exact comparisons: a Requirements value combining other flags is not listed
@@ -288,9 +288,9 @@ namespace PRIVOLIA.Kernel.Plugin
                     if( other.Requirements == PluginRequirements.MustExistAndRun 
                         || other.Requirements == PluginRequirements.MustExist 
                         || other.Requirements == PluginRequirements.MustExistTryStart )
-                        a.Add( other.AssemblyQualifiedPropertyTypeName );
+                        mustExist.Add( other.AssemblyQualifiedPropertyTypeName );
                 }
-                return a.ToArray();
+                return mustExist.ToArray();
             }
         }
 
