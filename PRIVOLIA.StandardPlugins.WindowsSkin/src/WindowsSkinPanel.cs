@@ -158,9 +158,9 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         {
             // Throws KeyNotFoundException for a key in a hidden zone or from another keyboard,
             // since only visible keys are in _keys.
-            KeyRenderer actualKey = _keys[k];
-            Render(actualKey, k.Current.CurrentLayout);
-            actualKey.UpdateKeyInfo();
+            KeyRenderer keyRenderer = _keys[k];
+            Render(keyRenderer, k.Current.CurrentLayout);
+            keyRenderer.UpdateKeyInfo();
         }
 
         /// <summary>
