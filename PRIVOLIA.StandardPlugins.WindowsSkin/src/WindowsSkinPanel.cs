@@ -457,14 +457,14 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         {
             // Throws if that key has no renderer, for example when its zone is hidden.
             VKey key = keyLayout.VKey;
-            KeyRenderer k = _keys[key];
+            KeyRenderer keyRenderer = _keys[key];
             if (isTransparent)
             {
-                k.KeyDownImage = null;
-                k.KeyUpImage = null;
+                keyRenderer.KeyDownImage = null;
+                keyRenderer.KeyUpImage = null;
             }
             else
-                Render(k, key.Current.CurrentLayout);
+                Render(keyRenderer, key.Current.CurrentLayout);
         }
 
         internal void ShowLabelOfThisKey(bool show, VKeyLayout editedVKeyLayout)
