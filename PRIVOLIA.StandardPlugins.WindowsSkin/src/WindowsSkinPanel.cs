@@ -230,35 +230,35 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         /// <summary>
         /// Parsing
         /// </summary>
-        /// <param name="k"></param>
+        /// <param name="keyRenderer"></param>
         /// <param name="target"></param>
-        private void Render(KeyRenderer k, Object target)
+        private void Render(KeyRenderer keyRenderer, Object target)
         {
             // FindClosestValue is called twice; a missing value counts as not transparent, and a
             // present non-bool value makes the cast throw.
             if (_proxy.Config.FindClosestValue("KeyTransparency", target) != null && (bool)_proxy.Config.FindClosestValue("KeyTransparency", target))
             {
-                k.KeyDownColor = Color.Transparent;
-                k.KeyUpColor = Color.Transparent;
-                k.KeyDownImage = null;
-                k.KeyUpImage = null;
+                keyRenderer.KeyDownColor = Color.Transparent;
+                keyRenderer.KeyUpColor = Color.Transparent;
+                keyRenderer.KeyDownImage = null;
+                keyRenderer.KeyUpImage = null;
                 // Transparent keys lose their colors, images and included picture, but labels and
                 // cursor below are still applied.
-                k.KeyIncludedPictureBox = null;
+                keyRenderer.KeyIncludedPictureBox = null;
             }
             else
             {
 
-                k.KeyDownImage = _proxy.Config.FindClosestValue("DownImage", target) as Image;
-                k.KeyUpImage = _proxy.Config.FindClosestValue("UpImage", target) as Image;
+                keyRenderer.KeyDownImage = _proxy.Config.FindClosestValue("DownImage", target) as Image;
+                keyRenderer.KeyUpImage = _proxy.Config.FindClosestValue("UpImage", target) as Image;
 
                 // Text
-                k.KeyLabelFont = _proxy.Config.FindClosestValue("Font", target) as Font;
+                keyRenderer.KeyLabelFont = _proxy.Config.FindClosestValue("Font", target) as Font;
                 // Black is the label color when no FontColor is configured.
                 if (_proxy.Config.FindClosestValue("FontColor", target) == null)
-                    k.KeyLabelColor = Color.Black;
+                    keyRenderer.KeyLabelColor = Color.Black;
                 else
-                    k.KeyLabelColor = (Color)_proxy.Config.FindClosestValue("FontColor", target);
+                    keyRenderer.KeyLabelColor = (Color)_proxy.Config.FindClosestValue("FontColor", target);
                 if (_proxy.Config.FindClosestValue("PbIncludedImage", target) != null
                     && _proxy.Config.FindClosestValue("PbIncludedLocation", target) != null
                     && _proxy.Config.FindClosestValue("PbIncludedSize", target) != null)
@@ -269,29 +269,29 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                     Pb.Image = _proxy.Config.FindClosestValue("PbIncludedImage", target) as Image;
                     Pb.Location = (Point)_proxy.Config.FindClosestValue("PbIncludedLocation", target);
                     Pb.Size = (Size)_proxy.Config.FindClosestValue("PbIncludedSize", target);
-                    k.KeyIncludedPictureBox = Pb;
+                    keyRenderer.KeyIncludedPictureBox = Pb;
                 }
                 else
                 {
 
-                    k.KeyIncludedPictureBox = null;
+                    keyRenderer.KeyIncludedPictureBox = null;
                 }
             }
 
             // Labels
             if (_proxy.Config.FindClosestValue("ShowLabels", target) == null)
-                k.KeyLabel.Visible = true;
+                keyRenderer.KeyLabel.Visible = true;
             else
-                k.KeyLabel.Visible = (bool)_proxy.Config.FindClosestValue("ShowLabels", target);
+                keyRenderer.KeyLabel.Visible = (bool)_proxy.Config.FindClosestValue("ShowLabels", target);
             // Unlike the closest-value lookups, these user settings are cast directly and must
             // exist as bools.
-            k.IsLabelResizable = (bool)_proxy.Config.User["LabelResizable"];
+            keyRenderer.IsLabelResizable = (bool)_proxy.Config.User["LabelResizable"];
 
             //Cursor Image
-            k.Cursor = _proxy.Config.FindClosestValue("DefaultCursor", target) as Cursor;
+            keyRenderer.Cursor = _proxy.Config.FindClosestValue("DefaultCursor", target) as Cursor;
 
             //Hover Effects
-            k.KeyHoverEffects = (bool)_proxy.Config.User["HoverEffects"];
+            keyRenderer.KeyHoverEffects = (bool)_proxy.Config.User["HoverEffects"];
             
         }
         #endregion
