@@ -40,7 +40,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             ImageTransparencyCheckBox.CheckedChanged += ImageTransparencyCheckBox_CheckedChanged;
             IsTransparencyCheckBox.CheckedChanged += IsTransparencyCheckBox_CheckedChanged;
             ShowBordersCheckBox.CheckedChanged += ShowBordersCheckBox_CheckedChanged;
-            ShowLabelsCheckbox.CheckedChanged += LabelTransparentCheckbox_CheckedChanged;
+            ShowLabelsCheckbox.CheckedChanged += ShowLabelsCheckbox_CheckedChanged;
             pbFirstBorderColor.Click += OnpbFirstBorderColor_Click;
             pbSecondBorderColor.Click += OnpbSecondBorderColor_Click;
         }
@@ -209,7 +209,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
             }
         }
 
-        private void LabelTransparentCheckbox_CheckedChanged(object sender, EventArgs e)
+        private void ShowLabelsCheckbox_CheckedChanged(object sender, EventArgs e)
         {
             // The font controls follow the label switch. InitializeComponentData mirrors this at
             // load because handlers are not attached yet.
