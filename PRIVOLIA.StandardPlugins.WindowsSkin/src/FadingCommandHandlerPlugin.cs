@@ -34,16 +34,16 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
     protected override void OnCommandSent(object sender, CommandSentEventArgs e)
     {
-        CommandParser cp = new CommandParser(e.Command);
+        CommandParser parser = new CommandParser(e.Command);
         string fadingObjectName;
         double duration;
         double initialOpacity;
         double targetOpacity;
 
-        if (cp.MatchIdentifier(FadingCMD)&&!e.Canceled)
+        if (parser.MatchIdentifier(FadingCMD)&&!e.Canceled)
         {
-                if (cp.Match(CommandParser.Token.OpenParenthesis) && cp.IsString(out fadingObjectName) && cp.MatchIsolatedChar(',') && cp.IsNumber(out duration) && cp.MatchIsolatedChar(',')
-                                && cp.IsNumber(out initialOpacity) && cp.MatchIsolatedChar(',') && cp.IsNumber(out targetOpacity) && cp.Match(CommandParser.Token.CloseParenthesis))
+                if (parser.Match(CommandParser.Token.OpenParenthesis) && parser.IsString(out fadingObjectName) && parser.MatchIsolatedChar(',') && parser.IsNumber(out duration) && parser.MatchIsolatedChar(',')
+                                && parser.IsNumber(out initialOpacity) && parser.MatchIsolatedChar(',') && parser.IsNumber(out targetOpacity) && parser.Match(CommandParser.Token.CloseParenthesis))
                 {
                     // The command gives opacities in percent; GoFade expects 0..1. Example: 50
                     // becomes 0.5.
@@ -62,7 +62,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         }
         // Checked separately from Fading, so a failed Fading match still lets UnFading be tried on
         // the same parser.
-        if (cp.MatchIdentifier(UnFadingCMD) && !e.Canceled)
+        if (parser.MatchIdentifier(UnFadingCMD) && !e.Canceled)
         {
             UnFade();
         }
