@@ -91,7 +91,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
 
         private void IncludedPictureCheckBoxCheckedChanged(object sender, EventArgs e)
         {
-            if (cbIncludedPicture.Checked == true)
+            if (cbIncludedPicture.Checked)
             {
                 cbMovePictureBox.Enabled = true;
                 bChangeIncludedPicture.Enabled = true;
@@ -125,7 +125,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         /// </summary>
         private void PbIncludedClick(object sender, EventArgs e)
         {
-            if (cbMovePictureBox.Checked == false)
+            if (!cbMovePictureBox.Checked)
             {
                 if (PicDialog.ShowDialog() == DialogResult.OK)
                 {
@@ -161,7 +161,7 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 _topResize = true;
             }
             // A drag starts only when the press is outside every edge band.
-            if (_leftResize == false && _rightResize == false && _bottomResize == false && _topResize == false)
+            if (!_leftResize && !_rightResize && !_bottomResize && !_topResize)
             {
                 this._dragOperation = true;
             }
@@ -213,19 +213,19 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
         {
             // Corners are tested before single edges. The else-if chain applies exactly one branch
             // per move.
-            if (_bottomResize == true && _leftResize == true)
+            if (_bottomResize && _leftResize)
             {
                 // The left edge moves, so X shifts while the right edge stays put. The bottom edge
                 // only grows the height.
                 currentPictureBoxSelected.Location = new Point(currentPictureBoxSelected.Location.X + deltaPos.X, currentPictureBoxSelected.Location.Y);
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width - deltaPos.X, currentPictureBoxSelected.Size.Height + deltaPos.Y);
             }
-            else if (_topResize == true && _rightResize == true)
+            else if (_topResize && _rightResize)
             {
                 currentPictureBoxSelected.Location = new Point(currentPictureBoxSelected.Location.X, currentPictureBoxSelected.Location.Y + deltaPos.Y);
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width + deltaPos.X, currentPictureBoxSelected.Size.Height - deltaPos.Y);
             }
-            else if (_topResize == true && _leftResize == true)
+            else if (_topResize && _leftResize)
             {
                 // Top and left resizes shift the location as well as the size, so the opposite
                 // edge stays fixed.
@@ -235,11 +235,11 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 }
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width - deltaPos.X, currentPictureBoxSelected.Size.Height - deltaPos.Y);
             }
-            else if (_bottomResize == true && _rightResize == true)
+            else if (_bottomResize && _rightResize)
             {
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width + deltaPos.X, currentPictureBoxSelected.Size.Height + deltaPos.Y);
             }
-            else if (_leftResize == true)
+            else if (_leftResize)
             {
                 if (currentPictureBoxSelected.Size.Height > currentPictureBoxSelected.MinimumSize.Height && currentPictureBoxSelected.Size.Width > currentPictureBoxSelected.MinimumSize.Height)
                 {
@@ -247,15 +247,15 @@ namespace PRIVOLIA.StandardPlugins.WindowsSkin
                 }
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width - deltaPos.X, currentPictureBoxSelected.Size.Height);
             }
-            else if (_rightResize == true)
+            else if (_rightResize)
             {
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width + deltaPos.X, currentPictureBoxSelected.Size.Height);
             }
-            else if (_bottomResize == true)
+            else if (_bottomResize)
             {
                 currentPictureBoxSelected.Size = new Size(currentPictureBoxSelected.Size.Width, currentPictureBoxSelected.Size.Height + deltaPos.Y);
             }
-            else if (_topResize == true)
+            else if (_topResize)
             {
                 if (currentPictureBoxSelected.Size.Height > currentPictureBoxSelected.MinimumSize.Height && currentPictureBoxSelected.Size.Width > currentPictureBoxSelected.MinimumSize.Height)
                 {
